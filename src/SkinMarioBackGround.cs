@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SkinMarioBackGround : SkinPicminBackGround
+{
+	public SkinMarioBackGround()
+	{
+	}
+}

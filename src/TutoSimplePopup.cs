@@ -1,0 +1,134 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shows the find-it caption until a diamond shape is on the board.
+/// </summary>
+public class TutoPopupLosange : TutoFindIt
+{
+	public TutoPopupLosange():base() {}
+
+	protected override bool FindTargetForAction()
+	{
+		//on ne peut pas faire apparaitre le popup s'il y a des losanges dans la scène
+		
+		List<EltShapeQuadDiamond> slope = new List<EltShapeQuadDiamond>();
+		slope = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadDiamond>();
+		
+
+		if (slope.Count > 0)
+		{
+			return false;
+		}
+		return true;
+	}
+}
+public class TutoPopupRect : TutoFindIt
+{
+	public TutoPopupRect():base() {}
+
+	protected override bool FindTargetForAction()
+	{
+		//on ne peut pas faire apparaitre le popup s'il y a des rectangles dans la scène
+		List<EltShapeQuadRect> Rect = new List<EltShapeQuadRect>();
+		Rect = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadRect>();
+		
+		if (Rect.Count > 0)
+		{
+			return false;
+		}
+		return true;
+	}
+}
+
+public class TutoTriRect : TutoFindIt
+{
+	public TutoTriRect():base() {}
+
+	protected override bool FindTargetForAction()
+	{
+		//on ne peut pas faire apparaitre le popup s'il y a un triangle rectangle dans la scène
+		List<EltShapeTriRect> Triangle = new List<EltShapeTriRect>();
+		Triangle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeTriRect>();
+		
+		if (Triangle.Count > 0)
+		{
+			return false;
+		}
+		return true;
+	}
+}
+
+public class TutoPopupSquare : TutoFindIt
+{
+	public TutoPopupSquare():base() {}
+	
+	protected override bool FindTargetForAction()
+	{
+		//on ne peut pas faire apparaitre le popup s'il y a des carrés dans la scène
+		List<EltShapeQuadSquare> Square = new List<EltShapeQuadSquare>();
+		Square = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadSquare>();
+		
+		if (Square.Count > 0)
+		{
+			return false;
+		}
+		return true;
+	}
+}
+
+/// <summary>
+/// Shows the caption while fewer than six angles exist; at five or more it also checks the last
+/// angle against another angle at the same point.
+/// </summary>
+public class TutoPopupOppositeAngle90 : TutoFindIt
+{
+	public TutoPopupOppositeAngle90():base() {}
+
+	protected override bool FindTargetForAction()
+	{
+		//on ne peut pas faire apparaitre le popup s'il y a 6 angles ou si lors de la création du dernier angle il n'y a pas 2 angles de 90° en face
+		
+		List<EltAngleBase> Angle = new List<EltAngleBase>();
+		Angle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltAngleBase>();
+		if (Angle.Count >= 6)
+		{
+			return false;
+		}
+
+		// Si lors de la création du dernier angle il n'y a pas 2 angles de 90° en face
+		if (Angle.Count >= 5)
+		{
+			// The last angle in the list is treated as the one created most recently.
+			EltAngleBase a1 = Angle[Angle.Count - 1];
+			EltAngleBase a2 = null;
+			
+			for(int i = 0; i < Angle.Count; i++)
+			{
+				if (Angle[i] != a1 && EqualUtil.AreSamePoint(Angle[i].m_Pnt, a1.m_Pnt))
+				{
+					a2 = Angle[i];
+					break;
+				}
+			}
+
+			if (a2 != null)
+			{
+				// Adding the two unit sides gives the bisector direction of each angle.
+				Vector2 newAngleLine = (a1.m_Seg1 + a1.m_Seg2);
+				Vector2 oldAngleLine = (a2.m_Seg1 + a2.m_Seg2);
+				
+				float outTest = MathUtil.GetAngle(newAngleLine, oldAngleLine, true );
+				// Bisectors within one degree of 180 point in opposite directions, so the two
+				// angles face each other at the shared vertex.
+				if ( Mathf.Abs(outTest - 180.0f) < 1.0f)
+				{
+					return true;
+				}
+				else return false;
+			}
+		}
+
+		return true;
+	}
+}

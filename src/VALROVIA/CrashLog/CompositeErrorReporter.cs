@@ -1,0 +1,48 @@
+using UnityEngine;
+using System;
+
+namespace VALROVIA.CrashLog {
+	public class CompositeErrorReporter: MonoBehaviour {
+		public static IGameInfoService GameInfoServiceInstance;
+		public static VALROVIA.Persistence.ISerializor<string> SerializorInstance;
+
+		private bool disabled = false;
+		public bool enabledInEditor = false;
+
+		void Start() {
+			this.RegisterErrorReporter();
+		}
+
+		void OnDestroy() {
+			if (disabled == false) {
+				this.UnregisterErrorReporter();
+			}
+		}
+
+		public void RegisterErrorReporter() {
+			Debug.Log("Registering VALROVIA Composite ErrorReporter");
+			// This API keeps a single handler, so registering replaces any earlier one and passing
+			// null clears it.
+			Application.RegisterLogCallback(new Application.LogCallback(CaptureLog));
+		}
+	
+
+		
+		public void UnregisterErrorReporter() {
+			Application.RegisterLogCallback(null);
+		}
+
+		void CaptureLog(string condition, string stacktrace, LogType type) {
+			if (disabled) {
+				return;
+			}
+			// Logs raised in the editor are dropped unless enabledInEditor is set.
+			if (enabledInEditor == false && Application.isEditor) {			
+				return;
+			}
+			
+			if (type == LogType.Exception) {
+			}
+		}
+	}
+}

@@ -23,7 +23,7 @@ public class ActCbSelectLength : ActCbSelectBase
     public ActCbSelectLength(EltBase _ELt, float _TimeLength, float _coef = 1)
     {
         m_Elt = _ELt;
-        ln = _TimeLength;
+        m_SelectionDuration = _TimeLength;
         m_coef = _coef;
     }
     void SetEltTransform() {
@@ -75,7 +75,7 @@ public class ActCbSelectLength : ActCbSelectBase
                 }
             };
 
-            ActionInterpolate ActIntE = new ActionInterpolate(InterpolateFct.Equations.CubicEaseIn, Big, Small, ln);
+            ActionInterpolate ActIntE = new ActionInterpolate(InterpolateFct.Equations.CubicEaseIn, Big, Small, m_SelectionDuration);
             ActIntE.m_UpdateValue += () =>
             {
                 if (m_Elt is EltLength) {
@@ -112,7 +112,7 @@ public class ActCbSelectLength : ActCbSelectBase
             Vector2 Dir = (Pt1 - Pt2).normalized;
             float Dist = (Pt1 - Pt2).magnitude;
 
-            ActionThunder ActTh = new ActionThunder(Center, (Pt1 + Pt2) / 2, ln);
+            ActionThunder ActTh = new ActionThunder(Center, (Pt1 + Pt2) / 2, m_SelectionDuration);
             ActTh.SetFadeOut(true, 0.3f);
             ActTh.SetSnapAlpha(0);
             ActTh.m_PlaySound = false;
@@ -142,7 +142,7 @@ public class ActCbSelectLength : ActCbSelectBase
         }
         else if ((m_Elt is EltAngleBase) && CbMgr.m_Inst.m_ContextMgr.m_ContextDefine && CbMgr.m_Inst.m_ContextMgr.m_LEltCurrentContext[0] is EltShapeBase) {
             Vector2 Center = ((EltShapeBase)CbMgr.m_Inst.m_ContextMgr.m_LEltCurrentContext[0]).GetFaceRct().center;
-            ActionThunder ActTh = new ActionThunder(Center, ((EltAngleBase)m_Elt).m_Pnt, ln);
+            ActionThunder ActTh = new ActionThunder(Center, ((EltAngleBase)m_Elt).m_Pnt, m_SelectionDuration);
             ActTh.SetFadeOut(true, 0.3f);
             ActTh.SetSnapAlpha(0);
             ActTh.m_PlaySound = false;
@@ -150,7 +150,7 @@ public class ActCbSelectLength : ActCbSelectBase
             ActTh.SetSnapTintColor(ActionThunder.GetColorRGBFromHSV(((EltAngleBase)m_Elt).GetHSVAngle(), 1f), false);
         }
 
-        m_ActP.AddAction(new ActionHightLightLengthOrAngle(m_Elt,ln/2));
+        m_ActP.AddAction(new ActionHightLightLengthOrAngle(m_Elt,m_SelectionDuration/2));
 
         
 

@@ -40,7 +40,7 @@ public class ActCbSweepLength : ActCbSelectBase {
 	public ActCbSweepLength( EltLength _StartLength, EltLength _DestLength) {
 		
 		m_DestLength = _DestLength;
-		ln = m_Duration;
+		m_SelectionDuration = m_Duration;
 	
 	    List<Vector2> StartLengthPts = new List<Vector2>();
 		StartLengthPts.Add(_StartLength.m_P1);
@@ -101,8 +101,8 @@ public class ActCbSweepLength : ActCbSelectBase {
 		
 		m_MovingPt = m_StartLenPt;
 		
-		// The timer starts here rather than in StartAction.
-		lm = Time.time;
+		// The timer starts here, and base.StartAction restarts it.
+		m_StartTime = Time.time;
 		
 		// generate a random easing for the animation
 		m_InterpType = GetRandomInterpFctType();
@@ -151,12 +151,12 @@ public class ActCbSweepLength : ActCbSelectBase {
 			return false;
 		}
 		
-		float ProgressTime = Time.time - lm;
-		// Past ln, m_CrtAngle keeps its last eased value, so the moving end holds its place until
-		// the timer ends.
-		if ( ProgressTime < ln) {
-			float TimeEase = Mathf.Repeat(Time.time - lm, ln);
-			m_CrtAngle = InterpolateFct.Interpol(m_InterpType, TimeEase,0,m_Angle,ln);
+		float ProgressTime = Time.time - m_StartTime;
+		// Past m_SelectionDuration, m_CrtAngle keeps its last eased value, so the moving end holds its
+		// place until the timer ends.
+		if ( ProgressTime < m_SelectionDuration) {
+			float TimeEase = Mathf.Repeat(Time.time - m_StartTime, m_SelectionDuration);
+			m_CrtAngle = InterpolateFct.Interpol(m_InterpType, TimeEase,0,m_Angle,m_SelectionDuration);
 		}
 		
 		// counter clockwise rotation

@@ -139,7 +139,7 @@ public class ActionBulleGoal : ActionBase {
         if (m_IsDroitier) {
             CenterPerso.x = ScreenMgr.ScreenStandard.GetSize().x * 0.2f;
         }
-        if (ScreenMgr.m_Ratio == ScreenMgr.Ratio.FourBythree) {
+        if (ScreenMgr.m_Ratio == ScreenMgr.RATIO.W4H3) {
             if (m_IsDroitier) {
                 CenterPerso.x = ScreenMgr.ScreenStandard.GetSize().x * 0.16f;
             }

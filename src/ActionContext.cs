@@ -166,11 +166,11 @@ public class ActionContext : ActionBase {
 	override public void EndAction() {
 		if (m_CircleMesh != null) {
 			LvInst.m_Inst.m_ActMgr.Add (new ActionHSVAlphaFadeOut(m_CircleMesh));
-			Destroy (m_ParticleCircle);
+			Object.Destroy (m_ParticleCircle);
 		}
 		if (m_ParticleLine != null) {
 			for (int i = 0; i < m_ParticleLine.Count; i++) {
-				Destroy (m_ParticleLine[i]);
+				Object.Destroy (m_ParticleLine[i]);
 			}
 			m_ParticleLine.Clear();
 			m_ParticleLine = null;
@@ -189,11 +189,11 @@ public class ActionContext : ActionBase {
 	override public void Abort() {
 		if (m_CircleMesh != null) {
 			LvInst.m_Inst.m_ActMgr.Add (new ActionHSVAlphaFadeOut(m_CircleMesh));
-			Destroy (m_ParticleCircle);
+			Object.Destroy (m_ParticleCircle);
 		}
 		if (m_ParticleLine != null) {
 			for (int i = 0; i < m_ParticleLine.Count; i++) {
-				Destroy (m_ParticleLine[i]);
+				Object.Destroy (m_ParticleLine[i]);
 			}
 			m_ParticleLine.Clear();
 			m_ParticleLine = null;

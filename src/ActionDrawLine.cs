@@ -1,5 +1,5 @@
 using UnityEngine;
-using InterpolateFct;
+using static InterpolateFct;
 
 /// <summary>
 /// Animates a line element being drawn from its first point toward its end over 0.3 seconds, hiding

@@ -1,5 +1,5 @@
 using UnityEngine;
-using InterpolateFct;
+using static InterpolateFct;
 
 /// <summary>
 /// Win screen: fades in a background, pops and rotates in a "play next" button, and plays a sound.

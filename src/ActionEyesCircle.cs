@@ -1,5 +1,5 @@
 using UnityEngine;
-using InterpolateFct;
+using static InterpolateFct;
 
 /// <summary>
 /// Shows a crosshair on a circle while it is in the current context, letting the player turn it by

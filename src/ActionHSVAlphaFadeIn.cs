@@ -1,5 +1,5 @@
 using UnityEngine;
-using InterpolateFct;
+using static InterpolateFct;
 
 /// <summary>
 /// Fades an HSV material's alpha from 0 to half over 0.3 seconds.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using InterpolateFct;
+using static InterpolateFct;
 
 /// <summary>
 /// Fades an HSV material's alpha from 1 to 0 over 0.3 seconds, then destroys the object.

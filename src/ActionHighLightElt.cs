@@ -43,7 +43,7 @@ public class ActionHighLightElt : ActionBase
 				m_ActS.AddAction(ActI);
 			}
 
-			if (m_Elt.GetState() == EltBase.State.Constructed || m_Elt.GetState() == EltBase.State.None)
+			if (m_Elt.GetState() == EltBase.State.Constructed)
 			{
 				ActionInterpolate ActI = new ActionInterpolate(InterpolateFct.Equations.Linear, 1f, 0.15f, 0.35f);
 				ActI.m_UpdateValue += delegate() {

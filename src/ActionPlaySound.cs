@@ -17,7 +17,7 @@ public class ActionPlaySound : ActionBase
 
     bool m_Started;
 
-    public ActionPlaySound(string _SoundName, float _Volume, float _WaitLength)
+    public ActionPlaySound(string _SoundName, float _Volume = 1f, float _WaitLength = 0f)
     {
         m_SoundName = _SoundName;
         m_WaitLength = _WaitLength;

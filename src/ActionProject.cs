@@ -382,7 +382,7 @@ public class ActionProjectAngleToLine : ActionBase
 			if ( m_EltPointSnapped != null && ltemp2 != m_EltPointSnapped )
 			{
 				SnappedPointChanged = true;
-				m_EltPointSnapped.m_SkinBase.SetIsStoned( false );
+				((SkinPntBase)m_EltPointSnapped.m_SkinBase).SetIsStoned( false );
 			}
 			else
 				SnappedPointChanged = false;
@@ -411,10 +411,10 @@ public class ActionProjectAngleToLine : ActionBase
 					m_Snapped = true;
 
 					// The dragged angle's own vertex is never marked as stoned.
-					if ( m_EltPointSnapped.m_SkinBase.GetIsStoned() == false 
+					if ( ((SkinPntBase)m_EltPointSnapped.m_SkinBase).GetIsStoned() == false 
 						 && !EqualUtil.AreSamePoint( m_EltPointSnapped.m_Pos, m_DragAngle.m_Pnt, 0.001f ) )
 					{
-						m_EltPointSnapped.m_SkinBase.SetIsStoned( true );
+						((SkinPntBase)m_EltPointSnapped.m_SkinBase).SetIsStoned( true );
 						LvInst.m_Inst.m_ActMgr.Add( new ActionPntIsStoned(ltemp2) );
 					}
 
@@ -620,7 +620,7 @@ public class ActionProjectAngleToLine : ActionBase
 	public void DragEnd(MouseUtil.Evt _Evt)
 	{
 		if ( m_EltPointSnapped != null)
-			m_EltPointSnapped.m_SkinBase.SetIsStoned( false );
+			((SkinPntBase)m_EltPointSnapped.m_SkinBase).SetIsStoned( false );
 
 		if (m_MacComputed )
 			LvInst.m_Inst.m_ELtGraphMgr.m_CCmgr.m_ComputeCollision++;

@@ -51,7 +51,7 @@ public class ActionShowTexture : ActionBase
         Create(_Pos, _Pos, _Zoom, _Tex, _MvtDuration, _TextColor);
     }
 
-    public ActionShowTexture(Rect _WhereStart, Rect _WhereEnd, Texture2D _Tex, float _MvtDuration, Color _TextColor)
+    public ActionShowTexture(Rect _WhereStart, Rect _WhereEnd, Texture2D _Tex, float _MvtDuration, Color _TextColor = default(Color))
     {
         Vector2 _PosStart = new Vector2(_WhereStart.x, _WhereStart.y);
         Vector2 _ZoomStart = new Vector2(_WhereStart.width / _Tex.width, _WhereStart.height / _Tex.height);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VALROVIA;
-using VALROVIA.Analytics;
 
 /// <summary>
 /// Audio player.
@@ -65,7 +64,7 @@ public class AudioPlayer : MonoBehaviour
 	/// </summary>
 	void AdjustVolume()
 	{
-		if(m_AudioType == GOMusicMgr.AudioVolumeType.MUSIC)
+		if(m_AudioType == GOMusicMgr.AudioVolumeType.Music)
 		{
 			Source.volume = m_Volume * GOMusicMgr.m_MusicVol;
 		}

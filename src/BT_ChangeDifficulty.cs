@@ -62,9 +62,9 @@ public class BT_ChangeDifficulty : MonoBehaviour
 
     public void ChangeMode(PlPlayerStatus.Difficulty _diff)
     {
-        // Changes are taken only in the Profile menu, and choosing the current difficulty again
+        // Changes are taken only in the Select state, and choosing the current difficulty again
         // does nothing.
-        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.Menu.Profile)
+        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.State.Select)
             return;
 
         if (PlPlayerMgr.m_CurrentPlayer.m_ChoiceDifficulty == _diff)

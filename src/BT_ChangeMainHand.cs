@@ -15,8 +15,8 @@ public class BT_ChangeMainHand : MonoBehaviour
 
     void OnMouseUpAsButton()
     {
-        // The hand choice can be toggled only in the Profile menu.
-        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.Menu.Profile) 
+        // The hand choice can be toggled only in the Select state.
+        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.State.Select) 
             return;
         
         PlPlayerMgr.m_CurrentPlayer.m_ChoiceRightHanded = !PlPlayerMgr.m_CurrentPlayer.m_ChoiceRightHanded;

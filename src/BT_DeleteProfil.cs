@@ -12,7 +12,7 @@ public class BT_DeleteProfil : MonoBehaviour
 	void OnMouseUpAsButton () 
     {
         // The cast assumes the current scene is ScMenuEditProfile.
-        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.Menu.Profile)
+        if (ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.State.Select)
             return ;
         ((ScMenuEditProfile)ScBase.m_ScBaseInst).OnClickButtonDestroy();
 	}

@@ -11,7 +11,7 @@ public class BT_Quit : MonoBehaviour
         }
 
         // Quit only asks for confirmation from the main menu state.
-        if (ScIntro.m_Inst.m_State == ScIntro.State.MM)
+        if (ScIntro.m_Inst.m_State == ScIntro.State.Intro)
         {
             ScIntro.m_Inst.OnApplicationQuitConfirm();
         }

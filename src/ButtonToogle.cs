@@ -69,7 +69,7 @@ public class ButtonToogle : Button
 
         myRct.width = GetRect().width - myRct.width;
         myRct.x = GetRect().xMax - myRct.width;
-        FontMgr.GUILabel(GUIUtil.AdaptToScreenR(GeometryUtil.ZoomRect(myRct, 0.8f)), m_BtName, FontMgr.eFontSize.Normal, TextAnchor.MiddleCenter, false, true);
+        FontMgr.GUILabel(GUIUtil.AdaptToScreenR(GeometryUtil.ZoomRect(myRct, 0.8f)), m_BtName, 2, TextAnchor.MiddleCenter, false, true);
     }
 
     static Int32 m_NbrBtToggle = 0;

@@ -308,7 +308,7 @@ public class ButtonValue<T> : Button
     /// This is an unboxing cast, so the object's runtime type must match T exactly. For example, an
     /// int cannot become a long here.
     /// </summary>
-    private T Encode(Object _obj)
+    private T Encode(System.Object _obj)
     {
         return (T)_obj;
     }

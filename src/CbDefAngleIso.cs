@@ -199,7 +199,7 @@ public class CbDefAngleIso : CbDefShape
 						CbDefBk.m_LActThA.Add( actThA );
 						
 						HpMgr.NotifyRuleExecuted("Iso_Angle" , EltBase.GetLEltFromAElt( new EltBase[]{ _LNode[_LNode.Count - 1].m_Elt , _LNode[_LNode.Count - 2].m_Elt } ), newFace );
-						if( LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HPState.Follow )
+						if( LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HpMgrState.HpPlay )
 							LvInst.m_Inst.m_HpMgr.m_Player.ValidateRule( "Iso_Angle" , new EltBase[] {newFace} );
 					}
 				}

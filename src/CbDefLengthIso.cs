@@ -238,8 +238,8 @@ public class CbDefLengthIso : CbDefShape
 								GOMusicMgr.PlayClip2D("Sounds/Gameplay/win-win-double-long", 1.0f, false);
 								
 								HpMgr.NotifyRuleExecuted("Iso_Length" , EltBase.GetLEltFromAElt(new EltBase[] {_LNode[_LNode.Count - 1].m_Elt, _LNode[_LNode.Count - 2].m_Elt}), newFace);
-								// In Follow state, the player is also told the rule was validated.
-								if( LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HPState.Follow )
+								// In HpPlay state, the player is also told the rule was validated.
+								if( LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HpMgrState.HpPlay )
 									LvInst.m_Inst.m_HpMgr.m_Player.ValidateRule( "Iso_Length" , new EltBase[] {newFace} );
 							}
 						}

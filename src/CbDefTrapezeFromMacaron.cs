@@ -157,9 +157,9 @@ public class CbDefTrapezeFromMacaron:CbDefShape
 			if(bValidate)
 			{
 				HpMgr.NotifyRuleExecuted("Trapez_Macaron",EltBase.GetLEltFromAElt(new EltBase[]{_LNode[_LNode.Count - 1].m_Elt, _LNode[_LNode.Count - 2].m_Elt}), shapeFromCombo);			
-				// Rule validation on the player happens only while HpMgr is enabled, after the
+				// Rule validation on the player happens only in HpPlay state, after the
 				// rule is reported.
-				if(LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HpState.Enable)
+				if(LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HpMgrState.HpPlay)
 				{
 					LvInst.m_Inst.m_HpMgr.m_Player.ValidateRule("Trapez_Macaron",new EltBase[1]{shapeFromCombo});
 				}

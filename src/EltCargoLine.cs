@@ -1,4 +1,3 @@
-using Assets.ABaseToBePortable.Color;
 using UnityEngine;
 using System.Collections.Generic;
 using MiniJSON;

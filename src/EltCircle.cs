@@ -11,7 +11,7 @@ public class EltCircle : EltBase
 
     public EltCircle() { }
 	//constructeur
-    public EltCircle(Vector2 _Center, Vector2 _FirstPntOnCircle,  State _State)
+    public EltCircle(Vector2 _Center, Vector2 _FirstPntOnCircle,  State _State = State.Constructed)
     {
         m_Center = _Center;
         m_FirstPntOnCircle = _FirstPntOnCircle;

@@ -585,7 +585,7 @@ public class EltGraphMgr
 			
 			InitShapeProperties();
 
-			if(LvInst.m_Inst.m_HpMgr.m_HpState == LevelHpLineColor.HpState.Player)
+			if(LvInst.m_Inst.m_HpMgr.m_HpState == HpMgr.HpMgrState.HpPlay)
 				LvInst.m_Inst.m_HpMgr.m_Player.UpdateRuleDone();
 		}
 		
@@ -669,7 +669,7 @@ public class EltGraphMgr
 	/**
 	 * Find the element if it already exist and return the element
 	 */
-	public bool FindIfEltAlreadyExist(EltBase _Elt, SnapMgr.AcceptSnap _AcceptedState)
+	public bool FindIfEltAlreadyExist(EltBase _Elt, SnapMgr.AcceptSnap _AcceptedState = SnapMgr.AcceptSnap.All)
 	{
 		List<EltBase> LEltBase = GetFullElements();
 		for(int i =0; i <LEltBase.Count; ++i)

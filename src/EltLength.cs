@@ -64,7 +64,7 @@ public class EltLength : EltBase
 
     public override void CreateSkin()
     {
-        m_SkinBase = SkinMgr.Inst.GetNewSkinLength() as SkinBase;
+        m_SkinBase = SkinMgr.Inst.GetNewSkinLength() as SkinEltBase;
         m_SkinBase.m_Elt = this;
     }
 
@@ -142,7 +142,7 @@ public class EltLength : EltBase
             ShapeMgr.Inst.CreateRibbonMeshFromSkin((SkinLineBase)m_SkinBase);
 
             float z = LvInst.m_Inst.m_EltLayerMgr.GetDefaultLayer(this);
-            (m_SkinBase as SkinBase).SetEltMeshLayer(z);
+            (m_SkinBase as SkinEltBase).SetEltMeshLayer(z);
 
             // Runs after the mesh is built so that the state texture is applied to it.
             SetSkinColor(Color.black); // force la mise a jour des textures

@@ -11,7 +11,7 @@ public class EltLine : EltLineBase
     {
     }
 
-    public EltLine(Vector2 _P1, Vector2 _P2, State _State) : base(_P1, _P2, _State)
+    public EltLine(Vector2 _P1, Vector2 _P2, State _State = State.Constructed) : base(_P1, _P2, _State)
     {
     }
 

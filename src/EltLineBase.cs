@@ -36,7 +36,7 @@ public class EltLineBase : EltBase
         // leave the old skin behind.
         DestroySkin();
 
-        m_SkinBase = SkinMgr.Inst.GetNewSkinLine() as SkinBase;
+        m_SkinBase = SkinMgr.Inst.GetNewSkinLine() as SkinEltBase;
         m_SkinBase.m_Elt = this;
     }
 

@@ -11,7 +11,7 @@ public class EltLineHalf : EltLineBase
     {
     }
 
-    public EltLineHalf(Vector2 _P1, Vector2 _P2, State _State) : base(_P1, _P2, _State)
+    public EltLineHalf(Vector2 _P1, Vector2 _P2, State _State = State.Constructed) : base(_P1, _P2, _State)
     {
         if (!(m_SkinBase is SkinLineBase))
         {

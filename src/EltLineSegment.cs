@@ -12,7 +12,7 @@ public class EltLineSegment : EltLineBase
     {
     }
 
-    public EltLineSegment(Vector2 _P1, Vector2 _P2, State _State) : base(_P1, _P2, _State)
+    public EltLineSegment(Vector2 _P1, Vector2 _P2, State _State = State.Constructed) : base(_P1, _P2, _State)
     {
     }
 

@@ -17,7 +17,7 @@ public class EltPoint : EltBase {
         ((SkinPntBase)m_SkinBase).SetState(State.Constructed);
     }
 
-    public EltPoint(Vector2 _Pos, State _State) {
+    public EltPoint(Vector2 _Pos, State _State = State.Constructed) {
         m_Pos = _Pos;
         m_State = _State;
         CreateSkin();

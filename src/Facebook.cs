@@ -1,5 +1,4 @@
 using UnityEngine;
-using VALROVIA.Analytics;
 
 public class Facebook
 {

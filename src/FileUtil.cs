@@ -55,7 +55,7 @@ public class FileUtil
 		return datas;
 	}
 
-	public static T LoadJson<T>(JSONInter<T> _decodeur, string _path, bool _interne)
+	public static T LoadJson<T>(JSONInter<T> _decodeur, string _path, bool _interne = true)
 		where T : new()
 	{
 

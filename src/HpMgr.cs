@@ -79,7 +79,7 @@ public class HpMgr
 		// only in Play mode while help is active.
 		if(Application.isEditor && !PrefMgr.m_ProdVersion)
 		{
-			if(m_LvInst.m_Mode == ScPlayLevel.ModeScPlayLevel.Play && m_Active)
+			if(m_LvInst.m_Mode == LvInst.Mode.Play && m_Active)
 			{
 				Vector2 PosHelpMode = new Vector2(0.9f,0.9f);
 				Vector2 SizeHelpMode = new Vector2(80f,80f);
@@ -359,7 +359,7 @@ public class HpMgr
             if (IsTooMuch)
             {
                 //Compute Ecart entre start et normal position
-                Vector3 StartPosition = this.m_BageStart.transform.position;
+                Vector3 StartPosition = m_BageStart.transform.position;
                 Vector3 LastNormalPosition = NewPos;
                 LastNormalPosition.z = StartPosition.z;
 
@@ -371,7 +371,7 @@ public class HpMgr
 
                 for (int iGoal = 0; iGoal < m_LBage.Count; iGoal++)
                 {
-                    Vector3 PositionGoal = this.m_BageStart.transform.position + new Vector3(EcartBtmDistance * iGoal * m_BadgeSensInc, 0f, 0f);
+                    Vector3 PositionGoal = m_BageStart.transform.position + new Vector3(EcartBtmDistance * iGoal * m_BadgeSensInc, 0f, 0f);
                     PositionGoal.z = m_LBage[iGoal].transform.position.z;
                     m_LBage[iGoal].transform.position = PositionGoal;
 

@@ -114,7 +114,7 @@ public class InputRuleMgr
 		{
 			SetFuncMode(Mode.Select);
 
-			Button.SetDragable(m_BtMode, true);
+			Button.SetDragable(m_BtMode, true, true);
 
 			MonoSingleton<ButtonMgr>.Instance.AddButton(m_BtMode);
 		}

@@ -25,7 +25,7 @@ public class LevelPtoBk{
     /// Appends to the existing list without clearing it, so loading the same directory twice leaves
     /// duplicate entries.
     /// </summary>
-    public void LoadListLevel(string _pathDir,bool _interne){
+    public void LoadListLevel(string _pathDir,bool _interne = true){
         List<LevelPto> ltemp=new List<LevelPto>();
         ltemp = FileUtil.LoadJsonDirectory(new LevelPto(), _pathDir, _interne);
         m_LLevelPto.AddRange(ltemp);

@@ -855,9 +855,9 @@ public class Polydex
 			for (int lslvli = 0; lslvli < chapStat.m_LStatus.Count; lslvli++)
 			{
 				LevelStatus LS = chapStat.m_LStatus[ lslvli ] ;
-				// Only levels known to BT_Level with a state other than NONE give badges.
+				// Only levels known to BT_Level with a state other than Closed give badges.
 				if ( BT_Level.m_DLevelState.ContainsKey( LS.m_ID )==false )continue;
-				if ( BT_Level.m_DLevelState[LS.m_ID] == BT_Level.ST.NONE  ) continue;
+				if ( BT_Level.m_DLevelState[LS.m_ID] == BT_Level.LvState.Closed  ) continue;
 				AddLevelBadge( LS , chapPto );
 			}
 		}

@@ -63,7 +63,7 @@ public class RlLinePerp : RlBase
 				}
 				// Dragging updates the preview end only when the hovered point differs from the
 				// base point, so the preview never collapses to zero length.
-				if(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove && IsValidPnt(out pnt,
+				if(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove && IsValidPnt(ref pnt,
 				                                                                                  RlMgr.m_MouseUtil.m_CurrentEvt.m_RealPos,60) && pnt != m_P1)
 				{
 					m_P2 = pnt;

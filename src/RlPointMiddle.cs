@@ -58,7 +58,7 @@ public class RlPointMiddle : RlBase
 						
 					}
 				}
-				if(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove && IsValidPnt(out pnt,
+				if(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove && IsValidPnt(ref pnt,
 				                                                                                  RlMgr.m_MouseUtil.m_CurrentEvt.m_RealPos,60) && pnt != P1)
 				{
 					P2 = pnt;

@@ -1,13 +1,7 @@
-using EditorObject;
-using LD.Level;
-using LD.Chapter;
-using LD.Prune;
-using LD.Graph;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using LD.Elements;
 using UnityEngine;
 
 public class ScEditor : ScBase
@@ -133,7 +127,7 @@ public class ScEditor : ScBase
         m_Menu.AddButton(bt);
 
 
-        ButtonMenu bts = new ButtonMenu("Action");
+        ButtonMenu bts = new ButtonMenu("Action", Vector2.zero, Vector2.zero);
         m_Menu.AddButton(bts);
 
         Button BtPntMini = new Button("PntMini");
@@ -651,8 +645,8 @@ public class ScEditor : ScBase
 
 
             }
-            // Same pattern for theorems: Length is the count and is not listed itself.
-            for (int i = 0; i < (int)CbInputMgr.Theorem.Length; i++)
+            // Same pattern for theorems: NbMax is the count and is not listed itself.
+            for (int i = 0; i < (int)CbInputMgr.Theorem.NbMax; i++)
             {
                 string name = ((CbInputMgr.Theorem)i).ToString();
                 bool val = false;

@@ -573,7 +573,7 @@ public class ScIntro : ScBase
 		m_Question.OnGUI();
 	}
 
-	public static void OpenUrl(string _url, string _title, bool _forceNewPage)
+	public static void OpenUrl(string _url, string _title = "", bool _forceNewPage = false)
 	{		
 		Application.OpenURL(_url);		
 	}

@@ -90,7 +90,7 @@ public class ScLevelPorte : ScBase
             if (MouseFinger.TestButtonUp(GUIUtil.AdaptRealToScreen(m_Rct), true) == true && MouseUtil.Inst.GetStandardYMagnitude() < 2.0f)
             {
                 ChapterMgr.m_Inst.SetCurrentChapter(m_ChapterPto);
-                ScBase.GetScBase().LoadLevel("ScMenuLevel", true);
+                ScBase.m_ScBaseInst.LoadLevel("ScMenuLevel", true);
             }
         }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SampleClassLibrary;
 
 /// <summary>
 /// Swipeable avatar carousel: 6 slots showing the avatars around position m_T, with inertia and

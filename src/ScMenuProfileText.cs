@@ -153,7 +153,7 @@ public class ScMenuProfileText
 	// Update is called once per frame
 	public void Update()
 	{
-		if(ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.Menu.Text)
+		if(ScMenuEditProfile.m_WhichMenu != ScMenuEditProfile.State.Select)
 			return;
 	
 		UpdateKeyBoard();
@@ -375,7 +375,7 @@ public class ScMenuProfileText
 			Rect	R = m_LRKey[i] ;
 			// Moves the label up by 2% of its y, so lower rows move further.
 			R.y = R.y * 0.98f;
-			FontMgr.GUILabel(R, k, FontMgr.Type.Font1, TextAnchor.MiddleCenter);
+			FontMgr.GUILabel(R, k, 1, TextAnchor.MiddleCenter);
 		}
 	}
 	

@@ -354,8 +354,7 @@ public class ScWorldMap : ScBase
 
         foreach (BT_Level bt in LAllMapLevel)
         {
-            // Unknown-state buttons are left out, so they never fade.
-            if (bt != null && bt.m_State != BT_Level.LvState.Unknown)
+            if (bt != null)
             {
                 if (bt.m_CurrentChapterNumber == _chapter)
                 {
@@ -424,7 +423,7 @@ public class ScWorldMap : ScBase
            
             ComputeAllLevelOfChapter(chap, c, LchapPto);
 
-            // True here means no button in this chapter had a known state, so the chapter is still
+            // True here means every button in this chapter is closed, so the chapter is still
             // hidden.
             m_ShowAficionados[c] = m_ShowCloud;
 
@@ -919,7 +918,7 @@ public class ScWorldMap : ScBase
 
                 Lgo.Add(tmp.gameObject);                
                 
-                if(tmp.m_State != BT_Level.LvState.Unknown)
+                if(tmp.m_State != BT_Level.LvState.Closed)
                 {
                     m_ShowCloud = false;
                 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SkinFxMeshBehaviour : SkinMeshEltBaseBehaviour
 {
-    public FxTrail m_Trail;
+    public FxTrail2 m_Trail;
     private Renderer m_Renderer;
 
     private bool m_Init = false;
@@ -11,7 +11,7 @@ public class SkinFxMeshBehaviour : SkinMeshEltBaseBehaviour
 
     void Awake()
     {
-        m_Trail = GetComponent<FxTrail>();
+        m_Trail = GetComponent<FxTrail2>();
         m_Renderer = gameObject.GetComponent<Renderer>();
     }
 

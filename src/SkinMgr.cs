@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Framework.Core;
-
 /// <summary>
 /// Lazily created singleton that holds one prototype skin per element kind for the current style;
 /// callers get clones of these prototypes.

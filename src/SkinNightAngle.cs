@@ -1,6 +1,4 @@
 using UnityEngine;
-using ContextSolver;
-using ContextSolver.Descriptors;
 
 /// <summary>
 /// Night skin for angles: picks a mesh texture by state and by the angle value.
@@ -22,7 +20,7 @@ public class SkinNightAngle : SkinEltBase
 			angle_temp = (m_Elt as EltAngleBase).m_AngleValue;
 		}
 		// Tint is reset to white so a previous state's colour does not linger.
-		qn = Color.white;
+		m_Color = Color.white;
 		switch(_State)
 		{
 			case EltBase.State.Starter:

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ContextSolver;
-using ContextSolver.Descriptors;
 
 /// <summary>
 /// Night length skin: a ribbon between the two length endpoints, textured by state.
@@ -83,7 +81,7 @@ public class SkinNightLength : SkinLengthBase
 	{
 		float oldWidth = m_Width;
 		m_State = _State;
-		qn = Color.white;
+		m_Color = Color.white;
 		switch(_State)
 		{
 				

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ContextSolver;
-using ContextSolver.Descriptors;
 using System.Linq;
 
 /// <summary>
@@ -103,10 +101,10 @@ public class SkinNightLine : SkinLineBase
 	public override void SetSkinInfoFromState(EltBase.State _State)
 	{
 		float oldWidth = m_WidthBase;
-		qo = _State;
+		m_State = _State;
 		// Default base width 5; only targets are doubled to 10.
 		m_WidthBase = 5f;
-		qn = Color.white;
+		m_Color = Color.white;
 		
 		switch(_State)
 		{
@@ -134,7 +132,7 @@ public class SkinNightLine : SkinLineBase
 				m_Material = MaterialMgr.Instance.m_Constructed.m_Mat;
 				break;
 			case EltBase.State.Starter:
-				qn.a = 0.25f;
+				m_Color.a = 0.25f;
 				m_PatchLength = m_MatBrancheMorte.mainTexture.width / 4 ;
 				m_Material = MaterialMgr.Instance.m_MatStarter.m_Mat;
 				break;

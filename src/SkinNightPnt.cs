@@ -1,6 +1,4 @@
 using UnityEngine;
-using ContextSolver;
-using ContextSolver.Descriptors;
 using System.Linq;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ContextSolver;
-using ContextSolver.Descriptors;
 
 /// <summary>
 /// Picmin length skin: a snake ribbon with a fixed width for every state.
@@ -66,7 +64,7 @@ public class SkinPicminLength : SkinLengthBase
 		m_Width = 10.0f;
 		
 		m_Material = m_MatSnake;
-		qo = _State;
+		m_State = _State;
 		
 		// True only the first time, going from 20 to 10.
 		m_WidthHasChanged = oldWidth != m_Width;

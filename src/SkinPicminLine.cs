@@ -1,6 +1,4 @@
 using UnityEngine;
-using ContextSolver;
-using ContextSolver.Descriptors;
 
 /// <summary>
 /// Picmin line skin: branch materials by state, targets drawn thicker.
@@ -73,7 +71,7 @@ public class SkinPicminLine : SkinLineBase
 	public override void SetSkinInfoFromState(EltBase.State _State)
 	{
 		float oldWidth = m_Width;
-		qo = _State;
+		m_State = _State;
 		// Default 5; targets override to 10, and unlisted states keep the old material.
 		m_Width = 5f;
 		switch(_State)

@@ -1,7 +1,5 @@
 using UnityEngine;
 
- using Framework.Core;
-
 /// <summary>
 /// Point skin base; tracks logical state, the stoned flag and a visual state, restarting a timer
 /// whenever any of them changes.

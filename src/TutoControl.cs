@@ -1,5 +1,4 @@
 using UnityEngine;
-using CbProtocol;
 using System.Collections.Generic;
 
 //---------------------------------------------------------------------------------------------------

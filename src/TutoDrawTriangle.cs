@@ -151,17 +151,17 @@ class TutoDrawTriangle : TutoControl
 			{
 			case StateMove.Line1:
 				{
-					m_P1.m_SkinBase.SetIsStoned(true);
+					((SkinPntBase)m_P1.m_SkinBase).SetIsStoned(true);
 					LvInst.m_Inst.m_ActMgr.Add(new ActionPntIsStoned(m_P1));
 				}break;
 			case StateMove.Line2:
 				{
-					m_P2.m_SkinBase.SetIsStoned(true);
+					((SkinPntBase)m_P2.m_SkinBase).SetIsStoned(true);
 					LvInst.m_Inst.m_ActMgr.Add(new ActionPntIsStoned(m_P2));
 				}break;
 			case StateMove.Line3:
 				{
-					m_P3.m_SkinBase.SetIsStoned(true);
+					((SkinPntBase)m_P3.m_SkinBase).SetIsStoned(true);
 					LvInst.m_Inst.m_ActMgr.Add(new ActionPntIsStoned(m_P3));
 				}break;
 			default:break;
@@ -208,9 +208,9 @@ class TutoDrawTriangle : TutoControl
 	/// </summary>
 	protected void DisableStonedPoint()
 	{
-		m_P1.m_SkinBase.SetIsStoned(false);
-		m_P2.m_SkinBase.SetIsStoned(false);
-		m_P3.m_SkinBase.SetIsStoned(false);
+		((SkinPntBase)m_P1.m_SkinBase).SetIsStoned(false);
+		((SkinPntBase)m_P2.m_SkinBase).SetIsStoned(false);
+		((SkinPntBase)m_P3.m_SkinBase).SetIsStoned(false);
 	}
 
 	protected override void SetInGameMode()

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using SnapMgr = EltBase.SnapMngr;
-
 /// <summary>
 /// Tutorial that first drags from the first point to the second, then traces a circle around the
 /// first point through the second. The two points are the first two non-target points in graph

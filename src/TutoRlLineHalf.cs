@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SnapMgr = EltBase.SnapMngr;
-
 /// <summary>
 /// Tutorial that drags along two lines, from m_P1 past m_P2 and then from m_P3 past m_P4, to extend
 /// each line.

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using SnapMgr = EltBase.SnapMngr;
-
 /// <summary>
 /// Tutorial that first taps m_P2 while it is minimized, then drags from m_P1 to m_P2 to draw a
 /// segment. Points are the first two EltPoints in graph order, targets included.

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using SnapMgr = EltBase.SnapMngr;
-
 /// <summary>
 /// Swipe demo between fixed GUI positions with no objective text. FindTargetForAction always
 /// returns true, so the demo keeps repeating.

@@ -39,9 +39,9 @@ public class UndoMgr
 		m_BtUndo.m_Texture = (Texture2D)Resources.Load("Std/Tex/Button2/ArrowLeft");
 		m_BtRedo.m_Texture = (Texture2D)Resources.Load("Std/Tex/Button2/ArrowRight");
 
-		// Buttons are created in every mode but registered only for swipe-laser input outside
-		// Porte mode.
-		if(LvInst.m_Inst.m_InputMode == LvInst.InputMode.SwipeLaser && m_LvInst.m_Mode != LvInst.Mode.Porte)
+		// Buttons are created in every mode but registered only for rule input outside Porte
+		// mode.
+		if(LvInst.m_Inst.m_InputMode == LvInst.InputMode.Rule && m_LvInst.m_Mode != LvInst.Mode.Porte)
 		{
 			MonoSingleton<ButtonMgr>.Instance.AddButton(m_BtUndo);
 			MonoSingleton<ButtonMgr>.Instance.AddButton(m_BtRedo);
@@ -167,7 +167,7 @@ public class UndoMgr
 			m_LCoinsGain.Add(0);
 			m_CrtCoinsGain = 0;
 
-			if(m_LvInst.m_State == LvInst.State.Playing)
+			if(m_LvInst.m_State == LvInst.State.Started)
 			{
 				m_LvInst.m_MoveCounter++;
 			}

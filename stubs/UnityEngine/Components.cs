@@ -1,0 +1,214 @@
+// Stand-in for the engine: renderers, cameras, texts, particles, audio, animation and colliders as plain holders.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class Renderer : Component
+    {
+        Material m_Material;
+        public bool enabled = true;
+        public Material material
+        {
+            get { return this.m_Material ?? (this.m_Material = new Material()); }
+            set { this.m_Material = value; }
+        }
+        public Material sharedMaterial { get { return this.material; } set { this.material = value; } }
+        public Material[] materials { get { return new[] { this.material }; } set { this.m_Material = value.Length > 0 ? value[0] : null; } }
+        public int sortingOrder;
+        public bool isVisible { get { return this.enabled && this.gameObject.activeInHierarchy; } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        readonly List<Vector3> m_Positions = new List<Vector3>();
+        public bool useWorldSpace = true;
+        public void SetVertexCount(int count)
+        {
+            while (this.m_Positions.Count < count) this.m_Positions.Add(Vector3.zero);
+            if (this.m_Positions.Count > count) this.m_Positions.RemoveRange(count, this.m_Positions.Count - count);
+        }
+        public void SetPosition(int index, Vector3 position) { this.m_Positions[index] = position; }
+        public void SetWidth(float start, float end) { }
+        public void SetColors(Color start, Color end) { }
+    }
+    public class TrailRenderer : Renderer
+    {
+        public float time;
+        public float startWidth;
+        public float endWidth;
+    }
+    public class MeshFilter : Component
+    {
+        public Mesh mesh = new Mesh();
+        public Mesh sharedMesh { get { return this.mesh; } set { this.mesh = value; } }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return GameObject.Find("Main Camera").GetComponent<Camera>(); } }
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public float depth;
+        public float fieldOfView = 60f;
+        public Color backgroundColor;
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        public int cullingMask = -1;
+        public void Render() { }
+        /// <summary>Orthographic: the screen's height spans 2 * orthographicSize world units, centred on the camera.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unit = 2f * this.orthographicSize / Screen.height;
+            Vector3 c = this.transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z + p.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 p) { return this.ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float unit = 2f * this.orthographicSize / Screen.height;
+            Vector3 c = this.transform.position;
+            return new Vector3((p.x - c.x) / unit + Screen.width / 2f, (p.y - c.y) / unit + Screen.height / 2f, p.z - c.z);
+        }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public int fontSize;
+        public float characterSize = 1f;
+        public TextAnchor anchor;
+        public Font font;
+    }
+
+    public class GUIElement : Behaviour
+    {
+        /// <summary>Legacy GUI placement: the transform's x, y in viewport units plus the pixel inset; the size is the scale times the screen plus the inset's.</summary>
+        public Rect GetScreenRect()
+        {
+            Rect inset = this is GUITexture t ? t.pixelInset : new Rect();
+            Vector3 p = this.transform.position, s = this.transform.localScale;
+            return new Rect(p.x * Screen.width + inset.x, p.y * Screen.height + inset.y, s.x * Screen.width + inset.width, s.y * Screen.height + inset.height);
+        }
+        public bool HitTest(Vector3 screenPosition) { return this.GetScreenRect().Contains(new Vector2(screenPosition.x, screenPosition.y)); }
+    }
+    public class GUITexture : GUIElement
+    {
+        public Texture texture;
+        public Color color = Color.gray;
+        public Rect pixelInset;
+    }
+    public class GUIText : GUIElement
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public int fontSize;
+        public Font font;
+        public Vector2 pixelOffset;
+        public TextAnchor anchor;
+        public Material material = new Material();
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float startSpeed;
+        public float startSize;
+        public float startLifetime;
+        public Color startColor = Color.white;
+        public float emissionRate;
+        public float playbackSpeed = 1f;
+        public bool loop;
+        public bool enableEmission = true;
+        public bool isPlaying { get; private set; }
+        public int particleCount { get; private set; }
+        public void Play() { this.isPlaying = true; }
+        public void Stop() { this.isPlaying = false; }
+        public void Clear() { this.particleCount = 0; }
+        public void Emit(int count) { this.particleCount += count; }
+    }
+    public class ParticleEmitter : Component
+    {
+        public bool emit;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float m_PlayingUntil = -1f;
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        /// <summary>Playing for the clip's length (0 for a placeholder); nothing is heard.</summary>
+        public void Play() { this.m_PlayingUntil = Time.time + (this.clip == null ? 0f : this.clip.length); }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { this.m_PlayingUntil = -1f; }
+        public bool isPlaying { get { return this.m_PlayingUntil >= Time.time || (this.loop && this.m_PlayingUntil >= 0f); } }
+    }
+
+    public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+    public class AnimationState
+    {
+        public string name;
+        public float speed = 1f;
+        public float time;
+        public float normalizedTime;
+        public float length;
+        public bool enabled;
+        public WrapMode wrapMode;
+    }
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        int m_PlayingFrame = -1;
+        public AnimationClip clip;
+        public WrapMode wrapMode;
+        public bool playAutomatically = true;
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (!this.m_States.TryGetValue(name, out AnimationState s)) this.m_States[name] = s = new AnimationState { name = name };
+                return s;
+            }
+        }
+        public void AddClip(AnimationClip c, string name) { this[name].length = c == null ? 0f : c.length; }
+        public void RemoveClip(string name) { this.m_States.Remove(name); }
+        /// <summary>A clip plays for one frame.</summary>
+        public bool Play() { this.m_PlayingFrame = Time.frameCount; return true; }
+        public bool Play(string name) { return this.Play(); }
+        public void CrossFade(string name) { this.Play(); }
+        public void Stop() { this.m_PlayingFrame = -1; }
+        public bool isPlaying { get { return this.m_PlayingFrame >= 0 && Time.frameCount - this.m_PlayingFrame <= 1; } }
+        public bool IsPlaying(string name) { return this.isPlaying; }
+    }
+    public struct AnimatorStateInfo { public float normalizedTime; }
+    public class Animator : Behaviour
+    {
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = 1f }; }
+        public void SetTrigger(string name) { }
+        public void Play(string name) { }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        public Vector3 center;
+    }
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 position;
+        public float mass = 1f;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public void AddForce(Vector3 force) { this.velocity += force; }
+    }
+}

@@ -36,6 +36,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
+        RenderTexture() : this(64, 64, 0) { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth) { }

@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<AsyncOperation> s_Async = new List<AsyncOperation>();
         static string s_PendingScene;
         static int s_FillDepth;
+        static List<MonoBehaviour> s_Deferred;
 
         /// <summary>Builds a scene by name (the player's scene table); false for an unknown name.</summary>
         public static Func<string, bool> SceneBuilder;
@@ -78,7 +79,11 @@ namespace UnityEngine
         internal static void Added(Component c)
         {
             GameObject go = c.gameObject;
-            if (c is MonoBehaviour mb && !go.m_IsAsset && go.activeInHierarchy) Awake(mb);
+            if (c is MonoBehaviour mb && !go.m_IsAsset && go.activeInHierarchy)
+            {
+                if (s_Deferred != null) s_Deferred.Add(mb);
+                else Awake(mb);
+            }
         }
         static void Awake(MonoBehaviour mb)
         {
@@ -135,7 +140,10 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                        if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
+                        // A blank serialized array or list is empty, as the engine loads it; its entries are not made up.
+                        if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
                         if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
                         if (f.GetValue(c) is Object existing && existing != null) continue;
                         f.SetValue(c, BlankFor(f.FieldType, f.Name, c.gameObject.m_IsAsset));
@@ -304,6 +312,8 @@ namespace UnityEngine
         {
             List<GameObject> made = new List<GameObject>();
             List<Component> added = new List<Component>();
+            // The placeholders that fields get wake after the scene's own objects, which the scene would hold.
+            s_Deferred = new List<MonoBehaviour>();
             foreach (Type t in scripts)
             {
                 GameObject go = NewPlaceholder(t.Name, false);
@@ -313,7 +323,10 @@ namespace UnityEngine
             }
             foreach (Component c in added) FillPlaceholderFields(c);
             foreach (Component c in added) setup?.Invoke(c);
+            List<MonoBehaviour> deferred = s_Deferred;
+            s_Deferred = null;
             foreach (GameObject go in made) go.SetActive(true);
+            foreach (MonoBehaviour mb in deferred) if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Awake(mb);
             return made;
         }
 

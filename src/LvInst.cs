@@ -134,6 +134,7 @@ public class LvInst {
 		m_SelecMgr = new SelectorMgr (this);
 		m_SkinMgr = SkinMgr.Inst;
 		m_UndoMgr = new UndoMgr (this);
+		m_ELtGraphMgr.m_OnAddElement += m_UndoMgr.AddNewEvent;
 		ShapeMgr.Inst.InitScene ();
 
 		m_IRMgr = new InputRuleMgr (this);
@@ -236,7 +237,7 @@ public class LvInst {
 		/// Second Pass
 		m_ELtGraphMgr.DeserializeSecondPass ();
 
-		List<EltBase> eltList = m_UndoMgr.GetLEltFromGraph(m_ELtGraphMgr);
+		List<EltBase> eltList = m_UndoMgr.CloneLEltFromGraph(m_ELtGraphMgr);
 		// The starting graph is stored as the first undo snapshot.
 		m_UndoMgr.m_LLElt.Add (eltList);
 

@@ -323,7 +323,7 @@ public class ScPlayLevel : ScBase {
         // A Count is never negative, so this block always runs, even with no goals.
         if (lG.Count >= 0) {
 
-            if (this.m_LvlInst.m_Pto.m_StartInputMode == LvInst.InputMode.Combo) {
+            if (this.m_LvlInst.m_Pto.m_StartInputMode == LvInst.InputMode.Rule) {
                 m_LvlInst.m_ELtGraphMgr.m_AlphaForeground = 1;
                 m_LvlInst.m_ELtGraphMgr.m_AlphaBackGround = 1;
             }
@@ -361,8 +361,8 @@ public class ScPlayLevel : ScBase {
                 m_LvlInst.m_ELtGraphMgr.m_AlphaBackGround = ActInt.GetValue();
             };
 
-            // Fades in the foreground, waits and fades in the background only in Combo start mode.
-            // In other modes both alphas stay at 0, as set above.
+            // Fades in the foreground, waits and fades in the background only in Combo start mode,
+            // from the 0 set above. A Rule start is shown at once (alphas 1).
             if (this.m_LvlInst.m_Pto.m_StartInputMode == LvInst.InputMode.Combo) {
                 acts.AddAction(ActInt0);
                 acts.AddAction(new ActionWait(1));

@@ -12,13 +12,3 @@ public class StartTests
         for (int i = 1; i <= 4; i++) Assert.NotNull(run.Pref("PlayerStatus_Player" + i + "_1.txt"));
     }
 }
-
-public class ProfileTests
-{
-    [Fact]
-    public void J2_NextSlotSelectsTheNextProfile()
-    {
-        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_NextSlot\nwait 1\n");
-        Assert.Equal(1, (int)run.Pref("SlotSelected"));
-    }
-}

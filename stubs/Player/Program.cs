@@ -12,7 +12,21 @@ public static class Program
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         { "Init", new[] { "ScInit", "BootLoader" } },
-        { "Intro", new[] { "ScIntro", "BT_Play", "BT_NextSlot", "BT_PreviousSlot", "BT_EditProfil", "BT_Option", "BT_About", "BT_OpenPopup", "BT_Quit", "BT_LaunchVideoIntro" } },
+        { "Intro", new[] { "ScIntro", "BT_Play", "BT_NextSlot", "BT_PreviousSlot", "BT_EditProfil", "BT_Option", "BT_About", "AgeGateLocker", "VALROVIA.MoreGames.BT_OpenPopup", "BT_Quit", "BT_LaunchVideoIntro" } },
+        { "ScProfile", new[] { "ScMenuEditProfile", "BT_OKProfil", "BT_DeleteProfil", "BT_ChangeDifficulty", "BT_ChangeDifficulty_Item", "BT_ChangeMainHand", "BT_KeyboardMajLock" } },
+        { "ScWorldMap", new[] { "ScWorldMap", "ChapterSelect", "PartyGame", "Cinematic_Intro", "BT_SkipCinematic", "BT_Back", "BT_Option" } },
+        { "ScMenuChapter", new[] { "ScMenuChapter" } },
+        { "ScMenuLevel", new[] { "ScMenuLevel" } },
+        { "ScVideoEnd", new[] { "ScVideoEnd" } },
+        { "ScPlayLevel", new[] { "ScPlayLevel" } },
+        { "ScLoading", new[] { "ScLoading" } },
+        { "ScEditor", new[] { "ScEditor", "MouseUtil" } },
+        { "ScChapterEdition", new[] { "ScChapterEdition", "MouseUtil" } },
+        { "ScTest", new[] { "ScTest", "MouseUtil" } },
+        { "ScScreenShot", new[] { "ScScreenShot" } },
+        { "ScOption", new[] { "ScOption", "BT_Back" } },
+        { "ScParentsCorner", new[] { "ScParentSCorner", "Bt_PCTab", "Bt_PcMail", "Bt_PcMailSupport", "Bt_PcNewsletter", "Bt_PcRateApp", "Bt_PCFB", "Bt_PcTweeter", "Bt_PBHyperLien", "Bt_PCBack" } },
+        { "ScAbout", new[] { "ScAbout" } },
     };
 
     /// <summary>The persistent managers that BootLoader's prefab carries in Init.</summary>
@@ -105,7 +119,14 @@ public static class Program
                         Frames(1);
                         break;
                     case "tap":
-                        if (!Runtime.Tap(w[1])) Console.WriteLine("tap " + w[1] + ": no such object");
+                        if (w.Length > 2)
+                        {
+                            // `tap NAME S`: the press is held S seconds of frames before the release.
+                            if (!Runtime.Tap(w[1], "OnMouseDown")) Console.WriteLine("tap " + w[1] + ": no such object");
+                            Frames((int)Math.Round(F(w[2]) / Time.deltaTime));
+                            Runtime.Tap(w[1], "OnMouseUp", "OnMouseUpAsButton");
+                        }
+                        else if (!Runtime.Tap(w[1])) Console.WriteLine("tap " + w[1] + ": no such object");
                         Frames(1);
                         break;
                     case "quit": Runtime.QuitRequested = true; break;

@@ -61,6 +61,7 @@ namespace UnityEngine
         {
             Object o = type == typeof(GameObject) ? Runtime.NewPlaceholder(name ?? "", true)
                 : type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(64, 64)
+                : type == typeof(Material) ? new Material { mainTexture = new Texture2D(64, 64) }
                 : type == typeof(ScriptableObject) || type.IsSubclassOf(typeof(ScriptableObject)) ? ScriptableObject.CreateInstance(type)
                 : (Object)Activator.CreateInstance(type, true);
             o.name = name ?? "";

@@ -17,6 +17,7 @@ namespace UnityEngine
         static string s_PendingScene;
         static int s_FillDepth;
         static List<MonoBehaviour> s_Deferred;
+        static List<GameObject> s_Building;
 
         /// <summary>Builds a scene by name (the player's scene table); false for an unknown name.</summary>
         public static Func<string, bool> SceneBuilder;
@@ -156,7 +157,8 @@ namespace UnityEngine
             if (type == typeof(GameObject) || type == typeof(Object)) return NewPlaceholder(name, asset);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                Object live = asset ? null : FindComponents(type).FirstOrDefault();
+                // The scene's own objects count as live while the scene is being built (they wake after the fill).
+                Object live = asset ? null : s_Building?.SelectMany(g => g.m_Components).FirstOrDefault(type.IsInstanceOfType) ?? FindComponents(type).FirstOrDefault();
                 if (live != null) return live;
                 GameObject go = NewPlaceholder(name, asset);
                 return type == typeof(Transform) ? go.transform : go.GetComponent(type);
@@ -318,10 +320,15 @@ namespace UnityEngine
             {
                 GameObject go = NewPlaceholder(t.Name, false);
                 go.m_ActiveSelf = false;
+                // Its fields are filled below, once every scene object is there to be referred to.
+                go.m_Placeholder = false;
                 added.Add(go.AddComponent(t));
+                go.m_Placeholder = true;
                 made.Add(go);
             }
+            s_Building = made;
             foreach (Component c in added) FillPlaceholderFields(c);
+            s_Building = null;
             foreach (Component c in added) setup?.Invoke(c);
             List<MonoBehaviour> deferred = s_Deferred;
             s_Deferred = null;
@@ -432,9 +439,15 @@ namespace UnityEngine
         /// <summary>A tap on the collider of the object named name: OnMouseDown, OnMouseUp, OnMouseUpAsButton.</summary>
         public static bool Tap(string name)
         {
+            return Tap(name, "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton");
+        }
+
+        /// <summary>Part of a tap on the collider of the object named name: the press alone, or the release alone, for a press held over frames.</summary>
+        public static bool Tap(string name, params string[] messages)
+        {
             GameObject go = s_Objects.FirstOrDefault(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name);
             if (go == null) return false;
-            foreach (string msg in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
+            foreach (string msg in messages)
                 foreach (MonoBehaviour mb in go.m_Components.OfType<MonoBehaviour>().ToList())
                     if (mb.m_Enabled && !mb.m_Destroyed) Send(mb, msg, null);
             return true;

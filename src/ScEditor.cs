@@ -469,8 +469,8 @@ public class ScEditor : ScBase
 
         // Two separate calls fill the two copies, so pruning m_PtoTemp's list below leaves
         // m_PtoTemp2's list untouched.
-        m_PtoTemp.m_LStartingElt = m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo();
-        m_PtoTemp2.m_LStartingElt = m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo();
+        m_PtoTemp.m_LStartingElt = new List<EltBase>(m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo());
+        m_PtoTemp2.m_LStartingElt = new List<EltBase>(m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo());
         // m_PtoTemp2 gets only the active rules; its spells, combos and theorems stay empty.
         m_PtoTemp2.m_LActiveTool.AddRange(m_PtoTemp.m_LActiveTool);
 

@@ -18,7 +18,7 @@ public static class Program
         { "ScMenuChapter", new[] { "ScMenuChapter" } },
         { "ScMenuLevel", new[] { "ScMenuLevel" } },
         { "ScVideoEnd", new[] { "ScVideoEnd" } },
-        { "ScPlayLevel", new[] { "ScPlayLevel" } },
+        { "ScPlayLevel", new[] { "ScPlayLevel", "PopupHelp", "BT_Polydex", "PopupPositiv", "PopupNegativ", "PopUpBtHelpNR", "PopUpBtHelpAR", "PopUpBtHelpSupport", "PopupBtHelpClose" } },
         { "ScLoading", new[] { "ScLoading" } },
         { "ScEditor", new[] { "ScEditor", "MouseUtil" } },
         { "ScChapterEdition", new[] { "ScChapterEdition", "MouseUtil" } },
@@ -30,7 +30,7 @@ public static class Program
     };
 
     /// <summary>The persistent managers that BootLoader's prefab carries in Init.</summary>
-    static readonly string[] Managers = { "GameMgr", "ChapterMgr", "StatusMgr", "FontMgr", "ScreenMgr", "ButtonMgr", "AmbianceMgr", "FadeLevelMgr", "FadeLevelAnim", "DebugConsoleMgr", "DebugModePanel", "GOMusicMgr" };
+    static readonly string[] Managers = { "GameMgr", "ChapterMgr", "StatusMgr", "FontMgr", "ScreenMgr", "ButtonMgr", "AmbianceMgr", "FadeLevelMgr", "FadeLevelAnim", "DebugConsoleMgr", "DebugModePanel", "GOMusicMgr", "VALROVIA.CrashLog.CompositeErrorReporter", "CrashNotification" };
 
     static Type GameType(string name) { return Type.GetType(name + ", Game"); }
 

@@ -147,18 +147,23 @@ namespace UnityEngine
                         else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
                         if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
                         if (f.GetValue(c) is Object existing && existing != null) continue;
-                        f.SetValue(c, BlankFor(f.FieldType, f.Name, c.gameObject.m_IsAsset));
+                        f.SetValue(c, BlankFor(f.FieldType, f.Name, c.gameObject.m_IsAsset, c));
                     }
             }
             finally { s_FillDepth--; }
         }
-        static Object BlankFor(Type type, string name, bool asset)
+        static Object BlankFor(Type type, string name, bool asset, Component owner = null)
         {
             if (type == typeof(GameObject) || type == typeof(Object)) return NewPlaceholder(name, asset);
             if (typeof(Component).IsAssignableFrom(type))
             {
+                // Two fields of one component stand for two scene objects: what another of its fields holds is not reused.
+                HashSet<object> held = new HashSet<object>();
+                for (Type t = owner?.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(owner) is Object o) held.Add(o);
                 // The scene's own objects count as live while the scene is being built (they wake after the fill).
-                Object live = asset ? null : s_Building?.SelectMany(g => g.m_Components).FirstOrDefault(type.IsInstanceOfType) ?? FindComponents(type).FirstOrDefault();
+                Object live = asset ? null : s_Building?.SelectMany(g => g.m_Components).FirstOrDefault(x => type.IsInstanceOfType(x) && !held.Contains(x)) ?? FindComponents(type).FirstOrDefault(x => !held.Contains(x));
                 if (live != null) return live;
                 GameObject go = NewPlaceholder(name, asset);
                 return type == typeof(Transform) ? go.transform : go.GetComponent(type);
@@ -447,6 +452,8 @@ namespace UnityEngine
         {
             GameObject go = s_Objects.FirstOrDefault(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name);
             if (go == null) return false;
+            // A disabled collider takes no click.
+            if (go.m_Components.OfType<Collider>().Any(c => !c.enabled && !c.m_Destroyed)) return true;
             foreach (string msg in messages)
                 foreach (MonoBehaviour mb in go.m_Components.OfType<MonoBehaviour>().ToList())
                     if (mb.m_Enabled && !mb.m_Destroyed) Send(mb, msg, null);

@@ -276,6 +276,8 @@ public class FileUtil
 
 	public static void DestroyAsset(string _path)
 	{
+		// An asset path starts at the project's Assets folder, which is Application.dataPath.
+		DestroyFile(Application.dataPath + _path.Substring("Assets".Length));
 	}
 
 	public static bool ExistDirectory(string _path)

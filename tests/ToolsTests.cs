@@ -58,13 +58,15 @@ public class ToolsJobTests
     public void J26_ChapterEditorCreatesAChapterAndAddsItToABook()
     {
         string data = DataCopy();
-        // ScChapterEdition; Chapters tab: NewChap "Ch9"; Books tab: B0, its chapter list, add "Ch9", Apply; BACK.
+        // ScChapterEdition; Chapters tab: NewChap "Ch9"; Books tab: B0, its chapter list, add "Ch9", Apply; B1, Delete; BACK.
         PlayerRun run = Run("click 150 418\nwait 1\nclick 440 714\nwait 0.5\nclick 102 384\nwait 0.5\nclick 102 359\ntype \b\b\b\b\bCh9\nclick 102 334\nwait 0.5\n"
             + "click 220 714\nwait 0.5\nclick 432 576\nwait 0.5\nclick 410 346\nwait 0.5\nclick 410 146\nwait 0.5\n"
-            + "click 560 146\ntype \b\b\b\b\b\b\b\bCh9\nclick 710 146\nwait 0.5\nclick 768 115\nwait 0.5\nclick 40 728\nwait 1\n", data);
+            + "click 560 146\ntype \b\b\b\b\b\b\b\bCh9\nclick 710 146\nwait 0.5\nclick 768 115\nwait 0.5\n"
+            + "click 592 576\nwait 0.5\nclick 666 422\nwait 0.5\nclick 40 728\nwait 1\n", data);
         Assert.Contains("scene ScChapterEdition\nscene Init", run.Output);
         Assert.Equal("Ch9", (string)Json(data, "LD/Chapter/Ch9.txt")["Name"]);
         Assert.Equal("Ch9", (string)Json(data, "LD/Book/B0.txt")["m_LChapPtoNames"].Last);
+        Assert.False(File.Exists(Path.Combine(data, "Resources/LD/Book/B1.txt")));
     }
 
     [Fact]

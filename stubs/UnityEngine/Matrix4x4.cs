@@ -21,14 +21,14 @@ namespace UnityEngine
             }
         }
 
-        public float this[int row, int column]
+        float this[int row, int column]
         {
             get { return this[row + column * 4]; }
             set { this[row + column * 4] = value; }
         }
 
         // Column-major index, as the engine's.
-        public float this[int index]
+        float this[int index]
         {
             get
             {

@@ -51,7 +51,7 @@ namespace UnityEngine
                 float m11 = 1f - 2f * (this.x * this.x + this.z * this.z);
                 float m00 = 1f - 2f * (this.y * this.y + this.z * this.z);
                 float m20 = 2f * (this.x * this.z - this.w * this.y);
-                float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f));
+                float ex = (float)Math.Asin(Math.Clamp(-m12, -1f, 1f));
                 float ey, ez;
                 if (Math.Abs(m12) < 0.9999f)
                 {

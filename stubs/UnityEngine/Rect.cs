@@ -19,14 +19,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            this.x = position.x;
-            this.y = position.y;
-            this.width = size.x;
-            this.height = size.y;
-        }
-
         public Rect(Rect source)
         {
             this.x = source.x;
@@ -35,8 +27,6 @@ namespace UnityEngine
             this.height = source.height;
         }
 
-        public float xMin { get { return this.x; } }
-        public float yMin { get { return this.y; } }
         public float xMax { get { return this.x + this.width; } }
         public float yMax { get { return this.y + this.height; } }
 
@@ -44,12 +34,6 @@ namespace UnityEngine
         {
             get { return new Vector2(this.x, this.y); }
             set { this.x = value.x; this.y = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(this.width, this.height); }
-            set { this.width = value.x; this.height = value.y; }
         }
 
         public Vector2 center
@@ -60,12 +44,7 @@ namespace UnityEngine
 
         public bool Contains(Vector2 point)
         {
-            return point.x >= this.xMin && point.x < this.xMax && point.y >= this.yMin && point.y < this.yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return point.x >= this.xMin && point.x < this.xMax && point.y >= this.yMin && point.y < this.yMax;
+            return point.x >= this.x && point.x < this.xMax && point.y >= this.y && point.y < this.yMax;
         }
 
         public override string ToString()

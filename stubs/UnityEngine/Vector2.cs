@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             if (d < 1e-15f) return 0f;
-            float c = Mathf.Clamp(Dot(from, to) / d, -1f, 1f);
+            float c = Math.Clamp(Dot(from, to) / d, -1f, 1f);
             return (float)Math.Acos(c) * Mathf.Rad2Deg;
         }
 

@@ -25,10 +25,36 @@ public class PlayJobTests
         PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\ndrag 412 484 850 484 1\nwait 1\n" + Target + "key Escape\nwait 3\n", Editor);
         Assert.Contains("L1:LevelFinish", run.Output);
         JToken l1 = L1Status(run);
-        // Three moves are more than the level's minimum of one: the third star is not earned.
+        // Three moves are more than the level's minimums (m_NbMovesMin2 = m_NbMovesMin1 = 1): stars 2 and 3 are not earned.
         Assert.True((bool)l1["Won"] && (bool)l1["Star1"]);
-        Assert.False((bool)l1["Star3"]);
+        Assert.False((bool)l1["Star2"] || (bool)l1["Star3"]);
         Assert.True((int)JObject.Parse((string)run.Pref("PlayerStatus_Player1_1.txt"))["NbCoins"] > 0);
+    }
+
+    [Fact]
+    public void J9_ComboModeAStrokeRoundTheThreePointsProvesTheTriangleCountsTheGoalAndWins()
+    {
+        // L5 (chapter 2, level 2, Combo mode, goal: one triangle): one stroke A -> B -> C -> A over its starter points.
+        string toL5 = ToL1.Replace("click 512 576", "click 512 522").Replace("click 200 518", "click 265 515");
+        string stroke = "wait 2\nmove 412 284\ndown\nframes 1\n";
+        int[] p = { 412, 284, 662, 284, 462, 484, 412, 284 };
+        for (int side = 0; side < 3; side++)
+            for (int i = 1; i <= 12; i++)
+                stroke += "move " + (p[side * 2] + (p[side * 2 + 2] - p[side * 2]) * i / 12) + " " + (p[side * 2 + 1] + (p[side * 2 + 3] - p[side * 2 + 1]) * i / 12) + "\nframes 1\n";
+        PlayerRun run = PlayerRun.Start(toL5 + stroke + "up\nwait 2\nkey Escape\nwait 3\n", Editor);
+        Assert.True(run.Output.Contains("C2 : L5:LevelFinish"), run.Output);
+        Assert.True((bool)JObject.Parse((string)run.Pref("Players/Player1/C2"))["LevelsStatus"][1]["Won"], run.Output);
+    }
+
+    [Fact]
+    public void J14_TheTutorialLevelStartsItsTutorialAndBackIsBlockedWhileItCannotBeInterrupted()
+    {
+        // L3 (chapter 1, level 3) names TutoSegmentLine; its demonstration blocks the level for about 4 s after the
+        // intro. Back (top left) pressed then would leave at once (the back popup's open handler) if it were active.
+        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 200 518", "click 330 515") + "wait 2\nclick 32 714\nwait 2\n", Editor);
+        int tuto = run.Output.IndexOf("Inst.Stop");
+        Assert.True(tuto > run.Output.IndexOf("scene ScPlayLevel"), run.Output);
+        Assert.DoesNotContain("scene ScMenuLevel", run.Output.Substring(tuto));
     }
 
     [Fact]
@@ -48,13 +74,91 @@ public class PlayJobTests
         // A point at C (one move), Undo (bottom right) takes it back, then the target: one move in all.
         PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\nclick 810 711\nwait 0.5\n" + Target + "key Escape\nwait 3\n", Editor);
         Assert.Contains("L1:LevelFinish", run.Output);
-        Assert.True((bool)L1Status(run)["Star3"], run.Output);
+        Assert.True((bool)L1Status(run)["Star2"] && (bool)L1Status(run)["Star3"], run.Output);
     }
 
     [Fact]
-    public void J13_HelpButtonOpensThePopupAndNextRuleCountsAHelp()
+    public void J13_HelpButtonOpensThePopupNextRuleCountsAHelpAndSupportOpensTheFaqBehindTheAgeGate()
     {
-        PlayerRun run = PlayerRun.Start(ToL1 + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\n", Editor);
+        // Help (top centre) -> next rule (opens the Polydex at the rule; Escape closes it); Help again -> support ->
+        // the age gate (the placeholder that PopUpBtHelpSupport's field m_AgeGate gets) held 3.5 s -> the FAQ.
+        PlayerRun run = PlayerRun.Start(ToL1 + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\nkey Escape\nwait 0.5\n"
+            + "click 512 729\nwait 0.5\ntap PopUpBtHelpSupport\nwait 0.5\ntap m_AgeGate 3.5\nwait 1\n", Editor);
         Assert.Contains("L1:Help", run.Output);
+        Assert.Contains("OpenURL http://support.example/about/faq", run.Output);
+    }
+}
+
+public class PlayRuleTests
+{
+    // Elements build their skins, which read the chapter and the console managers of the running game.
+    static void Managers()
+    {
+        if (ChapterMgr.m_Inst == null) new UnityEngine.GameObject("Managers", typeof(ChapterMgr), typeof(DebugConsoleMgr));
+    }
+
+    class Graph : EltGraphMgr
+    {
+        public Graph() : base(false) { }
+        public void Put(EltBase elt) { m_LElt.Add(elt); }
+    }
+
+    [Fact]
+    public void SnapPointTakesTheNearestPointStrictlyWithinTheDistanceAndSkipsTargetsUnlessAllAreAccepted()
+    {
+        Managers();
+        Graph graph = new Graph();
+        EltPoint target = new EltPoint(new UnityEngine.Vector2(100, 100), EltBase.State.Target);
+        EltPoint near = new EltPoint(new UnityEngine.Vector2(130, 100));
+        EltPoint far = new EltPoint(new UnityEngine.Vector2(170, 100));
+        graph.Put(far);
+        graph.Put(near);
+        graph.Put(target);
+        LvInst inst = (LvInst)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LvInst));
+        inst.m_ELtGraphMgr = graph;
+        SnapMgr snap = new SnapMgr(inst);
+        UnityEngine.Vector2 at = new UnityEngine.Vector2(100, 100);
+        Assert.Same(near, snap.GetSnapPoint(at, SnapMgr.m_Dst, SnapMgr.AcceptSnap.NoTarget));
+        Assert.Same(target, snap.GetSnapPoint(at, SnapMgr.m_Dst, SnapMgr.AcceptSnap.All));
+        Assert.Null(snap.GetSnapPoint(at, 30f, SnapMgr.AcceptSnap.NoTarget));
+        Assert.Same(far, snap.GetSnapPoint(new UnityEngine.Vector2(200, 100), SnapMgr.m_Dst, SnapMgr.AcceptSnap.NoTarget));
+    }
+
+    [Fact]
+    public void ATargetSegmentOnACargoLineIsCompletedByALineOrSegmentCoveringItButNotByAShorterOrDistantOne()
+    {
+        Managers();
+        UnityEngine.Vector2 a = new UnityEngine.Vector2(412, 284), b = new UnityEngine.Vector2(612, 484), mid = new UnityEngine.Vector2(512, 384);
+        foreach (EltLineBase drawn in new EltLineBase[] { new EltLine(mid, b), new EltLineSegment(a, b), new EltLineHalf(a, mid) })
+        {
+            EltCargoLine cargo = new EltCargoLine(a, b);
+            EltLineSegment target = new EltLineSegment(a, b, EltBase.State.Target);
+            Assert.True(cargo.AddElt(target));
+            Assert.True(cargo.TestTargetOnNewElt(drawn), drawn.GetType().Name);
+            Assert.Equal(EltBase.State.TargetComplete, target.GetState());
+        }
+        foreach (EltLineBase drawn in new EltLineBase[] { new EltLineSegment(a, mid), new EltLine(a, new UnityEngine.Vector2(612, 284)), new EltLine(a, b, EltBase.State.Target) })
+        {
+            EltCargoLine cargo = new EltCargoLine(a, b);
+            cargo.AddElt(new EltLineSegment(a, b, EltBase.State.Target));
+            Assert.False(cargo.TestTargetOnNewElt(drawn), drawn.GetType().Name);
+        }
+    }
+
+    [Fact]
+    public void LengthAndAngleGoalsAreWonOnlyByTheirExactValueAndTheGameIsWonWhenNoGoalIsOpen()
+    {
+        Managers();
+        CbGoalMgr goals = new CbGoalMgr();
+        goals.m_LCbGoal.Add(new CbGoalMgr.CbGoal(new CbGoalMgr.CbDescriptor(CbGoalMgr.CbType.Length, 3)));
+        goals.m_LCbGoal.Add(new CbGoalMgr.CbGoal(new CbGoalMgr.CbDescriptor(CbGoalMgr.CbType.Angle, 2, 1)));
+        Assert.False(goals.AreGoalEltNComplete("EltLength", 2, -1));
+        Assert.False(goals.AreGoalEltNComplete("EltAngle60", 2, 0));
+        Assert.False(goals.GameIsWon());
+        Assert.True(goals.AreGoalEltNComplete("EltLength", 3, -1));
+        Assert.True(goals.IsGoalTypePresent("EltAngleRight"));
+        Assert.True(goals.AreGoalEltNComplete("EltAngle60", 2, 1));
+        Assert.True(goals.GameIsWon());
+        Assert.Equal(CbGoalMgr.CbType.Tri, CbGoalMgr.CbTypeFromEltName("EltShapeTriBase"));
     }
 }

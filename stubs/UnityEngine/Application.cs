@@ -63,7 +63,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Runtime.RequestScene(name); }
         public static AsyncOperation LoadLevelAsync(string name) { return Runtime.RequestSceneAsync(name); }
-        public static string loadedLevelName { get { return Runtime.LoadedScene; } }
         public static void OpenURL(string url) { Runtime.Print("OpenURL " + url); }
         public static void CaptureScreenshot(string path) { Runtime.Print("CaptureScreenshot " + path); }
         public static void CaptureScreenshot(string path, int superSize) { CaptureScreenshot(path); }
@@ -79,7 +78,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         static string Stack() { return new StackTrace(2, true).ToString(); }
         public static void Log(object message) { Application.Log(message?.ToString() ?? "Null", Stack(), LogType.Log); }
         public static void Log(object message, Object context) { Log(message); }
@@ -99,8 +97,6 @@ namespace UnityEngine
         public static float fixedTime { get { return s_Time; } }
         public static float fixedDeltaTime { get { return deltaTime; } set { } }
         public static float realtimeSinceStartup { get { return s_Time; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
         internal static void Advance() { s_Time += deltaTime; frameCount++; }
         internal static void Reset() { s_Time = 0f; frameCount = 0; }
@@ -117,6 +113,5 @@ namespace UnityEngine
         }
         public static int width { get { return Size(0, 1024); } }
         public static int height { get { return Size(1, 768); } }
-        public static float dpi { get { return 96f; } }
     }
 }

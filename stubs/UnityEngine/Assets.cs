@@ -24,14 +24,10 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; this.m_Pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public Color GetPixel(int x, int y) { return this.m_Pixels[Index(x, y)]; }
-        public void SetPixel(int x, int y, Color c) { this.m_Pixels[Index(x, y)] = c; }
-        public Color[] GetPixels() { return (Color[])this.m_Pixels.Clone(); }
-        public void SetPixels(Color[] colors) { this.m_Pixels = (Color[])colors.Clone(); }
         int Index(int x, int y) { return Mathf.Clamp(y, 0, this.height - 1) * this.width + Mathf.Clamp(x, 0, this.width - 1); }
         public void Apply() { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-        public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
     public class RenderTexture : Texture
@@ -61,14 +57,12 @@ namespace UnityEngine
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = Vector2.one;
-        public int renderQueue;
         public void SetColor(string name, Color value) { if (name == "_Color") this.color = value; }
         public Color GetColor(string name) { return this.color; }
         readonly System.Collections.Generic.Dictionary<string, float> m_Floats = new System.Collections.Generic.Dictionary<string, float>();
         public void SetFloat(string name, float value) { this.m_Floats[name] = value; }
         public float GetFloat(string name) { float v; return this.m_Floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetTexture(string name, Texture value) { if (name == "_MainTex") this.mainTexture = value; }
-        public void SetTextureOffset(string name, Vector2 value) { this.mainTextureOffset = value; }
     }
 
     public class Mesh : Object
@@ -77,10 +71,8 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
         public Color[] colors = new Color[0];
-        public Vector3[] normals = new Vector3[0];
         public void Clear() { this.vertices = new Vector3[0]; this.triangles = new int[0]; this.uv = new Vector2[0]; this.colors = new Color[0]; }
         public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
 
     public class Font : Object { }
@@ -88,6 +80,5 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public bool legacy;
     }
 }

@@ -14,10 +14,7 @@ namespace UnityEngine
             get { return this.m_Material ?? (this.m_Material = new Material()); }
             set { this.m_Material = value; }
         }
-        public Material sharedMaterial { get { return this.material; } set { this.material = value; } }
         public Material[] materials { get { return new[] { this.material }; } set { this.m_Material = value.Length > 0 ? value[0] : null; } }
-        public int sortingOrder;
-        public bool isVisible { get { return this.enabled && this.gameObject.activeInHierarchy; } }
     }
     public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer
@@ -31,13 +28,10 @@ namespace UnityEngine
         }
         public void SetPosition(int index, Vector3 position) { this.m_Positions[index] = position; }
         public void SetWidth(float start, float end) { }
-        public void SetColors(Color start, Color end) { }
     }
     public class TrailRenderer : Renderer
     {
         public float time;
-        public float startWidth;
-        public float endWidth;
     }
     public class MeshFilter : Component
     {
@@ -49,13 +43,9 @@ namespace UnityEngine
     {
         public static Camera main { get { return GameObject.Find("Main Camera").GetComponent<Camera>(); } }
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public float depth;
-        public float fieldOfView = 60f;
-        public Color backgroundColor;
         public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public int cullingMask = -1;
         public void Render() { }
         /// <summary>Orthographic: the screen's height spans 2 * orthographicSize world units, centred on the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -78,7 +68,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
         public TextAnchor anchor;
         public Font font;
     }
@@ -106,7 +95,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public int fontSize;
         public Font font;
-        public Vector2 pixelOffset;
         public TextAnchor anchor;
         public Material material = new Material();
     }
@@ -115,18 +103,15 @@ namespace UnityEngine
     {
         public float startSpeed;
         public float startSize;
-        public float startLifetime;
-        public Color startColor = Color.white;
-        public float emissionRate;
         public float playbackSpeed = 1f;
         public bool loop;
         public bool enableEmission = true;
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
+        int m_ParticleCount;
         public void Play() { this.isPlaying = true; }
         public void Stop() { this.isPlaying = false; }
-        public void Clear() { this.particleCount = 0; }
-        public void Emit(int count) { this.particleCount += count; }
+        public void Clear() { this.m_ParticleCount = 0; }
+        public void Emit(int count) { this.m_ParticleCount += count; }
     }
     public class ParticleEmitter : Component
     {
@@ -138,18 +123,13 @@ namespace UnityEngine
         float m_PlayingUntil = -1f;
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         /// <summary>Playing for the clip's length (0 for a placeholder); nothing is heard.</summary>
         public void Play() { this.m_PlayingUntil = Time.time + (this.clip == null ? 0f : this.clip.length); }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { this.m_PlayingUntil = -1f; }
         public bool isPlaying { get { return this.m_PlayingUntil >= Time.time || (this.loop && this.m_PlayingUntil >= 0f); } }
     }
 
-    public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
     public class AnimationState
     {
         public string name;
@@ -158,15 +138,12 @@ namespace UnityEngine
         public float normalizedTime;
         public float length;
         public bool enabled;
-        public WrapMode wrapMode;
     }
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         int m_PlayingFrame = -1;
         public AnimationClip clip;
-        public WrapMode wrapMode;
-        public bool playAutomatically = true;
         public AnimationState this[string name]
         {
             get
@@ -180,7 +157,6 @@ namespace UnityEngine
         /// <summary>A clip plays for one frame.</summary>
         public bool Play() { this.m_PlayingFrame = Time.frameCount; return true; }
         public bool Play(string name) { return this.Play(); }
-        public void CrossFade(string name) { this.Play(); }
         public void Stop() { this.m_PlayingFrame = -1; }
         public bool isPlaying { get { return this.m_PlayingFrame >= 0 && Time.frameCount - this.m_PlayingFrame <= 1; } }
         public bool IsPlaying(string name) { return this.isPlaying; }
@@ -189,7 +165,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = 1f }; }
-        public void SetTrigger(string name) { }
         public void Play(string name) { }
     }
 
@@ -207,8 +182,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 position;
         public float mass = 1f;
-        public bool isKinematic;
         public bool useGravity = true;
-        public void AddForce(Vector3 force) { this.velocity += force; }
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
             get { return this.m_ActiveSelf && !this.m_Destroyed && (this.m_Transform.parent == null || this.m_Transform.parent.gameObject.activeInHierarchy); }
         }
         public bool active { get { return this.activeInHierarchy; } set { this.SetActive(value); } }
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
@@ -53,7 +52,6 @@ namespace UnityEngine
             if (before != this.activeInHierarchy) Runtime.ActiveChanged(this, !before);
         }
 
-        public bool CompareTag(string t) { return this.tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -114,8 +112,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) { return Runtime.FindOrPlaceholder(name); }
-        public static GameObject FindWithTag(string tag) { return Runtime.s_Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy && !g.m_Destroyed); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Runtime.s_Objects.Where(g => g.tag == tag && g.activeInHierarchy && !g.m_Destroyed).ToArray(); }
     }
 
     public class Component : Object
@@ -125,7 +121,6 @@ namespace UnityEngine
         public Transform transform { get { return this.m_GameObject == null ? null : this.m_GameObject.transform; } }
         public override string name { get { return this.m_GameObject == null ? base.name : this.m_GameObject.name; } set { if (this.m_GameObject != null) this.m_GameObject.name = value; } }
         public string tag { get { return this.m_GameObject.tag; } set { this.m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return this.m_GameObject.tag == t; }
 
         public Component GetComponent(Type type) { return this.m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return this.m_GameObject.GetComponent<T>(); }
@@ -155,6 +150,5 @@ namespace UnityEngine
                     Runtime.Send(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled { get { return this.m_Enabled && this.gameObject.activeInHierarchy; } }
     }
 }

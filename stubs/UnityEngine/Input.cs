@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -69,10 +68,9 @@ namespace UnityEngine
                 if (!s_Buttons[0] && !s_PrevButtons[0]) return new Touch[0];
                 Vector2 delta = (Vector2)(s_Mouse - s_PrevMouse);
                 TouchPhase phase = !s_PrevButtons[0] ? TouchPhase.Began : !s_Buttons[0] ? TouchPhase.Ended : delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary;
-                return new[] { new Touch { fingerId = 0, position = s_Mouse, deltaPosition = delta, phase = phase, tapCount = 1 } };
+                return new[] { new Touch { fingerId = 0, position = s_Mouse, deltaPosition = delta, phase = phase } };
             }
         }
         public static int touchCount { get { return touches.Length; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
     }
 }

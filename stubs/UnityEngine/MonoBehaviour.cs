@@ -44,19 +44,7 @@ namespace UnityEngine
         {
             return this.StartCoroutine((IEnumerator)Runtime.Invoke(this, methodName, null));
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in this.m_Coroutines.Where(c => c.m_Root == routine)) co.m_Done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopCoroutine(string methodName) { }
-        public void StopAllCoroutines() { foreach (Coroutine co in this.m_Coroutines) co.m_Done = true; }
-
         public void Invoke(string methodName, float time) { this.m_Invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void CancelInvoke() { this.m_Invokes.Clear(); }
-        public void CancelInvoke(string methodName) { this.m_Invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return this.m_Invokes.Any(i => i.Key == methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

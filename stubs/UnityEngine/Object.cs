@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags;
 
-        public int GetInstanceID() { return this.m_Id; }
 
         public override string ToString() { return this.name + " (" + this.GetType().FullName + ")"; }
 

@@ -86,7 +86,6 @@ namespace UnityEngine
             return found.Length > 0 || typeof(T) != typeof(Texture2D) ? found : new[] { (T)Load(path, typeof(T)) };
         }
 
-        public static void UnloadUnusedAssets() { }
     }
 
     public class TextAsset : Object

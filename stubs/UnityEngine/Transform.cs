@@ -43,8 +43,6 @@ namespace UnityEngine
         public int childCount { get { return this.m_Children.Count; } }
         public Transform GetChild(int index) { return this.m_Children[index]; }
         public IEnumerator GetEnumerator() { return this.m_Children.ToList().GetEnumerator(); }
-        public void DetachChildren() { foreach (Transform c in this.m_Children.ToList()) c.parent = null; }
-        public bool IsChildOf(Transform p) { return this == p || (this.m_Parent != null && this.m_Parent.IsChildOf(p)); }
 
         public Transform Find(string path)
         {
@@ -78,7 +76,6 @@ namespace UnityEngine
             }
             return current;
         }
-        public Transform FindChild(string name) { return this.Find(name); }
 
         public Vector3 lossyScale
         {

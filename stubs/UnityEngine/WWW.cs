@@ -7,15 +7,13 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient s_Client = new HttpClient();
         readonly Task<byte[]> m_Task;
         readonly string m_Url;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.m_Url = url;
@@ -42,25 +40,7 @@ namespace UnityEngine
         public string error { get { return this.m_Task.IsFaulted ? (this.m_Task.Exception.InnerException ?? this.m_Task.Exception).Message : null; } }
         public byte[] bytes { get { return this.m_Task.IsCompletedSuccessfully ? this.m_Task.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(this.bytes); } }
-        public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-    }
-
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        public void AddField(string fieldName, string value) { this.m_Fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { this.AddField(fieldName, i.ToString()); }
-        public byte[] data
-        {
-            get
-            {
-                List<string> parts = new List<string>();
-                foreach (KeyValuePair<string, string> f in this.m_Fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
-                return System.Text.Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
-        }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 }

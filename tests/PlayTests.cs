@@ -13,6 +13,17 @@ public class PlayJobTests
     const string Target = "drag 412 484 612 284 1\nwait 4\n";
     static readonly Dictionary<string, string> Editor = new Dictionary<string, string> { { "STANDIN_EDITOR", "1" } };
 
+    // One stroke A -> B -> C -> A over the starter points of L5 and L6 (screen 412 284, 662 284, 462 484).
+    static string TriangleStroke()
+    {
+        string stroke = "move 412 284\ndown\nframes 1\n";
+        int[] p = { 412, 284, 662, 284, 462, 484, 412, 284 };
+        for (int side = 0; side < 3; side++)
+            for (int i = 1; i <= 12; i++)
+                stroke += "move " + (p[side * 2] + (p[side * 2 + 2] - p[side * 2]) * i / 12) + " " + (p[side * 2 + 1] + (p[side * 2 + 3] - p[side * 2 + 1]) * i / 12) + "\nframes 1\n";
+        return stroke + "up\nwait 2\n";
+    }
+
     static JToken L1Status(PlayerRun run)
     {
         return JObject.Parse((string)run.Pref("Players/Player1/C1"))["LevelsStatus"][0];
@@ -36,14 +47,23 @@ public class PlayJobTests
     {
         // L5 (chapter 2, level 2, Combo mode, goal: one triangle): one stroke A -> B -> C -> A over its starter points.
         string toL5 = ToL1.Replace("click 512 576", "click 512 522").Replace("click 200 518", "click 265 515");
-        string stroke = "wait 2\nmove 412 284\ndown\nframes 1\n";
-        int[] p = { 412, 284, 662, 284, 462, 484, 412, 284 };
-        for (int side = 0; side < 3; side++)
-            for (int i = 1; i <= 12; i++)
-                stroke += "move " + (p[side * 2] + (p[side * 2 + 2] - p[side * 2]) * i / 12) + " " + (p[side * 2 + 1] + (p[side * 2 + 3] - p[side * 2 + 1]) * i / 12) + "\nframes 1\n";
-        PlayerRun run = PlayerRun.Start(toL5 + stroke + "up\nwait 2\nkey Escape\nwait 3\n", Editor);
+        PlayerRun run = PlayerRun.Start(toL5 + "wait 2\n" + TriangleStroke() + "key Escape\nwait 3\n", Editor);
         Assert.True(run.Output.Contains("C2 : L5:LevelFinish"), run.Output);
         Assert.True((bool)JObject.Parse((string)run.Pref("Players/Player1/C2"))["LevelsStatus"][1]["Won"], run.Output);
+    }
+
+    [Fact]
+    public void J15_WinningTheTriangleTutorialLevelEarnsItsBadgeWhichThePolydexShowsAndItsEvolutionPage()
+    {
+        // L6 (chapter 3, level 1: L5's triangle with TutoDrawTriangle) demonstrates for about 7 s, then the same stroke wins it.
+        // Help -> next rule opens the Polydex at the rule's badge (its card texts are looked up: unknown keys are
+        // logged); a swipe to the right goes down one category, Triangle -> Evolution, which draws the earned entry.
+        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 512 576", "click 512 468") + "wait 8\n" + TriangleStroke() + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\n"
+            + "drag 300 400 700 400 1\nwait 1\n", Editor);
+        int bravo = run.Output.IndexOf("Tuto.Bravo"), won = run.Output.IndexOf("C3 : L6:LevelFinish");
+        Assert.True(bravo > 0 && won > bravo, run.Output);
+        Assert.True(run.Output.IndexOf("Key unknown : Polydex.TriBase_Points_Name", won) > won, run.Output);
+        Assert.True(run.Output.IndexOf("Key unknown : Polydex.Triangulum", won) > won, run.Output);
     }
 
     [Fact]

@@ -28,7 +28,7 @@ namespace UnityEngine
         internal GameObject(string name, bool asset)
         {
             this.name = name;
-            this.m_IsAsset = asset || Runtime.s_BuildingAsset;
+            this.m_IsAsset = asset;
             this.m_Transform = new Transform();
             this.m_Transform.m_GameObject = this;
             this.m_Components.Add(this.m_Transform);

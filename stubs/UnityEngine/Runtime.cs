@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Runtime
     {
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
-        internal static bool s_BuildingAsset;
         static readonly List<KeyValuePair<Object, float>> s_ToDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         static readonly List<AsyncOperation> s_Async = new List<AsyncOperation>();
@@ -24,9 +23,8 @@ namespace UnityEngine
         /// <summary>Raised for each scene loaded.</summary>
         public static event Action<string> SceneLoaded;
         public static string LoadedScene { get; private set; }
-        /// <summary>Where log lines and outward actions are printed.</summary>
-        public static Action<string> Output = Console.WriteLine;
-        internal static void Print(string line) { Output?.Invoke(line); }
+        /// <summary>Log lines and outward actions are printed on the player's output.</summary>
+        internal static void Print(string line) { Console.WriteLine(line); }
         public static bool QuitRequested { get; set; }
 
         // ---- messages ----

@@ -14,6 +14,7 @@ public class ProfileJobTests
     {
         PlayerRun run = PlayerRun.Start("wait 1\ntap BT_NextSlot\ntap BT_PreviousSlot\ntap BT_PreviousSlot\nwait 0.5\n");
         Assert.Equal(3, (int)run.Pref("SlotSelected"));
+        Assert.DoesNotContain("Exception:", run.Output);
     }
 
     [Fact]
@@ -50,15 +51,12 @@ public class ProfileJobTests
     }
 
     [Fact]
-    public void J5_SavedDifficultyIsKeptThroughTheProfileScreen()
+    public void J5_DifficultyItemsOnTheProfileScreenSaveTheChoice()
     {
-        // The difficulty items find their sibling through their parent, which only a scene file would give:
-        // the choice is set in the saved profile, then the profile screen loads and saves it again.
-        PlayerRun first = PlayerRun.Start("wait 1\ntap BT_NextSlot\ntap BT_PreviousSlot\n");
-        string prefs = Path.Combine(first.PersistentPath, "PlayerPrefs.txt");
-        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("m_ChoiceDifficulty\\\":\\\"Normal", "m_ChoiceDifficulty\\\":\\\"Easy"));
-        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_EditProfil\nwait 2\ntype Bob\ntap BT_OKProfil\nwait 2\n", null, first.PersistentPath);
-        Assert.Contains("\"m_ChoiceDifficulty\":\"Easy\"", Status(run, "Bob_1.txt"));
+        // Hard, then Easy: the selector shows each choice (its label key is looked up) and the last is saved.
+        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_EditProfil\nwait 2\ntap BtHard\nwait 0.2\ntap BtEasy\nwait 0.2\n");
+        Assert.Contains("Profile.Hard", run.Output);
+        Assert.Contains("\"m_ChoiceDifficulty\":\"Easy\"", Status(run, "Player1_1.txt"));
     }
 
     [Fact]
@@ -66,6 +64,7 @@ public class ProfileJobTests
     {
         PlayerRun run = PlayerRun.Start("wait 1\ntap BT_EditProfil\nwait 2\ntap BT_ChangeMainHand\nwait 0.2\n");
         Assert.Contains("\"m_ChoiceRightHanded\":false", Status(run, "Player1_1.txt"));
+        Assert.DoesNotContain("Exception:", run.Output);
     }
 
     [Fact]

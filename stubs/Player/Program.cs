@@ -13,7 +13,7 @@ public static class Program
     {
         { "Init", new[] { "ScInit", "BootLoader" } },
         { "Intro", new[] { "ScIntro", "BT_Play", "BT_NextSlot", "BT_PreviousSlot", "BT_EditProfil", "BT_Option", "BT_About", "AgeGateLocker", "VALROVIA.MoreGames.BT_OpenPopup", "BT_Quit", "BT_LaunchVideoIntro" } },
-        { "ScProfile", new[] { "ScMenuEditProfile", "BT_OKProfil", "BT_DeleteProfil", "BT_ChangeDifficulty", "BT_ChangeDifficulty_Item", "BT_ChangeMainHand", "BT_KeyboardMajLock" } },
+        { "ScProfile", new[] { "ScMenuEditProfile", "BT_OKProfil", "BT_DeleteProfil", "BT_ChangeMainHand", "BT_KeyboardMajLock" } },
         { "ScWorldMap", new[] { "ScWorldMap", "ChapterSelect", "PartyGame", "Cinematic_Intro", "BT_SkipCinematic", "BT_Back", "BT_Option" } },
         { "ScMenuChapter", new[] { "ScMenuChapter" } },
         { "ScMenuLevel", new[] { "ScMenuLevel" } },
@@ -29,22 +29,16 @@ public static class Program
         { "ScAbout", new[] { "ScAbout" } },
     };
 
-    /// <summary>The persistent managers that BootLoader's prefab carries in Init.</summary>
-    static readonly string[] Managers = { "GameMgr", "ChapterMgr", "StatusMgr", "FontMgr", "ScreenMgr", "ButtonMgr", "AmbianceMgr", "FadeLevelMgr", "FadeLevelAnim", "DebugConsoleMgr", "DebugModePanel", "GOMusicMgr", "VALROVIA.CrashLog.CompositeErrorReporter", "CrashNotification" };
-
     static Type GameType(string name) { return Type.GetType(name + ", Game"); }
 
-    /// <summary>Builds a scene from the table; BootLoader gets its prefab and key, as the scene file would give them.</summary>
+    /// <summary>Builds a scene from the table, then its layout (Layout.cs).</summary>
     static bool BuildScene(string name)
     {
         string[] scripts;
         if (!Scenes.TryGetValue(name, out scripts)) return false;
-        Runtime.BuildObjects(scripts.Select(GameType).Where(t => t != null).ToArray(), c =>
-        {
-            if (c.GetType().Name != "BootLoader") return;
-            c.GetType().GetField("prefab").SetValue(c, Runtime.BuildPrefab("Managers", Managers.Select(GameType).Where(t => t != null).ToArray()));
-            c.GetType().GetField("key").SetValue(c, "Managers");
-        });
+        Action<List<GameObject>> layout;
+        Layout.Scenes.TryGetValue(name, out layout);
+        Runtime.BuildObjects(scripts.Select(GameType).Where(t => t != null).ToArray(), layout);
         return true;
     }
 
@@ -59,6 +53,7 @@ public static class Program
     {
         Runtime.SceneLoaded += name => Console.WriteLine("scene " + name);
         Runtime.SceneBuilder = BuildScene;
+        Runtime.PrefabLayout = Layout.Prefab;
         Runtime.LoadScene("Init");
         Frames(1);
         TextReader input = Console.In;

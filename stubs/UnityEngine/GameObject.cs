@@ -60,7 +60,9 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             this.m_Components.Add(c);
-            if (this.m_Placeholder) Runtime.FillPlaceholderFields(c);
+            // Within a layout, the blank fields come after it, so that what it sets stays.
+            if (this.m_Placeholder && Runtime.s_Unfilled != null) Runtime.s_Unfilled.Add(c);
+            else if (this.m_Placeholder) Runtime.FillPlaceholderFields(c);
             Runtime.Added(c);
             return c;
         }

@@ -42,7 +42,7 @@ namespace UnityEngine
         }
         public Coroutine StartCoroutine(string methodName)
         {
-            return this.StartCoroutine((IEnumerator)Runtime.Invoke(this, methodName, null));
+            return this.StartCoroutine((IEnumerator)Runtime.Invoke(this, methodName, null, false));
         }
         public void Invoke(string methodName, float time) { this.m_Invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
 

@@ -17,6 +17,8 @@ namespace UnityEngine
         static int s_FillDepth;
         static List<MonoBehaviour> s_Deferred;
         static List<GameObject> s_Building;
+        internal static List<Component> s_Unfilled;
+        static readonly HashSet<KeyValuePair<Component, string>> s_KeptEmpty = new HashSet<KeyValuePair<Component, string>>();
 
         /// <summary>Builds a scene by name (the player's scene table); false for an unknown name.</summary>
         public static Func<string, bool> SceneBuilder;
@@ -43,7 +45,7 @@ namespace UnityEngine
         }
         internal static bool Has(MonoBehaviour mb, string name) { return Find(mb.GetType(), name) != null; }
 
-        internal static object Invoke(MonoBehaviour mb, string name, object arg)
+        internal static object Invoke(MonoBehaviour mb, string name, object arg, bool startCoroutine = true)
         {
             MethodInfo m = Find(mb.GetType(), name);
             if (m == null) return null;
@@ -51,7 +53,7 @@ namespace UnityEngine
             try
             {
                 object result = m.Invoke(mb, args);
-                if (result is IEnumerator e && m.ReturnType == typeof(IEnumerator)) mb.StartCoroutine(e);
+                if (startCoroutine && result is IEnumerator e && m.ReturnType == typeof(IEnumerator)) mb.StartCoroutine(e);
                 return result;
             }
             catch (TargetInvocationException ex)
@@ -143,7 +145,7 @@ namespace UnityEngine
                         // A blank serialized array or list is empty, as the engine loads it; its entries are not made up.
                         if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                         else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                        if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
+                        if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || s_KeptEmpty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
                         if (f.GetValue(c) is Object existing && existing != null) continue;
                         f.SetValue(c, BlankFor(f.FieldType, f.Name, c.gameObject.m_IsAsset, c));
                     }
@@ -229,8 +231,12 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || t.Namespace == "UnityEngine" && t.Assembly == typeof(Object).Assembly && !f.IsPublic) continue;
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    bool engine = t.Namespace == "UnityEngine" && t.Assembly == typeof(Object).Assembly;
+                    // What an engine component holds (a line's positions, a clip's state) is copied; a script's serialized fields are.
+                    bool held = engine && src is Component && !f.IsPublic && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour)
+                        && (f.FieldType.IsValueType || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>));
+                    if (!held && (f.IsInitOnly || engine && !f.IsPublic)) continue;
+                    if (!held && (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false))) continue;
                     object v = f.GetValue(src);
                     if (v is Object o && map.TryGetValue(o, out Object mapped)) v = mapped;
                     else if (v is IList list && !(v is Array) && v.GetType().IsGenericType)
@@ -312,32 +318,57 @@ namespace UnityEngine
             SceneLoaded?.Invoke(name);
         }
 
-        /// <summary>Builds one scene object per script type, named after the type; fields are filled before any Awake.</summary>
-        public static List<GameObject> BuildObjects(Type[] scripts, Action<Component> setup)
+        /// <summary>Builds one scene object per script type, named after the type, then the scene's layout; fields are filled before any Awake.</summary>
+        public static List<GameObject> BuildObjects(Type[] scripts, Action<List<GameObject>> layout)
         {
             List<GameObject> made = new List<GameObject>();
-            List<Component> added = new List<Component>();
+            HashSet<GameObject> before = new HashSet<GameObject>(s_Objects);
             // The placeholders that fields get wake after the scene's own objects, which the scene would hold.
             s_Deferred = new List<MonoBehaviour>();
-            foreach (Type t in scripts)
+            Lay(() =>
             {
-                GameObject go = NewPlaceholder(t.Name, false);
-                go.m_ActiveSelf = false;
-                // Its fields are filled below, once every scene object is there to be referred to.
-                go.m_Placeholder = false;
-                added.Add(go.AddComponent(t));
-                go.m_Placeholder = true;
-                made.Add(go);
-            }
-            s_Building = made;
-            foreach (Component c in added) FillPlaceholderFields(c);
+                foreach (Type t in scripts)
+                {
+                    GameObject go = NewPlaceholder(t.Name, false);
+                    go.m_ActiveSelf = false;
+                    go.AddComponent(t);
+                    made.Add(go);
+                }
+                layout?.Invoke(made);
+                s_Building = s_Objects.Where(g => !before.Contains(g)).ToList();
+            });
             s_Building = null;
-            foreach (Component c in added) setup?.Invoke(c);
             List<MonoBehaviour> deferred = s_Deferred;
             s_Deferred = null;
             foreach (GameObject go in made) go.SetActive(true);
             foreach (MonoBehaviour mb in deferred) if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Awake(mb);
             return made;
+        }
+
+        /// <summary>Runs a layout (a scene's or a prefab's): the components added on its placeholders get their blank fields after it, so what it sets, null included, stays.</summary>
+        public static void Lay(Action layout)
+        {
+            List<Component> outer = s_Unfilled;
+            s_Unfilled = new List<Component>();
+            try { layout(); }
+            finally
+            {
+                List<Component> added = s_Unfilled;
+                s_Unfilled = outer;
+                foreach (Component c in added) FillPlaceholderFields(c);
+            }
+        }
+
+        /// <summary>A layout gives this field null: no placeholder fills it.</summary>
+        public static void KeepEmpty(Component c, string field) { s_KeptEmpty.Add(new KeyValuePair<Component, string>(c, field)); }
+
+        /// <summary>A blank placeholder object of the layout under parent (part of the prefab when parent is one), carrying the given scripts.</summary>
+        public static GameObject Placeholder(string name, Transform parent, params Type[] scripts)
+        {
+            GameObject go = NewPlaceholder(name, parent != null && parent.gameObject.m_IsAsset);
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (Type t in scripts) go.AddComponent(t);
+            return go;
         }
 
         /// <summary>An object kept out of the scene (a prefab) that carries the given scripts.</summary>
@@ -347,6 +378,9 @@ namespace UnityEngine
             foreach (Type t in scripts) go.AddComponent(t);
             return go;
         }
+
+        /// <summary>The player's prefab layouts: the prefab at a Resources path, or null where it gives none.</summary>
+        public static Func<string, GameObject> PrefabLayout;
 
         // ---- frame loop ----
         internal static void Step(Coroutine co)
@@ -448,7 +482,10 @@ namespace UnityEngine
         /// <summary>Part of a tap on the collider of the object named name: the press alone, or the release alone, for a press held over frames.</summary>
         public static bool Tap(string name, params string[] messages)
         {
-            GameObject go = s_Objects.FirstOrDefault(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name);
+            // Where several share the name, the one nearest the pointer's point in the world, as a click there would hit.
+            Vector3 at = s_Objects.Count(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name) > 1 ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
+            GameObject go = s_Objects.Where(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name)
+                .OrderBy(g => ((Vector2)(g.transform.position - at)).sqrMagnitude).FirstOrDefault();
             if (go == null) return false;
             // A disabled collider takes no click.
             if (go.m_Components.OfType<Collider>().Any(c => !c.enabled && !c.m_Destroyed)) return true;

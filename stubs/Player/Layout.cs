@@ -1,0 +1,88 @@
+// Stand-in for the unwritten scene and prefab files: per scene, the layout the scripts walk (STANDIN.md "Scene layout").
+// Blank placeholders only; each value names the line of src/ it comes from.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using VALROVIA.MoreGames;
+
+static partial class Layout
+{
+    /// <summary>Per scene, its layout: run after the scene table's objects are made, before their blank fields are filled and anything wakes.</summary>
+    internal static readonly Dictionary<string, Action<List<GameObject>>> Scenes = new Dictionary<string, Action<List<GameObject>>>
+    {
+        { "Init", Init },
+        { "Intro", Intro },
+        { "ScProfile", Profile },
+    };
+
+    /// <summary>Per Resources path, the prefab layouts.</summary>
+    static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+
+    internal static GameObject Prefab(string path)
+    {
+        Func<GameObject> build;
+        GameObject prefab = null;
+        if (Prefabs.TryGetValue(path, out build)) Runtime.Lay(() => prefab = build());
+        return prefab;
+    }
+
+    /// <summary>The script of type T on the scene's objects (none is added).</summary>
+    static T Get<T>(List<GameObject> scene) where T : Component
+    {
+        return scene.SelectMany(g => g.GetComponents<T>()).First();
+    }
+
+    static GameObject Obj(string name, Transform parent, params Type[] scripts) { return Runtime.Placeholder(name, parent, scripts); }
+
+    /// <summary>The persistent managers that BootLoader's prefab carries in Init.</summary>
+    static readonly Type[] Managers = { typeof(GameMgr), typeof(ChapterMgr), typeof(StatusMgr), typeof(FontMgr), typeof(ScreenMgr), typeof(ButtonMgr), typeof(AmbianceMgr), typeof(FadeLevelMgr), typeof(FadeLevelAnim), typeof(DebugConsoleMgr), typeof(DebugModePanel), typeof(GOMusicMgr), typeof(VALROVIA.CrashLog.CompositeErrorReporter), typeof(CrashNotification) };
+
+    static void Init(List<GameObject> scene)
+    {
+        // BootLoader.cs:5-35: it spawns its prefab once per key.
+        BootLoader boot = Get<BootLoader>(scene);
+        boot.prefab = Runtime.BuildPrefab("Managers", Managers);
+        boot.key = "Managers";
+    }
+
+    /// <summary>ShepherdIntro.cs:11-36: one blank model per profile slot, each at yaw 0.</summary>
+    static ShepherdIntro Shepherds()
+    {
+        ShepherdIntro intro = Obj("ShepherdIntro", null, typeof(ShepherdIntro)).GetComponent<ShepherdIntro>();
+        intro.m_LShep = new List<GameObject>();
+        for (int i = 1; i <= PrefMgr.GetMaxAllowedProfiles(); i++) intro.m_LShep.Add(Obj("Shepherd" + i, intro.transform));
+        return intro;
+    }
+
+    static void Intro(List<GameObject> scene)
+    {
+        // BT_NextSlot.cs:21, BT_PreviousSlot.cs:20: the slot buttons turn the one ShepherdIntro, which wakes after ScIntro
+        // (ShepherdIntro.cs:24 reads the slot that PrefMgr.EnsureLoaded fills in ScIntro.ScAwake).
+        ShepherdIntro shepherds = Shepherds();
+        Get<BT_NextSlot>(scene).m_ShepIntro = shepherds;
+        Get<BT_PreviousSlot>(scene).m_ShepIntro = shepherds;
+        // ScIntro.cs:71-72,134 and BT_OpenPopup.cs:8,35: the button ScIntro wraps opens ScIntro's popup.
+        ScIntro intro = Get<ScIntro>(scene);
+        intro.m_OpenMoreGamesButton = Get<BT_OpenPopup>(scene);
+        intro.m_MoreGamesPopup = Obj("MoreGamesPopup", null, typeof(MoreGamesPopup)).GetComponent<MoreGamesPopup>();
+        intro.m_OpenMoreGamesButton.m_MoreGamesPopup = intro.m_MoreGamesPopup.gameObject;
+    }
+
+    static void Profile(List<GameObject> scene)
+    {
+        // ScMenuEditProfile.cs:27,42: the difficulty selector's parent; BT_ChangeDifficulty.cs:47-53 walks its children,
+        // BT_ChangeDifficulty_Item.cs:22 finds the sibling "BtChangeDifficulty".
+        GameObject choice = Obj("DifficultyChoice", null);
+        Get<ScMenuEditProfile>(scene).m_DifficultyChoice = choice;
+        BT_ChangeDifficulty button = Obj("BtChangeDifficulty", choice.transform, typeof(BT_ChangeDifficulty)).GetComponent<BT_ChangeDifficulty>();
+        button.m_BtIsOnTower = false;
+        button.m_MeshEasy = Obj("MeshEasy", button.transform, typeof(MeshRenderer));
+        button.m_MeshNormal = Obj("MeshNormal", button.transform, typeof(MeshRenderer));
+        button.m_MeshHard = Obj("MeshHard", button.transform, typeof(MeshRenderer));
+        foreach (PlPlayerStatus.Difficulty diff in new[] { PlPlayerStatus.Difficulty.Easy, PlPlayerStatus.Difficulty.Normal, PlPlayerStatus.Difficulty.Hard })
+            Obj("Bt" + diff, choice.transform, typeof(BT_ChangeDifficulty_Item)).GetComponent<BT_ChangeDifficulty_Item>().m_Diff = diff;
+        // BT_ChangeMainHand.cs:11,29: the profile screen's shepherd, mirrored for the hand.
+        Get<BT_ChangeMainHand>(scene).m_ShepIntro = Shepherds();
+    }
+}

@@ -14,6 +14,7 @@ public class AppConfig : ScriptableObject, IApp
     public string m_AppIdAndroid = string.Empty;
     public string m_AppIdOSX = string.Empty;
     public string m_AppIdWinRT = string.Empty;
+    public string m_CrashReportURL = string.Empty;
     public bool m_OnAmazon = false;
 
     public string GetAppName()

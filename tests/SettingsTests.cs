@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using VALROVIA.MoreGames;
 using VALROVIA.Store;
@@ -71,10 +77,41 @@ public class SettingsJobTests
     }
 
     [Fact]
-    public void J34_ErrorReporterRegistersForTheLogAtStart()
+    public void J34_AnExceptionIsPostedToTheCrashReportAddressWithTheGameAndVersion()
     {
-        PlayerRun run = PlayerRun.Start("wait 1\n");
-        Assert.Contains("Log: Registering VALROVIA Composite ErrorReporter", run.Output);
+        // A free port on this machine, where the test listens for the report.
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/crash/";
+        free.Stop();
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        ConcurrentQueue<string> posts = new ConcurrentQueue<string>();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext c = listener.GetContext();
+                posts.Enqueue(new StreamReader(c.Request.InputStream).ReadToEnd());
+                c.Response.Close();
+            }
+        });
+        // A translation with a stray brace: BT_Play's Start formats it (TextMgr.Get) and throws at Intro.
+        string data = PlayerRun.NewFolder();
+        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        File.WriteAllText(Path.Combine(data, "Resources", "AppConfig.txt"), "{\"m_ProductId\":\"Elements\",\"m_CrashReportURL\":\"" + url + "\"}");
+        File.WriteAllText(Path.Combine(data, "Resources", "Std", "Text", "Trad_en-US.txt"), "LanguageName=English\nPlay=Play {\n");
+        PlayerRun run = PlayerRun.Start("wait 1\n", new Dictionary<string, string> { { "STANDIN_DATA_PATH", data } });
+        listener.Stop();
+        Assert.Contains("Exception: FormatException", run.Output);
+        string post = posts.FirstOrDefault(p => p.Contains("FormatException"));
+        Assert.True(post != null, run.Output);
+        JObject report = JObject.Parse(post);
+        Assert.Equal("Elements", (string)report["Game"]);
+        Assert.Equal(BuildEnv.instance.GetFullVersionNumber(), (string)report["Version"]);
+        Assert.StartsWith("FormatException: ", (string)report["Condition"]);
+        Assert.Contains("BT_Play.Start", (string)report["StackTrace"]);
     }
 
     static void CopyFolder(string from, string to)

@@ -8,6 +8,7 @@ namespace VALROVIA.CrashLog {
 
 		private bool disabled = false;
 		public bool enabledInEditor = false;
+		private ErrorReporterRunner runner;
 
 		void Start() {
 			this.RegisterErrorReporter();
@@ -21,6 +22,10 @@ namespace VALROVIA.CrashLog {
 
 		public void RegisterErrorReporter() {
 			Debug.Log("Registering VALROVIA Composite ErrorReporter");
+			runner = this.gameObject.AddComponent<ErrorReporterRunner>();
+			runner.GameInfo = GameInfoServiceInstance;
+			runner.Json = SerializorInstance;
+			runner.RegisterErrorReporter();
 			// This API keeps a single handler, so registering replaces any earlier one and passing
 			// null clears it.
 			Application.RegisterLogCallback(new Application.LogCallback(CaptureLog));
@@ -30,6 +35,7 @@ namespace VALROVIA.CrashLog {
 		
 		public void UnregisterErrorReporter() {
 			Application.RegisterLogCallback(null);
+			runner.UnregisterErrorReporter();
 		}
 
 		void CaptureLog(string condition, string stacktrace, LogType type) {
@@ -42,6 +48,7 @@ namespace VALROVIA.CrashLog {
 			}
 			
 			if (type == LogType.Exception) {
+				runner.SendExceptionToVALROVIA(condition, stacktrace, type);
 			}
 		}
 	}

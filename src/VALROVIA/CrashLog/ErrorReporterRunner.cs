@@ -6,17 +6,23 @@ namespace VALROVIA.CrashLog {
 	internal class ErrorReporterRunner : MonoBehaviour {
 		public VALROVIA.Persistence.ISerializor<string> Json;
 		public IGameInfoService GameInfo;
+		private string url;
 
+		// The crash-report address comes from the app config; a blank one sends nothing.
 		public void RegisterErrorReporter() {
-			
+			url = new VALROVIA.Store.AppConfigService().GetAppConfig().m_CrashReportURL;
 		}
 		
 		public void UnregisterErrorReporter() {
-
+			url = string.Empty;
 		}
 
 		public void SendExceptionToVALROVIA(string condition, string stacktrace, LogType type) {
-			
+			if (string.IsNullOrEmpty(url)) {
+				return;
+			}
+			// Passing post data makes this a POST.
+			new WWW(url, System.Text.Encoding.UTF8.GetBytes(this.BuildPostData(condition, stacktrace, type)), new Dictionary<string, string> { { "Content-Type", "application/json" } });
 		}
 
 		/// <summary>

@@ -47,6 +47,7 @@ namespace VALROVIA.Store
             config.m_AppIdAndroid = ReadString(data, "m_AppIdAndroid");
             config.m_AppIdOSX = ReadString(data, "m_AppIdOSX");
             config.m_AppIdWinRT = ReadString(data, "m_AppIdWinRT");
+            config.m_CrashReportURL = ReadString(data, "m_CrashReportURL");
             config.m_OnAmazon = data.ContainsKey("m_OnAmazon") && data["m_OnAmazon"] is bool && (bool)data["m_OnAmazon"];
             return config;
         }

@@ -42,8 +42,11 @@ static partial class Layout
     {
         // BootLoader.cs:5-35: it spawns its prefab once per key.
         BootLoader boot = Get<BootLoader>(scene);
-        boot.prefab = Runtime.BuildPrefab("Managers", Managers);
+        GameObject managers = Runtime.BuildPrefab("Managers", Managers);
+        boot.prefab = managers;
         boot.key = "Managers";
+        // GameMgr.cs:12,48: the object carrying the crash reporter, the same prefab.
+        typeof(GameMgr).GetField("m_LogHandlers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(managers.GetComponent<GameMgr>(), managers);
     }
 
     /// <summary>ShepherdIntro.cs:11-36: one blank model per profile slot, each at yaw 0.</summary>

@@ -4,15 +4,11 @@ using Xunit;
 
 public class PlayJobTests
 {
-    // Editor build; the debug console (left, right, left, right, centre, centre) toggles `prod`, which shows Intro's
-    // developer buttons; "Proof Normal" -> ScMenuChapter -> first chapter -> ScMenuLevel -> L1 (a Rule level: points
-    // A (412,284) and B (612,484) in level coordinates, target segment AB; tools Point, Segment, HalfLine, Line, Circle).
-    const string ToL1 = "wait 1\nclick 50 384\nclick 970 384\nclick 50 384\nclick 970 384\nclick 512 384\nclick 512 384\n"
-        + "click 600 25\ntype prod\nclick 949 25\nwait 1\nclick 150 298\nwait 3\nclick 512 576\nwait 3\nclick 200 518\nwait 3\n";
+    // Play -> the world map -> L1 (a Rule level: points A (412,284) and B (612,484) in level coordinates, target
+    // segment AB; tools Point, Segment, HalfLine, Line, Circle).
+    static readonly string ToL1 = PlayerRun.NewPlayerToMap + PlayerRun.TapLevel(0);
     // Screen (origin bottom-left): A = 412 484, B = 612 284; a free spot C = 700 484.
     const string Target = "drag 412 484 612 284 1\nwait 4\n";
-    static readonly Dictionary<string, string> Editor = new Dictionary<string, string> { { "STANDIN_EDITOR", "1" } };
-
     // One stroke A -> B -> C -> A over the starter points of L5 and L6 (screen 412 284, 662 284, 462 484).
     static string TriangleStroke()
     {
@@ -33,7 +29,7 @@ public class PlayJobTests
     public void J8_RuleModeTapPlacesAPointDragsDrawLinesAndTheTargetSegmentWinsTheLevel()
     {
         // Tap a point at C, drag from A through C and beyond, then the target A-B; Escape leaves and saves.
-        PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\ndrag 412 484 850 484 1\nwait 1\n" + Target + "key Escape\nwait 3\n", Editor);
+        PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\ndrag 412 484 850 484 1\nwait 1\n" + Target + "key Escape\nwait 3\n");
         Assert.Contains("L1:LevelFinish", run.Output);
         JToken l1 = L1Status(run);
         // Three moves are more than the level's minimums (m_NbMovesMin2 = m_NbMovesMin1 = 1): stars 2 and 3 are not earned.
@@ -45,9 +41,10 @@ public class PlayJobTests
     [Fact]
     public void J9_ComboModeAStrokeRoundTheThreePointsProvesTheTriangleCountsTheGoalAndWins()
     {
-        // L5 (chapter 2, level 2, Combo mode, goal: one triangle): one stroke A -> B -> C -> A over its starter points.
-        string toL5 = ToL1.Replace("click 512 576", "click 512 522").Replace("click 200 518", "click 265 515");
-        PlayerRun run = PlayerRun.Start(toL5 + "wait 2\n" + TriangleStroke() + "key Escape\nwait 3\n", Editor);
+        // L5 (chapter 2, level 2, Combo mode, goal: one triangle), for a player who has won up to L4: one stroke
+        // A -> B -> C -> A over its starter points.
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(1) + "wait 2\n" + TriangleStroke() + "key Escape\nwait 3\n", null,
+            PlayerRun.Saved(1, 0, "L1", "L2", "L3", "L4"));
         Assert.True(run.Output.Contains("C2 : L5:LevelFinish"), run.Output);
         Assert.True((bool)JObject.Parse((string)run.Pref("Players/Player1/C2"))["LevelsStatus"][1]["Won"], run.Output);
     }
@@ -58,8 +55,8 @@ public class PlayJobTests
         // L6 (chapter 3, level 1: L5's triangle with TutoDrawTriangle) demonstrates for about 7 s, then the same stroke wins it.
         // Help -> next rule opens the Polydex at the rule's badge (its card texts are looked up: unknown keys are
         // logged); a swipe to the right goes down one category, Triangle -> Evolution, which draws the earned entry.
-        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 512 576", "click 512 468") + "wait 8\n" + TriangleStroke() + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\n"
-            + "drag 300 400 700 400 1\nwait 1\n", Editor);
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(0) + "wait 8\n" + TriangleStroke() + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\n"
+            + "drag 300 400 700 400 1\nwait 1\n", null, PlayerRun.Saved(2, 0, "L1", "L2", "L3", "L4", "L5"));
         int bravo = run.Output.IndexOf("Tuto.Bravo"), won = run.Output.IndexOf("C3 : L6:LevelFinish");
         Assert.True(bravo > 0 && won > bravo, run.Output);
         Assert.True(run.Output.IndexOf("Key unknown : Polydex.TriBase_Points_Name", won) > won, run.Output);
@@ -71,28 +68,28 @@ public class PlayJobTests
     {
         // L3 (chapter 1, level 3) names TutoSegmentLine; its demonstration blocks the level for about 4 s after the
         // intro. Back (top left) pressed then would leave at once (the back popup's open handler) if it were active.
-        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 200 518", "click 330 515") + "wait 2\nclick 32 714\nwait 2\n", Editor);
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(2) + "wait 2\nclick 32 714\nwait 2\n", null, PlayerRun.Saved(0, 0, "L1", "L2"));
         int tuto = run.Output.IndexOf("Inst.Stop");
         Assert.True(tuto > run.Output.IndexOf("scene ScPlayLevel"), run.Output);
-        Assert.DoesNotContain("scene ScMenuLevel", run.Output.Substring(tuto));
+        Assert.DoesNotContain("scene ScWorldMap", run.Output.Substring(tuto));
     }
 
     [Fact]
     public void J11_ReplayYesRestartsTheLevelAndEscapeClosesTheBackPopupThenLeaves()
     {
         // Replay (top right) -> popup -> yes; Back (top left) -> popup; Escape closes it; Escape leaves.
-        PlayerRun run = PlayerRun.Start(ToL1 + "click 992 728\nwait 0.5\ntap PopupPositiv\nwait 3\nclick 32 714\nwait 0.5\nkey Escape\nwait 0.5\nkey Escape\nwait 3\n", Editor);
+        PlayerRun run = PlayerRun.Start(ToL1 + "click 992 728\nwait 0.5\ntap PopupPositiv\nwait 3\nclick 32 714\nwait 0.5\nkey Escape\nwait 0.5\nkey Escape\nwait 3\n");
         int reset = run.Output.IndexOf("L1:Reset");
         int again = run.Output.IndexOf("scene ScPlayLevel", reset + 1);
         Assert.True(reset > 0 && again > reset, run.Output);
-        Assert.True(run.Output.IndexOf("scene ScMenuLevel", again) > again, run.Output);
+        Assert.True(run.Output.IndexOf("scene ScWorldMap", again) > again, run.Output);
     }
 
     [Fact]
     public void J12_UndoTakesBackAMoveSoTheWinKeepsAllStars()
     {
         // A point at C (one move), Undo (bottom right) takes it back, then the target: one move in all.
-        PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\nclick 810 711\nwait 0.5\n" + Target + "key Escape\nwait 3\n", Editor);
+        PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\nclick 810 711\nwait 0.5\n" + Target + "key Escape\nwait 3\n");
         Assert.Contains("L1:LevelFinish", run.Output);
         Assert.True((bool)L1Status(run)["Star2"] && (bool)L1Status(run)["Star3"], run.Output);
     }
@@ -103,7 +100,7 @@ public class PlayJobTests
         // Help (top centre) -> next rule (opens the Polydex at the rule; Escape closes it); Help again -> support ->
         // the age gate (the placeholder that PopUpBtHelpSupport's field m_AgeGate gets) held 3.5 s -> the FAQ.
         PlayerRun run = PlayerRun.Start(ToL1 + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\nkey Escape\nwait 0.5\n"
-            + "click 512 729\nwait 0.5\ntap PopUpBtHelpSupport\nwait 0.5\ntap m_AgeGate 3.5\nwait 1\n", Editor);
+            + "click 512 729\nwait 0.5\ntap PopUpBtHelpSupport\nwait 0.5\ntap m_AgeGate 3.5\nwait 1\n");
         Assert.Contains("L1:Help", run.Output);
         Assert.Contains("OpenURL http://support.example/about/faq", run.Output);
     }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class WorldMapJobTests
@@ -11,43 +13,45 @@ public class WorldMapJobTests
     const string LevelL1 = "click 200 518\n", LevelL2 = "click 261 518\n";
     static readonly Dictionary<string, string> Editor = new Dictionary<string, string> { { "STANDIN_EDITOR", "1" } };
 
-    static string Seeded(int coins)
-    {
-        string path = PlayerRun.NewFolder();
-        File.WriteAllText(Path.Combine(path, "PlayerPrefs.txt"),
-            "{\"Slot0\":\"Player1\",\"SlotTexNum0\":1,\"PlayerStatus_Player1_1.txt\":\"{\\\"NbCoins\\\":" + coins + "}\"}");
-        return path;
-    }
+    const string Winner = "wait 3\nkey Z\nclick 600 25\ntype \b\b\b\bwinner\nclick 949 25\nwait 6\n";
 
     [Fact]
-    public void J7_PlayWithANewPlayerGoesThroughProfileToTheWorldMap()
+    public void J7_ANewPlayerSkipsTheCinematicSwipesBetweenChaptersAndTapsALevel()
     {
-        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_Play\nwait 3\ntap BT_OKProfil\nwait 3\n");
-        int profile = run.Output.IndexOf("scene ScProfile");
-        Assert.True(profile > 0 && run.Output.IndexOf("scene ScWorldMap") > profile, run.Output);
-        Assert.DoesNotContain("at ScWorldMap.ScStart", run.Output);
-        Assert.NotNull(run.Pref("Players/Player1"));
+        // Chapter 1: L1 open, L2 (coin-locked) closed. A quick drag down the screen goes up to chapter 2, where the
+        // pointer at L1's place is nearest L2's button (the markers climb), so the tap there is refused.
+        PlayerRun swiped = PlayerRun.Start(PlayerRun.NewPlayerToMap + "drag 512 600 512 200 0.3\nwait 3\n" + PlayerRun.TapLevel(0));
+        Assert.Equal(2, swiped.Output.Split('\n').Count(l => l == "scene ScWorldMap"));
+        Assert.DoesNotContain("scene ScPlayLevel", swiped.Output);
+        // Closed L2 refuses; down to chapter 2 and back up; L1 plays.
+        PlayerRun run = PlayerRun.Start(PlayerRun.NewPlayerToMap + PlayerRun.TapLevel(1) + "drag 512 600 512 200 0.3\nwait 3\ndrag 512 200 512 600 0.3\nwait 3\n" + PlayerRun.TapLevel(0));
+        Assert.DoesNotContain("Exception:", run.Output);
+        Assert.Single(run.Output.Split('\n'), l => l == "scene ScPlayLevel");
+        Assert.Contains("Level:B1 : C1 : L1:Start", run.Output);
     }
 
     [Fact]
     public void J10_AWonLevelIsSavedWithStarsAndNextGoesToTheMenuBeforeACoinLockedLevel()
     {
-        // Won through the console's `winner` (Z opens it in a non-prod build); Next (PlayNext) then meets coin-locked L2.
-        PlayerRun run = PlayerRun.Start(ToLevelMenu + LevelL1 + "wait 3\nkey Z\nclick 600 25\ntype \b\b\b\bwinner\nclick 949 25\nwait 6\nclick 512 154\nwait 4\n", Editor);
+        // L1 won through the console's `winner` (Z opens it in a non-prod build); Next (PlayNext) then meets coin-locked L2.
+        PlayerRun run = PlayerRun.Start(PlayerRun.NonProd + PlayerRun.NewPlayerToMap + PlayerRun.TapLevel(0) + Winner + "click 512 154\nwait 4\n");
         Assert.Contains("LevelFinish", run.Output);
         Assert.True(run.Output.LastIndexOf("scene ScMenuLevel") > run.Output.IndexOf("scene ScPlayLevel"), run.Output);
-        var l1 = Newtonsoft.Json.Linq.JObject.Parse((string)run.Pref("Players/Player1/C1"))["LevelsStatus"][0];
+        var l1 = JObject.Parse((string)run.Pref("Players/Player1/C1"))["LevelsStatus"][0];
         Assert.True((bool)l1["Won"] && (bool)l1["Star1"]);
     }
 
     [Fact]
     public void J16_ACoinLockedLevelIsBoughtWithCoinsThenPlayed()
     {
-        PlayerRun run = PlayerRun.Start(ToLevelMenu + LevelL2 + "wait 1\n" + LevelL2 + "wait 3\n", Editor, Seeded(3));
+        // A player with 3 coins who has won L1 wins it again (no coins a second time); Next leads to the level menu,
+        // where coin-locked L2 is tapped: bought for its 1 coin, then played.
+        PlayerRun run = PlayerRun.Start(PlayerRun.NonProd + PlayerRun.SavedToMap + PlayerRun.TapLevel(0) + Winner + "click 512 154\nwait 4\n" + LevelL2 + "wait 1\n" + LevelL2 + "wait 3\n",
+            null, PlayerRun.Saved(0, 3, "L1"));
         Assert.Contains("Log: level locked", run.Output);
-        Assert.Contains("scene ScPlayLevel", run.Output);
-        Assert.Equal(2, (int)Newtonsoft.Json.Linq.JObject.Parse((string)run.Pref("PlayerStatus_Player1_1.txt"))["NbCoins"]);
-        var l2 = Newtonsoft.Json.Linq.JObject.Parse((string)run.Pref("Players/Player1/C1"))["LevelsStatus"][1];
+        Assert.Contains("Level:B1 : C1 : L2:Start", run.Output);
+        Assert.Equal(2, (int)JObject.Parse((string)run.Pref("PlayerStatus_Player1_1.txt"))["NbCoins"]);
+        var l2 = JObject.Parse((string)run.Pref("Players/Player1/C1"))["LevelsStatus"][1];
         Assert.Equal("L2", (string)l2["ID"]);
         Assert.False((bool)l2["Locked"]);
     }

@@ -14,6 +14,7 @@ static partial class Layout
         { "Init", Init },
         { "Intro", Intro },
         { "ScProfile", Profile },
+        { "ScWorldMap", WorldMap },
     };
 
     /// <summary>Per Resources path, the prefab layouts.</summary>
@@ -34,6 +35,14 @@ static partial class Layout
     }
 
     static GameObject Obj(string name, Transform parent, params Type[] scripts) { return Runtime.Placeholder(name, parent, scripts); }
+
+    static GameObject At(GameObject go, float x, float y)
+    {
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        return go;
+    }
+
+    static Dictionary<string, object> Data(string path) { return (Dictionary<string, object>)MiniJSON.Json.Deserialize(Resources.Load<TextAsset>(path).text); }
 
     /// <summary>The persistent managers that BootLoader's prefab carries in Init.</summary>
     static readonly Type[] Managers = { typeof(GameMgr), typeof(ChapterMgr), typeof(StatusMgr), typeof(FontMgr), typeof(ScreenMgr), typeof(ButtonMgr), typeof(AmbianceMgr), typeof(FadeLevelMgr), typeof(FadeLevelAnim), typeof(DebugConsoleMgr), typeof(DebugModePanel), typeof(GOMusicMgr), typeof(VALROVIA.CrashLog.CompositeErrorReporter), typeof(CrashNotification) };
@@ -87,5 +96,65 @@ static partial class Layout
             Obj("Bt" + diff, choice.transform, typeof(BT_ChangeDifficulty_Item)).GetComponent<BT_ChangeDifficulty_Item>().m_Diff = diff;
         // BT_ChangeMainHand.cs:11,29: the profile screen's shepherd, mirrored for the hand.
         Get<BT_ChangeMainHand>(scene).m_ShepIntro = Shepherds();
+    }
+
+    /// <summary>ScWorldMap.cs CreateChapter: the chapter planes are 70.2 apart, centred at half height.</summary>
+    static float ChapterY(int c) { return 70.2f * 0.5f + 70.2f * c; }
+
+    static void WorldMap(List<GameObject> scene)
+    {
+        ScWorldMap map = Get<ScWorldMap>(scene);
+        // ScWorldMap.cs SetFullScreen: the main camera's orthographic size is 35.
+        Obj("Main Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 35f;
+        // HSVEffect.cs:100, ParallaxItem.cs:13 find ChapterSelect on "Tower"; ChapterSelect.cs:27,169-173 and
+        // ScWorldMap.cs:442,874: one target per chapter of a book, rising with the chapter.
+        ChapterSelect select = Get<ChapterSelect>(scene);
+        select.name = "Tower";
+        map.m_ChapterSelect = select;
+        for (int c = 0; c < 7; c++) select.LTarget.Add(At(Obj("Target" + (c + 1), select.transform), 0f, ChapterY(c)));
+        // ChapterSelect.cs:54, ScWorldMap.cs:375: the fake screen takes input only once SetFullScreen enables it.
+        GameObject fake = Obj("FakeScreen", null, typeof(BoxCollider));
+        fake.GetComponent<Collider>().enabled = false;
+        map.m_FakeScreen = fake;
+        // Cinematic_Intro.cs:37-53, Cinematic_Shoot.cs:17, Shoot_TravellingDown.cs: the first visit's shot, its camera
+        // going from Pos1 to Pos2 over its duration; Cinematic_Tools.cs AutoTranslate ends it on reaching x = 0.
+        Cinematic_Intro cinematic = Get<Cinematic_Intro>(scene);
+        Shoot_TravellingDown shot = Obj("Shoot", cinematic.transform, typeof(Shoot_TravellingDown)).GetComponent<Shoot_TravellingDown>();
+        At(Obj("Pos1", shot.transform), 0f, ChapterY(6));
+        At(Obj("Pos2", shot.transform), 0f, ChapterY(0));
+        shot.m_Duration = 10f;
+        cinematic.m_CamSettings = shot;
+        At(Obj("End", cinematic.transform, typeof(AutoTranslate)), -10f, 0f).GetComponent<AutoTranslate>().speed = new Vector3(1f, 0f, 0f);
+        Obj("World", null);
+        // ScWorldMap.cs:181-198: the level positions of each difficulty; CreateLevelIcon (:595-648) clones the button.
+        map.LvlPosNormal = LevelPositions("LvlPosNormal", 1);
+        map.LvlPosEasy = LevelPositions("LvlPosEasy", 2);
+        map.LvlPosHard = LevelPositions("LvlPosHard", 3);
+        map.m_Prefab_BTLevel = LevelButton();
+    }
+
+    /// <summary>ScWorldMap.cs FindLevelPosition, LinkChildWithLineRenderer.cs: per chapter of the book, one marker
+    /// "index#levelId" per level, in level order, apart from each other and climbing through the chapter's height.</summary>
+    static GameObject LevelPositions(string name, int book)
+    {
+        GameObject prefab = Runtime.BuildPrefab(name);
+        List<object> chapters = (List<object>)Data("LD/Book/B" + book)["m_LChapPtoNames"];
+        for (int c = 0; c < chapters.Count; c++)
+        {
+            GameObject chapter = Obj("Chapter_" + c, prefab.transform, typeof(LinkChildWithLineRenderer));
+            List<object> levels = (List<object>)Data("LD/Chapter/" + chapters[c])["m_LLvlID"];
+            for (int i = 0; i < levels.Count; i++) At(Obj(i.ToString("000") + "#" + levels[i], chapter.transform), -30f + 20f * i, ChapterY(c) - 15f + 15f * i);
+        }
+        return prefab;
+    }
+
+    /// <summary>BT_Level.cs:80-90,177-181, ScWorldMap.cs CreateLevelIcon: the level button.</summary>
+    static GameObject LevelButton()
+    {
+        GameObject prefab = Runtime.BuildPrefab("BtLevel", typeof(MeshRenderer), typeof(BoxCollider), typeof(BT_Level), typeof(BT_Level_Popping));
+        BT_Level button = prefab.GetComponent<BT_Level>();
+        button.m_PicTuto = Obj("PictoTuto", prefab.transform, typeof(MeshRenderer));
+        button.m_PicName = Obj("Name", prefab.transform, typeof(MeshRenderer), typeof(TextMesh));
+        return prefab;
     }
 }

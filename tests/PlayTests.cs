@@ -66,9 +66,9 @@ public class PlayJobTests
     [Fact]
     public void J14_TheTutorialLevelStartsItsTutorialAndBackIsBlockedWhileItCannotBeInterrupted()
     {
-        // L3 (chapter 1, level 3) names TutoSegmentLine; its demonstration blocks the level for about 4 s after the
+        // L2 (chapter 1, level 2) names TutoSegmentLine; its demonstration blocks the level for about 4 s after the
         // intro. Back (top left) pressed then would leave at once (the back popup's open handler) if it were active.
-        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(2) + "wait 2\nclick 32 714\nwait 2\n", null, PlayerRun.Saved(0, 0, "L1", "L2"));
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(1) + "wait 2\nclick 32 714\nwait 2\n", null, PlayerRun.Saved(0, 0, "L1"));
         int tuto = run.Output.IndexOf("Inst.Stop");
         Assert.True(tuto > run.Output.IndexOf("scene ScPlayLevel"), run.Output);
         Assert.DoesNotContain("scene ScWorldMap", run.Output.Substring(tuto));

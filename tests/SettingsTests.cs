@@ -18,21 +18,24 @@ public class SettingsJobTests
     const string ToParentsCorner = "wait 1\ntap BT_About\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 2\n";
 
     [Fact]
-    public void J19_OptionsSaveTheChosenLanguageAndTheVolumesOnLeaving()
+    public void J19_OptionsVolumeButtonsStepTheVolumesAndAFlagSetsTheLanguageSavedOnLeaving()
     {
-        // The French flag is the second of the first row (GUI y-down rect 494..579 x 134..198).
-        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_Option\nwait 2\nclick 530 608\nkey Escape\nwait 2\n");
+        // Music minus (screen x 77..154 with its widening, y 307..346), sound plus (x 256..333, y 154..192); the French
+        // flag is the second of the first row (GUI y-down rect 494..579 x 134..198).
+        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_Option\nwait 2\nclick 128 326\nclick 281 173\nclick 530 608\nkey Escape\nwait 2\n");
         Assert.Contains("scene ScOption", run.Output);
+        Assert.DoesNotContain("Exception:", run.Output);
         Assert.Equal("French", (string)run.Pref("LanguageName"));
-        Assert.Equal(51, (int)run.Pref("MusicVol"));
-        Assert.Equal(51, (int)run.Pref("SoundEffectVol"));
+        Assert.Equal(41, (int)run.Pref("MusicVol"));
+        Assert.Equal(61, (int)run.Pref("SoundEffectVol"));
     }
 
     [Fact]
     public void J20_ParentsCornerOpensItsLinksAndGoesBack()
     {
-        PlayerRun run = PlayerRun.Start(ToParentsCorner + "tap Bt_PcNewsletter\ntap Bt_PcMailSupport\ntap Bt_PcTweeter\ntap Bt_PCBack\nwait 2\n");
+        PlayerRun run = PlayerRun.Start(ToParentsCorner + "tap Bt_PcNewsletter\ntap Bt_PcMailSupport\ntap Bt_PcTweeter\ntap Bt_PBHyperLien\ntap Bt_PCBack\nwait 2\n");
         Assert.Contains("OpenURL http://game.example/newsletter/", run.Output);
+        Assert.Contains("OpenURL http://game.example/\n", run.Output.Replace("\r", ""));
         Assert.Contains("OpenURL mailto:support@gameapp.example?subject=", run.Output);
         Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=", run.Output);
         Assert.Contains("scene Intro", run.Output.Substring(run.Output.IndexOf("scene ScParentsCorner")));

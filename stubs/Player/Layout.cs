@@ -14,6 +14,8 @@ static partial class Layout
         { "Init", Init },
         { "Intro", Intro },
         { "ScProfile", Profile },
+        { "ScOption", Option },
+        { "ScParentsCorner", ParentsCorner },
     };
 
     /// <summary>Per Resources path, the prefab layouts.</summary>
@@ -87,5 +89,28 @@ static partial class Layout
             Obj("Bt" + diff, choice.transform, typeof(BT_ChangeDifficulty_Item)).GetComponent<BT_ChangeDifficulty_Item>().m_Diff = diff;
         // BT_ChangeMainHand.cs:11,29: the profile screen's shepherd, mirrored for the hand.
         Get<BT_ChangeMainHand>(scene).m_ShepIntro = Shepherds();
+    }
+
+    static void Option(List<GameObject> scene)
+    {
+        // ScOption.cs:52-56: the label texts, each with a TextMesh.
+        foreach (string name in new[] { "LanguageTxt", "LanguageVal", "MusicTxt", "SoundTxt" }) Obj(name, null, typeof(TextMesh));
+        // ScOption.cs:59-60,182-183: the volume values.
+        foreach (string name in new[] { "MusicVal", "SoundVal" }) Obj(name, null, typeof(GUIText));
+        // ScOption.cs:62-101: the volume buttons' rects (GetScreenRect, viewport position and scale), left of the flags
+        // (ScOption.cs:106-109: from 0.4 of the width): music on one row, sound below, minus then plus.
+        string[] buttons = { "MusicMinus", "MusicPlus", "SoundMinus", "SoundPlus" };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject button = Obj(buttons[i], null, typeof(GUITexture));
+            button.transform.position = new Vector3(0.1f + 0.15f * (i % 2), 0.4f - 0.2f * (i / 2), 0f);
+            button.transform.localScale = new Vector3(0.05f, 0.05f, 1f);
+        }
+    }
+
+    static void ParentsCorner(List<GameObject> scene)
+    {
+        // Bt_PBHyperLien.cs:7,13: the link it opens, the company site that ScAbout.cs:141 names.
+        Get<Bt_PBHyperLien>(scene).m_Lien = "http://game.example/";
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -53,17 +55,25 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J15_WinningTheTriangleTutorialLevelEarnsItsBadgeWhichThePolydexShowsAndItsEvolutionPage()
+    public void J15_TappingTheBookOpensThePolydexAndTheFlipButtonTurnsAnEarnedBadgesCard()
     {
-        // L6 (chapter 3, level 1: L5's triangle with TutoDrawTriangle) demonstrates for about 7 s, then the same stroke wins it.
-        // Help -> next rule opens the Polydex at the rule's badge (its card texts are looked up: unknown keys are
-        // logged); a swipe to the right goes down one category, Triangle -> Evolution, which draws the earned entry.
-        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 512 576", "click 512 468") + "wait 8\n" + TriangleStroke() + "click 512 729\nwait 0.5\ntap PopUpBtHelpNR\nwait 1\n"
-            + "drag 300 400 700 400 1\nwait 1\n", Editor);
-        int bravo = run.Output.IndexOf("Tuto.Bravo"), won = run.Output.IndexOf("C3 : L6:LevelFinish");
-        Assert.True(bravo > 0 && won > bravo, run.Output);
-        Assert.True(run.Output.IndexOf("Key unknown : Polydex.TriBase_Points_Name", won) > won, run.Output);
-        Assert.True(run.Output.IndexOf("Key unknown : Polydex.Triangulum", won) > won, run.Output);
+        // The shipped tutorial badge (L6's triangle) has no verso; the test's data gives L6 the square popup tutorial,
+        // whose two Quad badges (square and its reciprocal) are earned as play starts after its 3 s caption.
+        string data = PlayerRun.NewFolder();
+        SettingsJobTests.CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        foreach (string file in new[] { "LD/Chapter/C3.txt", "LD/Level/L6.txt" })
+        {
+            string path = Path.Combine(data, "Resources", file);
+            File.WriteAllText(path, File.ReadAllText(path).Replace("TutoDrawTriangle", "TutoPopupSquare"));
+        }
+        // The book (tap), two swipes to the right: Goal -> Power -> Quad, whose first badge's card shows; its flip button.
+        PlayerRun run = PlayerRun.Start(ToL1.Replace("click 512 576", "click 512 468") + "wait 8\ntap BT_PolydexCollider\nwait 1\n"
+            + "drag 300 400 700 400 1\nwait 1\ndrag 300 400 700 400 1\nwait 1\ntap FlipButton\nwait 1\n",
+            new Dictionary<string, string> { { "STANDIN_EDITOR", "1" }, { "STANDIN_DATA_PATH", data } });
+        Assert.DoesNotContain("Exception:", run.Output);
+        int open = run.Output.IndexOf("Key unknown : Polydex.Title"), recto = run.Output.IndexOf("Key unknown : Polydex.Square_Name");
+        Assert.True(open > run.Output.IndexOf("scene ScPlayLevel") && recto > open, run.Output);
+        Assert.True(run.Output.IndexOf("Key unknown : Polydex.Reciprocal_Square_Name") > recto, run.Output);
     }
 
     [Fact]

@@ -117,7 +117,7 @@ public class SettingsJobTests
         Assert.Contains("BT_Play.Start", (string)report["StackTrace"]);
     }
 
-    static void CopyFolder(string from, string to)
+    internal static void CopyFolder(string from, string to)
     {
         foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(dir.Replace(from, to));

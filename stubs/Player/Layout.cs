@@ -16,10 +16,14 @@ static partial class Layout
         { "ScProfile", Profile },
         { "ScOption", Option },
         { "ScParentsCorner", ParentsCorner },
+        { "ScPlayLevel", PlayLevel },
     };
 
     /// <summary>Per Resources path, the prefab layouts.</summary>
-    static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+    static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase)
+    {
+        { "Prefabs/Polydex/BadgeCard", BadgeCard },
+    };
 
     internal static GameObject Prefab(string path)
     {
@@ -112,5 +116,36 @@ static partial class Layout
     {
         // Bt_PBHyperLien.cs:7,13: the link it opens, the company site that ScAbout.cs:141 names.
         Get<Bt_PBHyperLien>(scene).m_Lien = "http://game.example/";
+    }
+
+    static void PlayLevel(List<GameObject> scene)
+    {
+        // BT_PolydexCollider.cs:13,18: the collider button's child 0 is the book, whose BT_Polydex it clicks;
+        // BT_Polydex.cs:83-90 sets the book's renderer texture; ScPlayLevel.cs:16,1194,1210 hides and shows the same book.
+        BT_PolydexCollider collider = Obj("BT_PolydexCollider", null, typeof(BoxCollider), typeof(BT_PolydexCollider)).GetComponent<BT_PolydexCollider>();
+        BT_Polydex book = Get<BT_Polydex>(scene);
+        book.transform.SetParent(collider.transform);
+        book.gameObject.AddComponent<MeshRenderer>();
+        collider.m_BtPoly = book;
+        Get<ScPlayLevel>(scene).m_BtPolydex = book.gameObject;
+        // Polydex.cs:237-240: the goal text (Polydex.cs:1317,1605-1611: a TextMesh and its renderer) and the Polydex camera.
+        Obj("PolydexGoaText", null, typeof(TextMesh), typeof(MeshRenderer));
+        Obj("CamPolyDex", null, typeof(Camera));
+    }
+
+    /// <summary>Polydex.cs:713,803-831: the badge card, a recto and a verso face, each with its flip button
+    /// (PolydexFlipBt.cs:21-23, tapped), texts and picture.</summary>
+    static GameObject BadgeCard()
+    {
+        GameObject card = Runtime.BuildPrefab("BadgeCard");
+        foreach (string side in new[] { "CardRecto", "CardVerso" })
+        {
+            Transform face = Obj(side, card.transform).transform;
+            Obj("FlipButton", face, typeof(BoxCollider), typeof(PolydexFlipBt));
+            Obj("CardContent", face, typeof(AutoMultiligual));
+            Obj("CardName", face, typeof(AutoMultiligual));
+            Obj("CardPic", face, typeof(MeshRenderer));
+        }
+        return card;
     }
 }

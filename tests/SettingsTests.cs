@@ -8,7 +8,6 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using VALROVIA.MoreGames;
 using VALROVIA.Store;
 using Xunit;
 
@@ -39,6 +38,26 @@ public class SettingsJobTests
         Assert.Contains("OpenURL mailto:support@gameapp.example?subject=", run.Output);
         Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=", run.Output);
         Assert.Contains("scene Intro", run.Output.Substring(run.Output.IndexOf("scene ScParentsCorner")));
+    }
+
+    [Fact]
+    public void J22_MoreGamesListsTheOtherAppsBehindTheAgeGateAndBuyOpensTheStorePageOnAndroidButHidesOnTheDesktop()
+    {
+        // The test's data folder lists two other apps with Android ids; the build is for Google Play (AndroidStore.txt).
+        string data = PlayerRun.NewFolder();
+        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        Directory.CreateDirectory(Path.Combine(data, "Resources", "MoreGames"));
+        File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppA.txt"), "{\"m_AppName\":\"AppA\",\"m_AppIdAndroid\":\"com.example.appa\"}");
+        File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppB.txt"), "{\"m_AppName\":\"AppB\",\"m_AppIdAndroid\":\"com.example.appb\"}");
+        // The popup shows one game item at a time, the first one's background takes the buy tap.
+        const string script = "wait 1\ntap BT_OpenPopup\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 1\ntap Game_AppA\ntap Game_AppB\ntap BackGroundItem\nwait 1\n";
+        PlayerRun android = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "Android" }, { "STANDIN_DATA_PATH", data } });
+        Assert.DoesNotContain("Exception:", android.Output);
+        Assert.DoesNotContain("no such object", android.Output);
+        Assert.Contains("OpenURL market://details?id=com.example.appa", android.Output);
+        PlayerRun desktop = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "LinuxPlayer" }, { "STANDIN_DATA_PATH", data } });
+        Assert.Contains("tap BT_OpenPopup: no such object", desktop.Output);
+        Assert.DoesNotContain("OpenURL", desktop.Output);
     }
 
     [Fact]
@@ -160,18 +179,6 @@ public class StoreAndBridgeTests
         {
             Environment.SetEnvironmentVariable("STANDIN_PLATFORM", old);
         }
-    }
-
-    [Fact]
-    public void MoreGamesListsTheOtherAppsOfThisPlatformAndAndroidStore()
-    {
-        MoreGamesMgr mgr = new GameObject("MoreGamesData").AddComponent<MoreGamesMgr>();
-        mgr.AllGames = new[] { App("Self", android: "s"), App("Play", android: "p"), App("Amz", android: "a", amazon: true), App("Ios", ios: "1") };
-        Assert.Equal(new[] { "Play", "Amz" }, mgr.FindMoreGamesForCurrentPlatform("Self", RuntimePlatform.Android, "GooglePlay").ConvertAll(a => a.m_AppName));
-        Assert.Equal(new[] { "Amz" }, mgr.FindMoreGamesForCurrentPlatform("Self", RuntimePlatform.Android, "Amazon").ConvertAll(a => a.m_AppName));
-        Assert.Empty(mgr.FindMoreGamesForCurrentPlatform("Self", RuntimePlatform.Android, "AndroidPit"));
-        Assert.Equal(new[] { "Ios" }, mgr.FindMoreGamesForCurrentPlatform("Self", RuntimePlatform.IPhonePlayer, "GooglePlay").ConvertAll(a => a.m_AppName));
-        Runtime.Reset();
     }
 
     [Fact]

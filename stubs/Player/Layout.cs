@@ -74,8 +74,19 @@ static partial class Layout
         // ScIntro.cs:71-72,134 and BT_OpenPopup.cs:8,35: the button ScIntro wraps opens ScIntro's popup.
         ScIntro intro = Get<ScIntro>(scene);
         intro.m_OpenMoreGamesButton = Get<BT_OpenPopup>(scene);
-        intro.m_MoreGamesPopup = Obj("MoreGamesPopup", null, typeof(MoreGamesPopup)).GetComponent<MoreGamesPopup>();
+        // MoreGamesPopup.cs:47-87: active at start, so that its Start lists the games and then hides it; MoreGameScript.cs:18-22.
+        intro.m_MoreGamesPopup = Obj("MoreGamesPopup", null, typeof(MoreGamesPopup), typeof(MoreGameScript)).GetComponent<MoreGamesPopup>();
         intro.m_OpenMoreGamesButton.m_MoreGamesPopup = intro.m_MoreGamesPopup.gameObject;
+        // MoreGamesPopup.cs:43-44,87: the open button it shows or hides, and the collider blocking the input behind it.
+        intro.m_MoreGamesPopup.m_BtOpenPopup = intro.m_OpenMoreGamesButton.gameObject;
+        intro.m_MoreGamesPopup.m_ColliderBlockInput = Obj("ColliderBlockInput", intro.m_MoreGamesPopup.transform, typeof(BoxCollider));
+        // MoreGamesPopup.cs:59-81, MoreGameScript.cs:21-22: the game item copied per game, its child 0 the tapped background.
+        intro.m_MoreGamesPopup.m_GameItem = Obj("GameItem", intro.m_MoreGamesPopup.transform);
+        Obj("BackGroundItem", intro.m_MoreGamesPopup.m_GameItem.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(BT_BuyApp));
+        // MoreGamesPopup.cs:27,148-152: the other apps, one file each under Resources/MoreGames in the format of
+        // Resources/AppConfig.txt (AppConfigService.cs:28-52).
+        Obj("MoreGamesData", null, typeof(MoreGamesMgr)).GetComponent<MoreGamesMgr>().AllGames = Resources.LoadAll<TextAsset>("MoreGames")
+            .Select(file => { AppConfig app = ScriptableObject.CreateInstance<AppConfig>(); Newtonsoft.Json.JsonConvert.PopulateObject(file.text, app); return app; }).ToArray();
     }
 
     static void Profile(List<GameObject> scene)

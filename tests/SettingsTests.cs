@@ -18,24 +18,47 @@ public class SettingsJobTests
     const string ToParentsCorner = "wait 1\ntap BT_About\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 2\n";
 
     [Fact]
-    public void J19_OptionsSaveTheChosenLanguageAndTheVolumesOnLeaving()
+    public void J19_OptionsVolumeButtonsStepTheVolumesAndAFlagSetsTheLanguageSavedOnLeaving()
     {
-        // The French flag is the second of the first row (GUI y-down rect 494..579 x 134..198).
-        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_Option\nwait 2\nclick 530 608\nkey Escape\nwait 2\n");
+        // Music minus (screen x 77..154 with its widening, y 307..346), sound plus (x 256..333, y 154..192); the French
+        // flag is the second of the first row (GUI y-down rect 494..579 x 134..198).
+        PlayerRun run = PlayerRun.Start("wait 1\ntap BT_Option\nwait 2\nclick 128 326\nclick 281 173\nclick 530 608\nkey Escape\nwait 2\n");
         Assert.Contains("scene ScOption", run.Output);
+        Assert.DoesNotContain("Exception:", run.Output);
         Assert.Equal("French", (string)run.Pref("LanguageName"));
-        Assert.Equal(51, (int)run.Pref("MusicVol"));
-        Assert.Equal(51, (int)run.Pref("SoundEffectVol"));
+        Assert.Equal(41, (int)run.Pref("MusicVol"));
+        Assert.Equal(61, (int)run.Pref("SoundEffectVol"));
     }
 
     [Fact]
     public void J20_ParentsCornerOpensItsLinksAndGoesBack()
     {
-        PlayerRun run = PlayerRun.Start(ToParentsCorner + "tap Bt_PcNewsletter\ntap Bt_PcMailSupport\ntap Bt_PcTweeter\ntap Bt_PCBack\nwait 2\n");
+        PlayerRun run = PlayerRun.Start(ToParentsCorner + "tap Bt_PcNewsletter\ntap Bt_PcMailSupport\ntap Bt_PcTweeter\ntap Bt_PBHyperLien\ntap Bt_PCBack\nwait 2\n");
         Assert.Contains("OpenURL http://game.example/newsletter/", run.Output);
+        Assert.Contains("OpenURL http://game.example/\n", run.Output.Replace("\r", ""));
         Assert.Contains("OpenURL mailto:support@gameapp.example?subject=", run.Output);
         Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=", run.Output);
         Assert.Contains("scene Intro", run.Output.Substring(run.Output.IndexOf("scene ScParentsCorner")));
+    }
+
+    [Fact]
+    public void J22_MoreGamesListsTheOtherAppsBehindTheAgeGateAndBuyOpensTheStorePageOnAndroidButHidesOnTheDesktop()
+    {
+        // The test's data folder lists two other apps with Android ids; the build is for Google Play (AndroidStore.txt).
+        string data = PlayerRun.NewFolder();
+        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        Directory.CreateDirectory(Path.Combine(data, "Resources", "MoreGames"));
+        File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppA.txt"), "{\"m_AppName\":\"AppA\",\"m_AppIdAndroid\":\"com.example.appa\"}");
+        File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppB.txt"), "{\"m_AppName\":\"AppB\",\"m_AppIdAndroid\":\"com.example.appb\"}");
+        // The popup shows one game item at a time, the first one's background takes the buy tap.
+        const string script = "wait 1\ntap BT_OpenPopup\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 1\ntap Game_AppA\ntap Game_AppB\ntap BackGroundItem\nwait 1\n";
+        PlayerRun android = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "Android" }, { "STANDIN_DATA_PATH", data } });
+        Assert.DoesNotContain("Exception:", android.Output);
+        Assert.DoesNotContain("no such object", android.Output);
+        Assert.Contains("OpenURL market://details?id=com.example.appa", android.Output);
+        PlayerRun desktop = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "LinuxPlayer" }, { "STANDIN_DATA_PATH", data } });
+        Assert.Contains("tap BT_OpenPopup: no such object", desktop.Output);
+        Assert.DoesNotContain("OpenURL", desktop.Output);
     }
 
     [Fact]
@@ -114,7 +137,7 @@ public class SettingsJobTests
         Assert.Contains("BT_Play.Start", (string)report["StackTrace"]);
     }
 
-    static void CopyFolder(string from, string to)
+    internal static void CopyFolder(string from, string to)
     {
         foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(dir.Replace(from, to));

@@ -15,10 +15,16 @@ static partial class Layout
         { "Intro", Intro },
         { "ScProfile", Profile },
         { "ScWorldMap", WorldMap },
+        { "ScOption", Option },
+        { "ScParentsCorner", ParentsCorner },
+        { "ScPlayLevel", PlayLevel },
     };
 
     /// <summary>Per Resources path, the prefab layouts.</summary>
-    static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+    static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase)
+    {
+        { "Prefabs/Polydex/BadgeCard", BadgeCard },
+    };
 
     internal static GameObject Prefab(string path)
     {
@@ -77,8 +83,19 @@ static partial class Layout
         // ScIntro.cs:71-72,134 and BT_OpenPopup.cs:8,35: the button ScIntro wraps opens ScIntro's popup.
         ScIntro intro = Get<ScIntro>(scene);
         intro.m_OpenMoreGamesButton = Get<BT_OpenPopup>(scene);
-        intro.m_MoreGamesPopup = Obj("MoreGamesPopup", null, typeof(MoreGamesPopup)).GetComponent<MoreGamesPopup>();
+        // MoreGamesPopup.cs:47-87: active at start, so that its Start lists the games and then hides it; MoreGameScript.cs:18-22.
+        intro.m_MoreGamesPopup = Obj("MoreGamesPopup", null, typeof(MoreGamesPopup), typeof(MoreGameScript)).GetComponent<MoreGamesPopup>();
         intro.m_OpenMoreGamesButton.m_MoreGamesPopup = intro.m_MoreGamesPopup.gameObject;
+        // MoreGamesPopup.cs:43-44,87: the open button it shows or hides, and the collider blocking the input behind it.
+        intro.m_MoreGamesPopup.m_BtOpenPopup = intro.m_OpenMoreGamesButton.gameObject;
+        intro.m_MoreGamesPopup.m_ColliderBlockInput = Obj("ColliderBlockInput", intro.m_MoreGamesPopup.transform, typeof(BoxCollider));
+        // MoreGamesPopup.cs:59-81, MoreGameScript.cs:21-22: the game item copied per game, its child 0 the tapped background.
+        intro.m_MoreGamesPopup.m_GameItem = Obj("GameItem", intro.m_MoreGamesPopup.transform);
+        Obj("BackGroundItem", intro.m_MoreGamesPopup.m_GameItem.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(BT_BuyApp));
+        // MoreGamesPopup.cs:27,148-152: the other apps, one file each under Resources/MoreGames in the format of
+        // Resources/AppConfig.txt (AppConfigService.cs:28-52).
+        Obj("MoreGamesData", null, typeof(MoreGamesMgr)).GetComponent<MoreGamesMgr>().AllGames = Resources.LoadAll<TextAsset>("MoreGames")
+            .Select(file => { AppConfig app = ScriptableObject.CreateInstance<AppConfig>(); Newtonsoft.Json.JsonConvert.PopulateObject(file.text, app); return app; }).ToArray();
     }
 
     static void Profile(List<GameObject> scene)
@@ -156,5 +173,59 @@ static partial class Layout
         button.m_PicTuto = Obj("PictoTuto", prefab.transform, typeof(MeshRenderer));
         button.m_PicName = Obj("Name", prefab.transform, typeof(MeshRenderer), typeof(TextMesh));
         return prefab;
+    }
+
+    static void Option(List<GameObject> scene)
+    {
+        // ScOption.cs:52-56: the label texts, each with a TextMesh.
+        foreach (string name in new[] { "LanguageTxt", "LanguageVal", "MusicTxt", "SoundTxt" }) Obj(name, null, typeof(TextMesh));
+        // ScOption.cs:59-60,182-183: the volume values.
+        foreach (string name in new[] { "MusicVal", "SoundVal" }) Obj(name, null, typeof(GUIText));
+        // ScOption.cs:62-101: the volume buttons' rects (GetScreenRect, viewport position and scale), left of the flags
+        // (ScOption.cs:106-109: from 0.4 of the width): music on one row, sound below, minus then plus.
+        string[] buttons = { "MusicMinus", "MusicPlus", "SoundMinus", "SoundPlus" };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject button = Obj(buttons[i], null, typeof(GUITexture));
+            button.transform.position = new Vector3(0.1f + 0.15f * (i % 2), 0.4f - 0.2f * (i / 2), 0f);
+            button.transform.localScale = new Vector3(0.05f, 0.05f, 1f);
+        }
+    }
+
+    static void ParentsCorner(List<GameObject> scene)
+    {
+        // Bt_PBHyperLien.cs:7,13: the link it opens, the company site that ScAbout.cs:141 names.
+        Get<Bt_PBHyperLien>(scene).m_Lien = "http://game.example/";
+    }
+
+    static void PlayLevel(List<GameObject> scene)
+    {
+        // BT_PolydexCollider.cs:13,18: the collider button's child 0 is the book, whose BT_Polydex it clicks;
+        // BT_Polydex.cs:83-90 sets the book's renderer texture; ScPlayLevel.cs:16,1194,1210 hides and shows the same book.
+        BT_PolydexCollider collider = Obj("BT_PolydexCollider", null, typeof(BoxCollider), typeof(BT_PolydexCollider)).GetComponent<BT_PolydexCollider>();
+        BT_Polydex book = Get<BT_Polydex>(scene);
+        book.transform.SetParent(collider.transform);
+        book.gameObject.AddComponent<MeshRenderer>();
+        collider.m_BtPoly = book;
+        Get<ScPlayLevel>(scene).m_BtPolydex = book.gameObject;
+        // Polydex.cs:237-240: the goal text (Polydex.cs:1317,1605-1611: a TextMesh and its renderer) and the Polydex camera.
+        Obj("PolydexGoaText", null, typeof(TextMesh), typeof(MeshRenderer));
+        Obj("CamPolyDex", null, typeof(Camera));
+    }
+
+    /// <summary>Polydex.cs:713,803-831: the badge card, a recto and a verso face, each with its flip button
+    /// (PolydexFlipBt.cs:21-23, tapped), texts and picture.</summary>
+    static GameObject BadgeCard()
+    {
+        GameObject card = Runtime.BuildPrefab("BadgeCard");
+        foreach (string side in new[] { "CardRecto", "CardVerso" })
+        {
+            Transform face = Obj(side, card.transform).transform;
+            Obj("FlipButton", face, typeof(BoxCollider), typeof(PolydexFlipBt));
+            Obj("CardContent", face, typeof(AutoMultiligual));
+            Obj("CardName", face, typeof(AutoMultiligual));
+            Obj("CardPic", face, typeof(MeshRenderer));
+        }
+        return card;
     }
 }

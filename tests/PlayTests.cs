@@ -74,6 +74,27 @@ public class PlayJobTests
     }
 
     [Fact]
+    public void J17_AChapterEndOpensThePartyGameWhoseRoundOpensTheNextChapterAndChapterSevensEndsTheGame()
+    {
+        // The chapter's last level (a triangle) won, Next shows once its character jumps; the map plays the round: creatures of
+        // the left row (screen y 494) are grabbed and thrown right across the eye points, or chapter 7's boss, until the gauge
+        // is empty.
+        string throws = "";
+        for (int i = 0; i < 80; i++) throws += "move " + (35 + 16 * (i % 5)) + " 494\ndown\ntap Potatoes(Clone)\ndrag " + (35 + 16 * (i % 5)) + " 494 677 494 0.55\nwait 0.3\n";
+        string round = "wait 9\n" + TriangleStroke() + "wait 8\nclick 512 154\nwait 8\n" + throws + "wait 15\n";
+        PlayerRun first = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(2) + round + PlayerRun.TapLevel(0), null, PlayerRun.Saved(0, 0, "L1", "L2"));
+        Assert.DoesNotContain("Exception:", first.Output);
+        int won = first.Output.IndexOf("C1 : L3:LevelFinish");
+        Assert.True(won > 0 && first.Output.IndexOf("C2 : L4:Start") > first.Output.IndexOf("scene ScWorldMap", won), first.Output);
+        Assert.Equal(1, (int)JObject.Parse((string)first.Pref("PlayerStatus_Player1_1.txt"))["m_LastChapterPlayed"]);
+        PlayerRun last = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(1) + round + "wait 10\n", null,
+            PlayerRun.Saved(6, 0, "L1", "L2", "L3", "L4", "L5", "L6", "L7", "L8", "L9", "L10", "L11", "L12", "L13", "L14"));
+        Assert.DoesNotContain("Exception:", last.Output);
+        Assert.True(last.Output.IndexOf("scene ScWorldMap", last.Output.IndexOf("scene ScVideoEnd")) > 0, last.Output);
+        Assert.True((bool)JObject.Parse((string)last.Pref("PlayerStatus_Player1_1.txt"))["m_IsGameFinished"]);
+    }
+
+    [Fact]
     public void J14_TheTutorialLevelStartsItsTutorialAndBackIsBlockedWhileItCannotBeInterrupted()
     {
         // L2 (chapter 1, level 2) names TutoSegmentLine; its demonstration blocks the level for about 4 s after the

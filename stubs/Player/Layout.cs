@@ -24,6 +24,9 @@ static partial class Layout
     static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase)
     {
         { "Prefabs/Polydex/BadgeCard", BadgeCard },
+        // ActionContext.cs:56-61,76-99: the selection particles set round a shape or a circle, under "Shapes".
+        { "Skin/ShapesHead/SelectionLigne", () => Runtime.BuildAsset("SelectionLigne") },
+        { "Skin/ShapesHead/SelectionCercle", () => Runtime.BuildAsset("SelectionCercle", typeof(ParticleSystem)) },
     };
 
     internal static GameObject Prefab(string path)
@@ -122,7 +125,8 @@ static partial class Layout
     {
         ScWorldMap map = Get<ScWorldMap>(scene);
         // ScWorldMap.cs SetFullScreen: the main camera's orthographic size is 35.
-        Obj("Main Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 35f;
+        Camera camera = Obj("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
+        camera.orthographicSize = 35f;
         // HSVEffect.cs:100, ParallaxItem.cs:13 find ChapterSelect on "Tower"; ChapterSelect.cs:27,169-173 and
         // ScWorldMap.cs:442,874: one target per chapter of a book, rising with the chapter.
         ChapterSelect select = Get<ChapterSelect>(scene);
@@ -148,6 +152,73 @@ static partial class Layout
         map.LvlPosEasy = LevelPositions("LvlPosEasy", 2);
         map.LvlPosHard = LevelPositions("LvlPosHard", 3);
         map.m_Prefab_BTLevel = LevelButton();
+        PartyGameLayout(Get<PartyGame>(scene), camera.transform);
+    }
+
+    /// <summary>PartyGame.cs: the round played after a chapter, on the map's camera at the next chapter (ScWorldMap.cs:552-555).</summary>
+    static void PartyGameLayout(PartyGame party, Transform camera)
+    {
+        // PartyGame.cs:124, MonsterSpawner.cs:11: set when a creature is grabbed or a monster spawned.
+        Runtime.KeepEmpty(party, "m_SelectedBP");
+        // ScWorldMap.cs:381-385,792-796, PartyGame.cs:353-383: the stages "C<chapter>" behind and in front of the tower.
+        foreach (string stage in new[] { "BackGround", "ForeGround" })
+        {
+            GameObject stages = Obj(stage, null);
+            for (int c = 1; c <= 7; c++) Obj("C" + c, stages.transform, typeof(HSVEffect), typeof(MeshRenderer));
+        }
+        // PartyGame.cs:133-170,464: one group of creatures per chapter (10 targets take their types in turn); PartyGame.cs:658-660:
+        // the shepherd of each chapter.
+        GameObject groups = Obj("Aficionados", null), shepherd = Obj("Shepherd", null);
+        for (int c = 1; c <= 7; c++)
+        {
+            Obj("Creature", Obj("Chapter" + c, groups.transform).transform, typeof(MeshRenderer), typeof(BoucingPotatoes));
+            Obj("Shepherd" + c, shepherd.transform);
+        }
+        // PartyGame.cs:138-141: the two rows of target spawners, at the sides of the camera's view.
+        At(Obj("PotatoesPosition1", camera), -42f, 10f);
+        At(Obj("PotatoesPosition3", camera), 30f, 10f);
+        // PartyGame.cs:228-233, MonsterSpawner.cs:87-91: each chapter's eye spawn points, where its monsters come down, between the
+        // rows in view of the round's chapter; chapter 7's circle 50 high (MonsterEyes.cs:100-103) from lower points.
+        party.m_EyeSlot = Obj("EyeSlot", null);
+        for (int c = 1; c <= 7; c++)
+        {
+            Transform eyes = Obj("EyeChapter_" + c, party.m_EyeSlot.transform).transform;
+            for (int i = -1; i <= 1; i++) At(Obj("Eye" + (i + 2), eyes), 15f * i, ChapterY(Math.Min(c, 6)) + (c == 7 ? -25f : 10f));
+        }
+        // PotatoesSpawner.cs:19-23,79-97: the spawner and the creature it makes; BoucingPotatoes.cs:121-132 throws it with gravity,
+        // MonsterEyes.cs:434 and BossCollider.cs:15 know it by its name.
+        GameObject potatoes = Runtime.BuildPrefab("Potatoes", typeof(MeshRenderer), typeof(BoxCollider), typeof(Rigidbody), typeof(BoucingPotatoes));
+        potatoes.GetComponent<Rigidbody>().useGravity = false;
+        party.m_PotaSpawnerPrefab = Runtime.BuildPrefab("PotatoesSpawner", typeof(MeshRenderer), typeof(PotatoesSpawner));
+        PotatoesSpawner spawner = party.m_PotaSpawnerPrefab.GetComponent<PotatoesSpawner>();
+        spawner.m_PotatoesPrefab = potatoes;
+        Runtime.KeepEmpty(spawner, "m_Pota");
+        // MonsterSpawner.cs:28-60: the eye spawner draws a line (two points) to its monster; MonsterEyes.cs:97,112-118: the monster's
+        // renderer, trigger collider and its children "Glow" and "Quad"; the name's digit picks its path.
+        party.m_EyePrefab = Runtime.BuildPrefab("Eye", typeof(MeshRenderer), typeof(LineRenderer), typeof(MonsterSpawner));
+        party.m_EyePrefab.GetComponent<LineRenderer>().SetVertexCount(2);
+        MonsterSpawner eye = party.m_EyePrefab.GetComponent<MonsterSpawner>();
+        Runtime.KeepEmpty(eye, "m_Spawned");
+        eye.m_Monster1Prefab = Monster("Monster1");
+        eye.m_Monster2Prefab = Monster("Monster2");
+        eye.m_Monster3Prefab = Monster("Monster3");
+        // PartyGame.cs:455-461, BossCollider.cs: chapter 7's boss, hit by the creatures, with its hit sounds (tab 4, tching 3).
+        party.m_BossCollider = At(Obj("BossCollider", null, typeof(BoxCollider), typeof(AudioSource), typeof(BossCollider)), 0f, ChapterY(6) + 10f);
+        party.m_BossCollider.GetComponent<BoxCollider>().isTrigger = true;
+        party.m_BossCollider.GetComponent<BoxCollider>().size = new Vector3(30f, 30f, 10f);
+        BossCollider boss = party.m_BossCollider.GetComponent<BossCollider>();
+        boss.tab = Enumerable.Range(0, 4).Select(i => new AudioClip()).ToArray();
+        boss.tching = Enumerable.Range(0, 3).Select(i => new AudioClip()).ToArray();
+    }
+
+    static GameObject Monster(string name)
+    {
+        GameObject monster = Runtime.BuildPrefab(name, typeof(MeshRenderer), typeof(BoxCollider), typeof(MonsterEyes));
+        monster.GetComponent<BoxCollider>().isTrigger = true;
+        monster.GetComponent<BoxCollider>().size = new Vector3(6f, 1f, 6f);
+        Obj("Glow", monster.transform, typeof(MeshRenderer));
+        Obj("Quad", monster.transform, typeof(MeshRenderer));
+        return monster;
     }
 
     /// <summary>ScWorldMap.cs FindLevelPosition, LinkChildWithLineRenderer.cs: per chapter of the book, one marker

@@ -171,17 +171,28 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
+        /// <summary>The world box the collider spans, as centre and half size; a plain collider spans its position.</summary>
+        internal virtual void Box(out Vector3 center, out Vector3 half) { center = this.transform.position; half = Vector3.zero; }
     }
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
         public Vector3 center;
+        internal override void Box(out Vector3 center, out Vector3 half)
+        {
+            center = this.transform.TransformPoint(this.center);
+            Vector3 s = this.transform.lossyScale, h = new Vector3(this.size.x * s.x, this.size.y * s.y, this.size.z * s.z) * 0.5f;
+            Quaternion r = this.transform.rotation;
+            Vector3 x = r * new Vector3(h.x, 0f, 0f), y = r * new Vector3(0f, h.y, 0f), z = r * new Vector3(0f, 0f, h.z);
+            half = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+        }
     }
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 position;
         public float mass = 1f;
         public bool useGravity = true;
+        public Vector3 position { get { return this.transform.position; } set { this.transform.position = value; } }
     }
 }

@@ -371,6 +371,14 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A prefab the layout holds whole: a look-up of a component it lacks finds none, as in the engine.</summary>
+        public static GameObject BuildAsset(string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name, true);
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
+        }
+
         /// <summary>An object kept out of the scene (a prefab) that carries the given scripts.</summary>
         public static GameObject BuildPrefab(string name, params Type[] scripts)
         {
@@ -436,6 +444,7 @@ namespace UnityEngine
                 Invoke(mb, "Start", null);
             }
             foreach (MonoBehaviour mb in Live().ToList()) if (mb.m_Enabled && mb.m_Started && !mb.m_Destroyed) Invoke(mb, "FixedUpdate", null);
+            Physics();
             foreach (MonoBehaviour mb in Live().ToList()) if (mb.m_Enabled && mb.m_Started && !mb.m_Destroyed) Invoke(mb, "Update", null);
             foreach (MonoBehaviour mb in Live().ToList())
                 foreach (KeyValuePair<string, float> inv in mb.m_Invokes.Where(i => i.Value <= Time.time).ToList())
@@ -471,6 +480,37 @@ namespace UnityEngine
                 s_PendingScene = null;
                 LoadScene(scene);
             }
+        }
+
+        // ---- physics, as far as the scripts lean on it ----
+        static HashSet<KeyValuePair<Collider, Collider>> s_Touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        /// <summary>Rigidbodies move by their velocity, falling with gravity; a collider's box that starts to overlap a trigger's sends OnTriggerEnter to both.</summary>
+        static void Physics()
+        {
+            foreach (Rigidbody rb in FindComponents(typeof(Rigidbody)).Cast<Rigidbody>().ToList())
+            {
+                if (rb.useGravity) rb.velocity += new Vector3(0f, -9.81f, 0f) * Time.deltaTime;
+                if (rb.velocity != Vector3.zero) rb.position += rb.velocity * Time.deltaTime;
+            }
+            List<Collider> colliders = FindComponents(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+            HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider trigger in colliders.Where(c => c.isTrigger))
+            {
+                trigger.Box(out Vector3 tc, out Vector3 th);
+                foreach (Collider other in colliders)
+                {
+                    if (other.gameObject == trigger.gameObject || other.isTrigger && other.m_Id < trigger.m_Id) continue;
+                    other.Box(out Vector3 oc, out Vector3 oh);
+                    if (Mathf.Abs(tc.x - oc.x) > th.x + oh.x || Mathf.Abs(tc.y - oc.y) > th.y + oh.y || Mathf.Abs(tc.z - oc.z) > th.z + oh.z) continue;
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(trigger, other);
+                    touching.Add(pair);
+                    if (s_Touching.Contains(pair)) continue;
+                    foreach (MonoBehaviour mb in trigger.gameObject.m_Components.OfType<MonoBehaviour>().ToList()) if (mb.m_Enabled) Send(mb, "OnTriggerEnter", other);
+                    foreach (MonoBehaviour mb in other.gameObject.m_Components.OfType<MonoBehaviour>().ToList()) if (mb.m_Enabled) Send(mb, "OnTriggerEnter", trigger);
+                }
+            }
+            s_Touching = touching;
         }
 
         /// <summary>A tap on the collider of the object named name: OnMouseDown, OnMouseUp, OnMouseUpAsButton.</summary>

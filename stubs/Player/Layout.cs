@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using VALROVIA.MoreGames;
 
-static partial class Layout
+static class Layout
 {
     /// <summary>Per scene, its layout: run after the scene table's objects are made, before their blank fields are filled and anything wakes.</summary>
     internal static readonly Dictionary<string, Action<List<GameObject>>> Scenes = new Dictionary<string, Action<List<GameObject>>>

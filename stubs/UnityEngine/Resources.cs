@@ -72,16 +72,20 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
-            string key = "blank|" + path.ToLowerInvariant() + "|" + (type ?? typeof(Texture2D)).FullName;
-            // A prefab that the player lays out stands for the prefab file.
-            if ((type == null || type == typeof(GameObject)) && !s_Cache.ContainsKey(key) && Runtime.PrefabLayout?.Invoke(path) is GameObject prefab) s_Cache[key] = prefab;
-            if (s_Cache.TryGetValue(key, out Object laid) && laid is GameObject && type != typeof(Texture2D)) return laid;
+            // A prefab that the player lays out stands for the prefab file (null is kept where it gives none).
+            string prefabKey = "prefab|" + path.ToLowerInvariant();
+            if (type == null || type == typeof(GameObject))
+            {
+                if (!s_Cache.TryGetValue(prefabKey, out Object laid)) s_Cache[prefabKey] = laid = Runtime.PrefabLayout?.Invoke(path);
+                if (laid != null) return laid;
+            }
             string file = Files(path, false).FirstOrDefault(f => type == null || type.IsAssignableFrom(TypeOf(f)));
             if (file != null) return FromFile(file);
             // Missing data is not art: in a folder of data files, a text or untyped load of a name it doesn't hold gives null.
             string folder = path.Replace('\\', '/');
             folder = folder.Substring(0, Math.Max(0, folder.LastIndexOf('/')));
             if ((type == null || type == typeof(TextAsset)) && Files(folder, true).Any(f => TypeOf(f) == typeof(TextAsset))) return null;
+            string key = "blank|" + path.ToLowerInvariant() + "|" + (type ?? typeof(Texture2D)).FullName;
             if (!s_Cache.TryGetValue(key, out Object blank)) s_Cache[key] = blank = Blank(type ?? typeof(Texture2D), Path.GetFileName(path));
             return blank;
         }

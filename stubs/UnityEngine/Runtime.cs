@@ -235,8 +235,7 @@ namespace UnityEngine
                     // What an engine component holds (a line's positions, a clip's state) is copied; a script's serialized fields are.
                     bool held = engine && src is Component && !f.IsPublic && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour)
                         && (f.FieldType.IsValueType || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>));
-                    if (!held && (f.IsInitOnly || engine && !f.IsPublic)) continue;
-                    if (!held && (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false))) continue;
+                    if (!held && (f.IsInitOnly || engine && !f.IsPublic || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false))) continue;
                     object v = f.GetValue(src);
                     if (v is Object o && map.TryGetValue(o, out Object mapped)) v = mapped;
                     else if (v is IList list && !(v is Array) && v.GetType().IsGenericType)
@@ -523,9 +522,9 @@ namespace UnityEngine
         public static bool Tap(string name, params string[] messages)
         {
             // Where several share the name, the one nearest the pointer's point in the world, as a click there would hit.
-            Vector3 at = s_Objects.Count(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name) > 1 ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
-            GameObject go = s_Objects.Where(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name)
-                .OrderBy(g => ((Vector2)(g.transform.position - at)).sqrMagnitude).FirstOrDefault();
+            List<GameObject> named = s_Objects.Where(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name).ToList();
+            Vector3 at = named.Count > 1 ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
+            GameObject go = named.OrderBy(g => ((Vector2)(g.transform.position - at)).sqrMagnitude).FirstOrDefault();
             if (go == null) return false;
             // A disabled collider takes no click.
             if (go.m_Components.OfType<Collider>().Any(c => !c.enabled && !c.m_Destroyed)) return true;

@@ -56,8 +56,7 @@ public class PlayJobTests
     {
         // The shipped tutorial badge (L6's triangle) has no verso; the test's data gives L6 the square popup tutorial,
         // whose two Quad badges (square and its reciprocal) are earned as play starts after its 3 s caption.
-        string data = PlayerRun.NewFolder();
-        SettingsJobTests.CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        string data = PlayerRun.DataCopy();
         foreach (string file in new[] { "LD/Chapter/C3.txt", "LD/Level/L6.txt" })
         {
             string path = Path.Combine(data, "Resources", file);

@@ -75,6 +75,20 @@ public class PlayerRun
         return new Newtonsoft.Json.Linq.JObject { ["ID"] = level, ["CoinsPrice"] = price, ["Locked"] = price > 0 && !won, ["Won"] = won };
     }
 
+    /// <summary>A temporary data folder holding a copy of the build's Resources, so the tools write nothing under src/.</summary>
+    public static string DataCopy()
+    {
+        string data = NewFolder();
+        string from = Path.Combine(AppContext.BaseDirectory, "Resources");
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(data, "Resources", Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        return data;
+    }
+
     public static string NewFolder()
     {
         string path = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));

@@ -45,8 +45,7 @@ public class SettingsJobTests
     public void J22_MoreGamesListsTheOtherAppsBehindTheAgeGateAndBuyOpensTheStorePageOnAndroidButHidesOnTheDesktop()
     {
         // The test's data folder lists two other apps with Android ids; the build is for Google Play (AndroidStore.txt).
-        string data = PlayerRun.NewFolder();
-        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        string data = PlayerRun.DataCopy();
         Directory.CreateDirectory(Path.Combine(data, "Resources", "MoreGames"));
         File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppA.txt"), "{\"m_AppName\":\"AppA\",\"m_AppIdAndroid\":\"com.example.appa\"}");
         File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppB.txt"), "{\"m_AppName\":\"AppB\",\"m_AppIdAndroid\":\"com.example.appb\"}");
@@ -90,8 +89,7 @@ public class SettingsJobTests
     public void J33_RateOnAnAmazonBuildOpensTheAmazonStorePage()
     {
         // A build for Amazon's Android store whose app config has an Android id.
-        string data = PlayerRun.NewFolder();
-        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        string data = PlayerRun.DataCopy();
         File.WriteAllText(Path.Combine(data, "Resources", "AppConfig.txt"), "{\"m_AppName\":\"Elements\",\"m_AppIdAndroid\":\"com.example.elements\"}");
         File.WriteAllText(Path.Combine(data, "Resources", "AndroidStore.txt"), "Amazon");
         PlayerRun run = PlayerRun.Start(ToParentsCorner + "tap Bt_PcRateApp\n",
@@ -121,8 +119,7 @@ public class SettingsJobTests
             }
         });
         // A translation with a stray brace: BT_Play's Start formats it (TextMgr.Get) and throws at Intro.
-        string data = PlayerRun.NewFolder();
-        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(data, "Resources"));
+        string data = PlayerRun.DataCopy();
         File.WriteAllText(Path.Combine(data, "Resources", "AppConfig.txt"), "{\"m_ProductId\":\"Elements\",\"m_CrashReportURL\":\"" + url + "\"}");
         File.WriteAllText(Path.Combine(data, "Resources", "Std", "Text", "Trad_en-US.txt"), "LanguageName=English\nPlay=Play {\n");
         PlayerRun run = PlayerRun.Start("wait 1\n", new Dictionary<string, string> { { "STANDIN_DATA_PATH", data } });
@@ -135,15 +132,6 @@ public class SettingsJobTests
         Assert.Equal(BuildEnv.instance.GetFullVersionNumber(), (string)report["Version"]);
         Assert.StartsWith("FormatException: ", (string)report["Condition"]);
         Assert.Contains("BT_Play.Start", (string)report["StackTrace"]);
-    }
-
-    internal static void CopyFolder(string from, string to)
-    {
-        foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            Directory.CreateDirectory(dir.Replace(from, to));
-        Directory.CreateDirectory(to);
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            File.Copy(file, file.Replace(from, to));
     }
 }
 

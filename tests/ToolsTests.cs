@@ -7,26 +7,9 @@ using Xunit;
 /// <summary>The designer and developer tools, reached from Intro in the engine's editor once the console's `prod` has made the build non-prod.</summary>
 public class ToolsJobTests
 {
-    /// <summary>Opens the debug console by the tap sequence (left, right, left, right, centre, centre) and enters `prod`.</summary>
-    const string NonProd = "wait 1\nclick 100 384\nclick 900 384\nclick 100 384\nclick 900 384\nclick 512 384\nclick 512 384\nclick 668 25\ntype prod\nclick 949 25\n";
-
-    /// <summary>A temporary data folder holding a copy of the build's Resources, so the tools write nothing under src/.</summary>
-    static string DataCopy()
-    {
-        string data = PlayerRun.NewFolder();
-        string from = Path.Combine(System.AppContext.BaseDirectory, "Resources");
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(data, "Resources", Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
-        return data;
-    }
-
     static PlayerRun Run(string script, string data, string persistentPath = null)
     {
-        return PlayerRun.Start(NonProd + script, new Dictionary<string, string> { { "STANDIN_EDITOR", "1" }, { "STANDIN_DATA_PATH", data } }, persistentPath);
+        return PlayerRun.Start(PlayerRun.NonProd + script, new Dictionary<string, string> { { "STANDIN_EDITOR", "1" }, { "STANDIN_DATA_PATH", data } }, persistentPath);
     }
 
     static JObject Json(string data, string path) { return JObject.Parse(File.ReadAllText(Path.Combine(data, "Resources", path))); }
@@ -34,7 +17,7 @@ public class ToolsJobTests
     [Fact]
     public void J25_LevelEditorDrawsTestsSavesAndLoadsALevel()
     {
-        string data = DataCopy();
+        string data = PlayerRun.DataCopy();
         // ScEditor; mode button to Draw; two points and a segment; Menu > Action > AllStarter; Info: difficulty 3,
         // input mode Combo, add a goal; Test Level, Edit Level; save as T1; load T1; save it again as T2.
         PlayerRun run = Run("click 150 478\nwait 2\nclick 949 155\nwait 0.6\nclick 949 155\nwait 0.6\n"
@@ -57,7 +40,7 @@ public class ToolsJobTests
     [Fact]
     public void J26_ChapterEditorCreatesAChapterAndAddsItToABook()
     {
-        string data = DataCopy();
+        string data = PlayerRun.DataCopy();
         // ScChapterEdition; Chapters tab: NewChap "Ch9"; Books tab: B0, its chapter list, add "Ch9", Apply; B1, Delete; BACK.
         PlayerRun run = Run("click 150 418\nwait 1\nclick 440 714\nwait 0.5\nclick 102 384\nwait 0.5\nclick 102 359\ntype \b\b\b\b\bCh9\nclick 102 334\nwait 0.5\n"
             + "click 220 714\nwait 0.5\nclick 432 576\nwait 0.5\nclick 410 346\nwait 0.5\nclick 410 146\nwait 0.5\n"
@@ -75,7 +58,7 @@ public class ToolsJobTests
         // prod (by the taps), then by Z: AndroidStore, openc 3, allopen; in a level (the screenshot tool's): winner; then help.
         string Z(string previous, string command) { return "key Z\nclick 668 25\ntype " + new string('\b', previous.Length) + command + "\nclick 949 25\n"; }
         PlayerRun run = Run(Z("prod", "AndroidStore") + Z("AndroidStore", "openc 3") + Z("openc 3", "allopen")
-            + "click 150 178\nwait 1.5\n" + Z("allopen", "winner") + "wait 0.5\n" + Z("winner", "help"), DataCopy());
+            + "click 150 178\nwait 1.5\n" + Z("allopen", "winner") + "wait 0.5\n" + Z("winner", "help"), PlayerRun.DataCopy());
         Assert.DoesNotContain("invalid command", run.Output);
         Assert.Contains("Log: AndroidStore is now: ", run.Output);
         Assert.Contains("Log: GA Design Level:B1 : C1 : L1:LevelFinish", run.Output);
@@ -85,7 +68,7 @@ public class ToolsJobTests
     [Fact]
     public void J29_ScreenShotBatchCapturesEveryLevelOfBooks1And2()
     {
-        string data = DataCopy();
+        string data = PlayerRun.DataCopy();
         PlayerRun run = Run("click 150 178\nwait 95\n", data);
         for (int book = 1; book <= 2; book++)
         {
@@ -104,7 +87,7 @@ public class ToolsJobTests
         Directory.CreateDirectory(Path.Combine(persistent, "OldSave"));
         File.WriteAllText(Path.Combine(persistent, "OldSave", "a.txt"), "x");
         // ScTest; the folder OldSave; Del; ScInit.
-        PlayerRun run = Run("click 150 538\nwait 1\nclick 150 598\nwait 0.3\nclick 350 718\nwait 0.3\nclick 450 718\nwait 1\n", DataCopy(), persistent);
+        PlayerRun run = Run("click 150 538\nwait 1\nclick 150 598\nwait 0.3\nclick 350 718\nwait 0.3\nclick 450 718\nwait 1\n", PlayerRun.DataCopy(), persistent);
         Assert.Contains("scene ScTest\nLog: 1\nscene Init", run.Output);
         Assert.Contains("scene Intro", run.Output.Substring(run.Output.IndexOf("scene ScTest")));
         Assert.False(Directory.Exists(Path.Combine(persistent, "OldSave")));

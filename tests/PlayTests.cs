@@ -105,14 +105,22 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J11_ReplayYesRestartsTheLevelAndEscapeClosesTheBackPopupThenLeaves()
+    public void J11_EachPopupAnswersForItselfNoKeepsTheLevelReplayYesRestartsEscapeClosesBackAndBackYesLeaves()
     {
-        // Replay (top right) -> popup -> yes; Back (top left) -> popup; Escape closes it; Escape leaves.
-        PlayerRun run = PlayerRun.Start(ToL1 + "click 992 728\nwait 0.5\ntap PopupPositiv\nwait 3\nclick 32 714\nwait 0.5\nkey Escape\nwait 0.5\nkey Escape\nwait 3\n");
-        int reset = run.Output.IndexOf("L1:Reset");
-        int again = run.Output.IndexOf("scene ScPlayLevel", reset + 1);
-        Assert.True(reset > 0 && again > reset, run.Output);
-        Assert.True(run.Output.IndexOf("scene ScWorldMap", again) > again, run.Output);
+        // A move at C; Replay (top right) -> no; Back (top left) -> no; the target wins; Replay -> yes;
+        // Back -> Escape closes it; Back -> yes leaves.
+        const string no = "wait 0.5\ntap PopupNegativ\nwait 1\n", yes = "wait 0.5\ntap PopupPositiv\nwait 3\n";
+        PlayerRun run = PlayerRun.Start(ToL1 + "click 700 484\nwait 0.5\nclick 992 728\n" + no + "click 32 714\n" + no + Target
+            + "click 992 728\n" + yes + "click 32 714\nwait 0.5\nkey Escape\nwait 0.5\nclick 32 714\n" + yes);
+        Assert.DoesNotContain("Exception:", run.Output);
+        Assert.DoesNotContain("no such object", run.Output);
+        // Neither no restarted nor left: the win counts both moves, so star 2 is not earned.
+        int finish = run.Output.IndexOf("L1:LevelFinish");
+        Assert.True(finish > 0 && run.Output.IndexOf("L1:Reset") > finish, run.Output);
+        Assert.False((bool)L1Status(run)["Star2"]);
+        int again = run.Output.IndexOf("scene ScPlayLevel", finish);
+        int quit = run.Output.IndexOf("L1:Quit");
+        Assert.True(again > finish && quit > again && run.Output.IndexOf("scene ScWorldMap", quit) > quit, run.Output);
     }
 
     [Fact]

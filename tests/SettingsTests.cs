@@ -42,19 +42,22 @@ public class SettingsJobTests
     }
 
     [Fact]
-    public void J22_MoreGamesListsTheOtherAppsBehindTheAgeGateAndBuyOpensTheStorePageOnAndroidButHidesOnTheDesktop()
+    public void J22_MoreGamesBehindTheAgeGateBrowsesTheOtherAppsBuysTheShownOneOnAndroidAndClosesButHidesOnTheDesktop()
     {
         // The test's data folder lists two other apps with Android ids; the build is for Google Play (AndroidStore.txt).
         string data = PlayerRun.DataCopy();
         Directory.CreateDirectory(Path.Combine(data, "Resources", "MoreGames"));
         File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppA.txt"), "{\"m_AppName\":\"AppA\",\"m_AppIdAndroid\":\"com.example.appa\"}");
         File.WriteAllText(Path.Combine(data, "Resources", "MoreGames", "AppB.txt"), "{\"m_AppName\":\"AppB\",\"m_AppIdAndroid\":\"com.example.appb\"}");
-        // The popup shows one game item at a time, the first one's background takes the buy tap.
-        const string script = "wait 1\ntap BT_OpenPopup\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 1\ntap Game_AppA\ntap Game_AppB\ntap BackGroundItem\nwait 1\n";
+        // The popup shows one game item at a time, the first one's background takes the buy tap; the right arrow shows
+        // the second; the close button hides the popup, whose items no tap reaches then.
+        const string script = "wait 1\ntap BT_OpenPopup\nframes 2\ntap m_AgeGatePopUp 3.2\nwait 1\ntap Game_AppA\ntap Game_AppB\ntap BackGroundItem\nwait 1\n"
+            + "tap ArrowRight\nframes 1\ntap BackGroundItem\nwait 1\ntap BT_ClosePopup\nframes 1\ntap BackGroundItem\n";
         PlayerRun android = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "Android" }, { "STANDIN_DATA_PATH", data } });
         Assert.DoesNotContain("Exception:", android.Output);
-        Assert.DoesNotContain("no such object", android.Output);
-        Assert.Contains("OpenURL market://details?id=com.example.appa", android.Output);
+        int second = android.Output.IndexOf("OpenURL market://details?id=com.example.appb");
+        Assert.True(android.Output.IndexOf("OpenURL market://details?id=com.example.appa") > 0 && second > 0, android.Output);
+        Assert.Equal(android.Output.IndexOf("no such object"), android.Output.IndexOf("tap BackGroundItem: no such object", second) + "tap BackGroundItem: ".Length);
         PlayerRun desktop = PlayerRun.Start(script, new Dictionary<string, string> { { "STANDIN_PLATFORM", "LinuxPlayer" }, { "STANDIN_DATA_PATH", data } });
         Assert.Contains("tap BT_OpenPopup: no such object", desktop.Output);
         Assert.DoesNotContain("OpenURL", desktop.Output);

@@ -95,6 +95,16 @@ static class Layout
         // MoreGamesPopup.cs:59-81, MoreGameScript.cs:21-22: the game item copied per game, its child 0 the tapped background.
         intro.m_MoreGamesPopup.m_GameItem = Obj("GameItem", intro.m_MoreGamesPopup.transform);
         Obj("BackGroundItem", intro.m_MoreGamesPopup.m_GameItem.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(BT_BuyApp));
+        // BT_MoreGame_Arrow.cs:10-11,31-34: the arrows turn the popup's MoreGameScript, left and right of the item.
+        foreach (BT_MoreGame_Arrow.Direction direction in new[] { BT_MoreGame_Arrow.Direction.Left, BT_MoreGame_Arrow.Direction.Right })
+        {
+            BT_MoreGame_Arrow arrow = At(Obj("Arrow" + direction, intro.m_MoreGamesPopup.transform, typeof(BoxCollider), typeof(BT_MoreGame_Arrow)), direction == BT_MoreGame_Arrow.Direction.Left ? -10f : 10f, 0f).GetComponent<BT_MoreGame_Arrow>();
+            arrow.m_Direction = direction;
+            arrow.mgs = intro.m_MoreGamesPopup.GetComponent<MoreGameScript>();
+        }
+        // BT_ClosePopup.cs:7-17: the close button hides the popup; its renderer and collider follow the age gate.
+        At(Obj("BT_ClosePopup", intro.m_MoreGamesPopup.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(BT_ClosePopup)), 10f, 10f)
+            .GetComponent<BT_ClosePopup>().m_MoreGamesPopup = intro.m_MoreGamesPopup.gameObject;
         // MoreGamesPopup.cs:27,148-152: the other apps, one file each under Resources/MoreGames in the format of
         // Resources/AppConfig.txt (AppConfigService.cs:28-52).
         Obj("MoreGamesData", null, typeof(MoreGamesMgr)).GetComponent<MoreGamesMgr>().AllGames = Resources.LoadAll<TextAsset>("MoreGames")
@@ -282,6 +292,23 @@ static class Layout
         // Polydex.cs:237-240: the goal text (Polydex.cs:1317,1605-1611: a TextMesh and its renderer) and the Polydex camera.
         Obj("PolydexGoaText", null, typeof(TextMesh), typeof(MeshRenderer));
         Obj("CamPolyDex", null, typeof(Camera));
+        // ScPlayLevel.cs:14-15,224-258: the Replay and Back popups, each answering for itself.
+        ScPlayLevel play = Get<ScPlayLevel>(scene);
+        play.m_PopReStart = Popup("PopReStart");
+        play.m_PopBack = Popup("PopBack");
+    }
+
+    /// <summary>Popup.cs:11-57: a popup's text, background and its two answers (PopupPositiv.cs, PopupNegativ.cs: tapped, each pointing at it).</summary>
+    static Popup Popup(string name)
+    {
+        Popup popup = Obj(name, null, typeof(Popup)).GetComponent<Popup>();
+        popup.m_TextMesh = Obj("Text", popup.transform, typeof(TextMesh)).GetComponent<TextMesh>();
+        popup.m_BackGround = Obj("BackGround", popup.transform);
+        popup.m_PositivAnswer = Obj("PopupPositiv", popup.transform, typeof(BoxCollider), typeof(PopupPositiv));
+        popup.m_PositivAnswer.GetComponent<PopupPositiv>().m_Popup = popup;
+        popup.m_NegativAnswer = Obj("PopupNegativ", popup.transform, typeof(BoxCollider), typeof(PopupNegativ));
+        popup.m_NegativAnswer.GetComponent<PopupNegativ>().m_Popup = popup;
+        return popup;
     }
 
     /// <summary>Polydex.cs:713,803-831: the badge card, a recto and a verso face, each with its flip button

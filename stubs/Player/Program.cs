@@ -18,7 +18,7 @@ public static class Program
         { "ScMenuChapter", new[] { "ScMenuChapter" } },
         { "ScMenuLevel", new[] { "ScMenuLevel" } },
         { "ScVideoEnd", new[] { "ScVideoEnd" } },
-        { "ScPlayLevel", new[] { "ScPlayLevel", "PopupHelp", "BT_Polydex", "PopupPositiv", "PopupNegativ", "PopUpBtHelpNR", "PopUpBtHelpAR", "PopUpBtHelpSupport", "PopupBtHelpClose" } },
+        { "ScPlayLevel", new[] { "ScPlayLevel", "PopupHelp", "BT_Polydex", "PopUpBtHelpNR", "PopUpBtHelpAR", "PopUpBtHelpSupport", "PopupBtHelpClose" } },
         { "ScLoading", new[] { "ScLoading" } },
         { "ScEditor", new[] { "ScEditor", "MouseUtil" } },
         { "ScChapterEdition", new[] { "ScChapterEdition", "MouseUtil" } },

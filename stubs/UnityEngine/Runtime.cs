@@ -521,13 +521,14 @@ namespace UnityEngine
         /// <summary>Part of a tap on the collider of the object named name: the press alone, or the release alone, for a press held over frames.</summary>
         public static bool Tap(string name, params string[] messages)
         {
-            // Where several share the name, the one nearest the pointer's point in the world, as a click there would hit.
             List<GameObject> named = s_Objects.Where(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name).ToList();
-            Vector3 at = named.Count > 1 ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
-            GameObject go = named.OrderBy(g => ((Vector2)(g.transform.position - at)).sqrMagnitude).FirstOrDefault();
-            if (go == null) return false;
-            // A disabled collider takes no click.
-            if (go.m_Components.OfType<Collider>().Any(c => !c.enabled && !c.m_Destroyed)) return true;
+            if (named.Count == 0) return false;
+            // A disabled collider takes no click; where several that take it share the name, the one nearest the pointer's
+            // point in the world, as a click there would hit.
+            List<GameObject> clickable = named.Where(g => !g.m_Components.OfType<Collider>().Any(c => !c.enabled && !c.m_Destroyed)).ToList();
+            Vector3 at = clickable.Count > 1 ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
+            GameObject go = clickable.OrderBy(g => ((Vector2)(g.transform.position - at)).sqrMagnitude).FirstOrDefault();
+            if (go == null) return true;
             foreach (string msg in messages)
                 foreach (MonoBehaviour mb in go.m_Components.OfType<MonoBehaviour>().ToList())
                     if (mb.m_Enabled && !mb.m_Destroyed) Send(mb, msg, null);

@@ -53,6 +53,6 @@ public class BT_Option : MonoBehaviour
     {
         // Turns off the cinematic autoplay before the options open.
         Cinematic_Intro.AutoPlay = false;
-        ScIntro.m_Inst.OnOptionBtnClicked();
+        ScBase.m_ScBaseInst.OnOptionBtnClicked();
 	}
 }

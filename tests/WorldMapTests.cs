@@ -31,6 +31,15 @@ public class WorldMapJobTests
     }
 
     [Fact]
+    public void J19_TheMapsOptionButtonOpensTheOptionsAndBackReturnsToTheMap()
+    {
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + "tap BT_Option\nwait 2\nkey Escape\nwait 2\n", null, PlayerRun.Saved(0, 0, "L1"));
+        Assert.DoesNotContain("Exception:", run.Output);
+        int map = run.Output.IndexOf("scene ScWorldMap"), options = run.Output.IndexOf("scene ScOption");
+        Assert.True(map > 0 && options > map && run.Output.IndexOf("scene ScWorldMap", options) > options, run.Output);
+    }
+
+    [Fact]
     public void J10_AWonLevelIsSavedWithStarsAndNextGoesToTheMenuBeforeACoinLockedLevel()
     {
         // L1 won through the console's `winner` (Z opens it in a non-prod build); Next (PlayNext) then meets coin-locked L2.

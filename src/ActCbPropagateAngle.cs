@@ -76,7 +76,7 @@ public class ActCbPropagateAngle : ActCbSelectBase
     public override bool Update_LL()
     {
         m_MovingAngle.m_DrawCollision = false;
-        m_DestAngle.m_DrawElt = true;
+        m_DestAngle.m_DrawElt = m_FirstStepEnded;
 
         float lCrtTime = Time.time - m_StartTime;
 

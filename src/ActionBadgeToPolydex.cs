@@ -176,6 +176,8 @@ public class ActionBadgeToPolydex : ActionBase
                     }
                     else
                     {
+                        GameObject.Destroy(m_BadgeGO);
+                        m_BadgeGO = null;
                         m_IsPlaying = false;
                     }
                     break;
@@ -189,6 +191,11 @@ public class ActionBadgeToPolydex : ActionBase
     {
         base.Abort();
         m_IsPlaying = false;
+        if (m_BadgeGO != null)
+        {
+            GameObject.Destroy(m_BadgeGO);
+            m_BadgeGO = null;
+        }
     }
 
     override public void EndAction()

@@ -76,7 +76,8 @@ public class ActionContext : ActionBase {
 			PrefabLine = Resources.Load<GameObject>("Skin/ShapesHead/SelectionLigne");
 		}
 		List<Vector2> pLpnt = _Shape.GetPntShape();
-		m_ParticleLine = new List<GameObject>();
+		if (m_ParticleLine == null)
+			m_ParticleLine = new List<GameObject>();
 		// Fewer than two points form no edge; the empty list still lets EndAction run its loop.
 		if(pLpnt.Count < 2) 
 			return;
@@ -154,6 +155,12 @@ public class ActionContext : ActionBase {
 		// until Init fails.
 		m_DoAction = m_ActS.Update_LL();
 		if (!m_DoAction) {
+			if (m_ParticleLine != null) {
+				for (int i = 0; i < m_ParticleLine.Count; i++) {
+					Object.Destroy (m_ParticleLine[i]);
+				}
+				m_ParticleLine.Clear();
+			}
 			if (Init ()) {
 				StartAction ();
 			} else {

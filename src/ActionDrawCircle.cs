@@ -35,7 +35,7 @@ public class ActionDrawCircle : ActionBase {
         Sk.m_PercentVisible = m_Avancement;
 
         m_Time += Time.deltaTime;
-        m_DoAction = m_Avancement < 10.0f;
+        m_DoAction = m_Avancement < 1.0f;
         return true;
     }
 }

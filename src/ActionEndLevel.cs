@@ -103,6 +103,10 @@ public class ActionEndLevel : ActionBase
         // runs the given delegate, in that order.
         m_BtNextLvlSame.InputUp += delegate ()
         {
+            if (m_LongestSerie != null)
+            {
+                return;
+            }
             m_LongestSerie = new ActionSerie();
             
             ActionInterpolate ActIF_bt_size_play_next = new ActionInterpolate(Equations.QuadEaseIn, 1f, 0.9f, 0.04f);

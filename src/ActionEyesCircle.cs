@@ -96,7 +96,7 @@ public class ActionEyesCircle : ActionBase {
 				m_StartRotAngle = Mathf.Atan2( toMouse.y, toMouse.x );
 				// After an earlier drag the reference is offset by the current turn, so a new drag
 				// continues from it instead of snapping back.
-				m_StartRotAngle -= Mathf.DeltaAngle (m_StartRotAngle, m_RotAngle);
+				m_StartRotAngle -= m_RotAngle;
 			}
 		}
 		else if ( MouseUtil.Inst.m_DoEmit && MouseUtil.Inst.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove)

@@ -27,12 +27,14 @@ public class ActionHighLightElt : ActionBase
 
 		m_ActS = new ActionSerie();
 		m_DoAction = true;
+		// A count of -1 runs one full blink (up and down) per series, restarted in Update_LL.
+		int count = (m_Count == -1) ? 2 : m_Count;
 		
 		// Lines and circles blink through the skin alpha; areas blink through the fx mesh alpha
 		// instead.
 		if (m_Elt is EltLineBase || m_Elt is EltCircle)
 		{
-			for (int i = 0; i < m_Count; ++i)
+			for (int i = 0; i < count; ++i)
 			{
 				// Even steps go 0 to 1 and odd steps 1 to 0, so with the default of 5 passes the
 				// series ends at alpha 1 after 5 x 0.35 = 1.75 s.
@@ -54,7 +56,7 @@ public class ActionHighLightElt : ActionBase
 		}
 		else if (m_Elt is EltArea)
 		{
-			for (int i = 0; i < m_Count; ++i)
+			for (int i = 0; i < count; ++i)
 			{
 				ActionInterpolate ActI = new ActionInterpolate(InterpolateFct.Equations.Linear, 0f + i % 2, 0f + ((i + 1) % 2), 0.35f);
 				ActI.m_UpdateValue += delegate() {

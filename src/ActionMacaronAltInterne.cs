@@ -190,8 +190,8 @@ public class ActionMacaronAltInterne : ActionBase
 	
 	public override void EndAction()
 	{
-		m_Mac1.m_DrawCollision = true;
-		m_Mac2.m_DrawCollision = true;
+		if (m_Mac1 != null) m_Mac1.m_DrawCollision = true;
+		if (m_Mac2 != null) m_Mac2.m_DrawCollision = true;
 
 		// The increment flags the collision manager to recompute now that the macarons are back in
 		// place.

@@ -281,12 +281,17 @@ public class ActionMorphingShape : ActionBase
     {
         base.Abort();
         m_ActS.RemoveAllAction();
-         // Restores visibility and re-adds the old shape only if it is missing, avoiding a
-         // duplicate when the abort happens before the graph swap.
+         // Restores visibility, removes the new shape if the swap already added it, then re-adds
+         // the old shape only if it is missing. RemoveElt drops every shape on the same points, so
+         // the new shape goes before the old one comes back.
          if (m_RestoreShapeFrom)
          {
              m_ShapeFrom.m_DrawCharacter = true;
              m_ShapeFrom.m_DrawElt = true;
+             if (LvInst.m_Inst.m_ELtGraphMgr.FindIfEltAlreadyExist(m_ShapeTo))
+             {
+                 LvInst.m_Inst.m_ELtGraphMgr.RemoveElt(m_ShapeTo);
+             }
              if (!LvInst.m_Inst.m_ELtGraphMgr.FindIfEltAlreadyExist(m_ShapeFrom))
              {
                  LvInst.m_Inst.m_ELtGraphMgr.AddElt(m_ShapeFrom);

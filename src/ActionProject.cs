@@ -638,9 +638,17 @@ public class ActionProjectAngleToLine : ActionBase
 				if ( !isAlreadyExisting && CbMgr.m_Inst.m_InputMgr.IsTheoremActive( CbInputMgr.Theorem.AltIntAnglesRec ) )
 				{
 					// Both lines are needed to compare macarons, so with fewer than two the rule
-					// is dropped and the thunder cleanup below is skipped.
+					// is dropped and the preview thunder is aborted here before returning.
 					if ( lResultTP.Count < 2 )
+					{
+						if ( m_ActThunMac != null )
+						{
+							m_ActThunMac.Abort();
+							m_ActThunMac = null;
+						}
+						done = true;
 						return;
+					}
 
 					bool lineIsMach = LvInst.m_Inst.m_ELtGraphMgr.m_EltMacMgr.LinesGetSameMacaron( new EltLineBase[] { lResultTP[0], lResultTP[1] } );
 
@@ -661,6 +669,7 @@ public class ActionProjectAngleToLine : ActionBase
 					}
 				}
 				else if ( ( isAlreadyExisting && CbMgr.m_Inst.m_InputMgr.IsTheoremActive( CbInputMgr.Theorem.AltIntAngles ) )
+						  && lResultTP.Count >= 2
 						  && LvInst.m_Inst.m_CbMgr.m_InputMgr.TestParallel( lResultTP[0], lResultTP[1] ) )
 				{
 					List<EltMacaron> lMac = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltMacaron>();

@@ -63,12 +63,15 @@ public class ActionSerie : ActionBase
     }
 
     /// <summary>
-    /// Only the count drops; the list keeps the entry, so GetNbAction still returns the old size.
+    /// Removes the last entry from the list and drops the count.
     /// </summary>
     public void RemoveLastAction()
     {
         if (NbAction > 0)
+        {
             NbAction--;
+            AAction.RemoveAt(NbAction);
+        }
         
         if (CurrentAction >= NbAction)
 			CurrentAction = -1;

@@ -240,7 +240,7 @@ public class ActionThunder : ActionBase
         float Prog                  = (Time.time - this.m_StartTime) * 2 / m_Duration;
         Vector2 Pt1                 = m_Pnt2;
         
-        if (m_Progressed == true && Prog < 1)
+        if (m_Progressed == true && m_Duration > 0 && Prog < 1)
         {
             Pt1 = m_Pnt1 + (m_Pnt2 - m_Pnt1) * Prog;
         }

@@ -122,18 +122,17 @@ public class BT_Level : MonoBehaviour
 			return;
 		}
 
-		// Picks the button nearest the touch in world space, so overlapping colliders start the
-		// closest level rather than whichever got the event. Assumes at least one button under
-		// "Levels".
+		// Picks the non-closed button nearest the touch in world space, so overlapping colliders start the
+		// closest unlocked level rather than whichever got the event; this open button is the fallback.
 		BT_Level[] btLevle = GameObject.Find("Levels").GetComponentsInChildren<BT_Level>();
 
 		Vector3 tTouch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		float dist = Vector3.Distance(tTouch, btLevle[0].transform.position);
-		BT_Level btToClick = btLevle[0];
+		float dist = Vector3.Distance(tTouch, transform.position);
+		BT_Level btToClick = this;
 		for (int i = 0; i < btLevle.Length; i++)
 		{
 			float d = Vector3.Distance(tTouch, btLevle[i].transform.position);
-			if(d < dist)
+			if(d < dist && btLevle[i].m_State != LvState.Closed)
 			{
 				dist = d;
 				btToClick = btLevle[i];

@@ -119,7 +119,7 @@ public class Button {
     /// lock.
     /// </summary>
     public bool Greyed { get { return ri == State.Greyed; } set { ri = value ? State.Greyed : State.Normal; OnGreyedStateChange(); } }
-    public bool Visible { get { return (ri != State.Greyed); } set { ri = value ? State.Greyed : State.Normal; OnGreyedStateChange(); } }
+    public bool Visible { get { return (ri != State.Greyed); } set { ri = value ? State.Normal : State.Greyed; OnGreyedStateChange(); } }
     public bool IsGreyed { get { return ri == State.Greyed; } set { ri = value ? State.Greyed : State.Normal; OnGreyedStateChange(); } }
 
     /// <summary>

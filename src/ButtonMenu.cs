@@ -255,6 +255,10 @@ public class ButtonMenu : Button {
 			m_LButton.Remove(_bt);
 
 			ComputeBtPos();
+
+			if (m_LButton.Count > m_MaxElement) {
+				ComputeShorList();
+			}
 		}
 	}
 
@@ -312,7 +316,7 @@ public class ButtonMenu : Button {
 	}
 
 	public void DestroyButtonList() {
-		for (int i = 0; i < m_LButton.Count; i++) {
+		for (int i = m_LButton.Count - 1; i >= 0; i--) {
 			m_LButton[i].DestroyBt();
 		}
 		m_LButton.Clear();

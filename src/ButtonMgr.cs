@@ -50,7 +50,7 @@ public class ButtonMgr : MonoSingleton<ButtonMgr>
     {
         if (_bt != null)
         {
-            // A button that is queued for removal can be queued again, so removing and re-adding
+            // A button that is queued for removal can be added again, so removing and re-adding
             // in the same frame keeps it.
             if (!ButtonExists(_bt) || m_BtListToRemove.Contains(_bt))
             {
@@ -58,7 +58,14 @@ public class ButtonMgr : MonoSingleton<ButtonMgr>
                 {
                     _bt.Layer = _layer;
                 }
-                this.m_BtListToAdd.Add(_bt);
+                if (this.m_BtList.Contains(_bt))
+                {
+                    this.m_BtListToRemove.RemoveAll(b => b == _bt);
+                }
+                else
+                {
+                    this.m_BtListToAdd.Add(_bt);
+                }
                 return true;
             }
         }
@@ -96,8 +103,16 @@ public class ButtonMgr : MonoSingleton<ButtonMgr>
         if (this.ButtonExists(_name))
         {
             // GetButton can return a button that is only pending. That button is not in m_BtList
-            // yet, so Update skips it and it is never destroyed.
-            this.m_BtListToRemove.Add(this.GetButton(_name));
+            // yet, so it is taken off the pending list and destroyed here.
+            Button bt = this.GetButton(_name);
+            if (this.m_BtListToAdd.Remove(bt))
+            {
+                bt.DestroyBt();
+            }
+            else
+            {
+                this.m_BtListToRemove.Add(bt);
+            }
             return true;
         }
         return false;
@@ -281,8 +296,10 @@ public class ButtonMgr : MonoSingleton<ButtonMgr>
     {
         for (Int32 i = 0; i < this.m_BtListToRemove.Count; i++)
         {
-            this.m_BtList.Remove(this.m_BtListToRemove[i]);
-            this.m_BtListToRemove[i].DestroyBt();
+            if (this.m_BtList.Remove(this.m_BtListToRemove[i]) || this.m_BtListToAdd.Remove(this.m_BtListToRemove[i]))
+            {
+                this.m_BtListToRemove[i].DestroyBt();
+            }
         }
         this.m_BtListToRemove.Clear();
     }

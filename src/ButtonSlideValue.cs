@@ -134,14 +134,14 @@ public class ButtonSlideValue<T> : Button {
 	}
 
 	/// <summary>
-	/// Scales (max + min) by the fraction. With min 0 and max 4 at 0.5, this gives 2.
+	/// Interpolates from min to max by the fraction. With min 0 and max 4 at 0.5, this gives 2.
 	/// </summary>
 	int ComputeInt() {
-		return Mathf.RoundToInt((int.Parse(m_MaxValue.ToString()) + int.Parse(m_MinValue.ToString())) * m_Value);
+		return int.Parse(m_MinValue.ToString()) + Mathf.RoundToInt((int.Parse(m_MaxValue.ToString()) - int.Parse(m_MinValue.ToString())) * m_Value);
 	}
 
 	float ComputeFloat() {
-		return (float.Parse(m_MaxValue.ToString()) + float.Parse(m_MinValue.ToString())) * m_Value;
+		return float.Parse(m_MinValue.ToString()) + (float.Parse(m_MaxValue.ToString()) - float.Parse(m_MinValue.ToString())) * m_Value;
 	}
 
 	/// <summary>
@@ -187,13 +187,13 @@ public class ButtonSlideValue<T> : Button {
 			case "System.Int16":
 			case "System.Int32":
 			case "System.Int64":
-				m_BtValue.SetValue(Encode(ComputeInt()));
+				m_BtValue.SetValue(Encode(Convert.ChangeType(ComputeInt(), typeof(T))));
 				break;
 
 			case "System.Double":
 			case "System.Float":
 			case "System.Single":
-				m_BtValue.SetValue(Encode(ComputeFloat()));
+				m_BtValue.SetValue(Encode(Convert.ChangeType(ComputeFloat(), typeof(T))));
 				break;
 
 			case "Enum":

@@ -101,8 +101,10 @@ public class CbDefRectangleFromAngle : CbDefShape
                     if (!lp.Contains(v))
                         lp.Add(v);
                 }
-                // This assumes four distinct vertices remain after deduplication; fewer would make
-                // lp[3] out of range.
+                // Four distinct vertices must remain after deduplication; fewer cannot form a
+                // rectangle.
+                if (lp.Count < 4)
+                    return;
                 EltShapeQuadRect rct = new EltShapeQuadRect(lp[0], lp[1], lp[2], lp[3], EltBase.State.Constructed);
                 rct.m_DrawCharacter = false;
 

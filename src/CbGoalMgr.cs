@@ -322,6 +322,10 @@ public class CbGoalMgr
             {
                 goalEltCount += desc.m_Nb;
             }
+            else
+            {
+                goalEltCount += 1;
+            }
         }
 
         Rect bckgGoalsRect = SkinMgr.Inst.GetSkinBackGround().RectGoalBackGround;
@@ -448,9 +452,9 @@ public bool AreGoalEltNComplete(string _typeName, int _Value, int _Col)
 				}
 				else
 				{
-					if (!goalCrt.m_CbDesc.Increment())
+					if (goalCrt.m_State == GoalState.Won || !goalCrt.m_CbDesc.Increment())
 					{
-						return false;
+						continue;
 					}
 
 					// m_CrtNb is not raised before this check, so for a shape goal it only holds

@@ -1109,7 +1109,7 @@ public class CbInputMgr
             return -1;
         }
 
-        if (_lpos == null || _lpos.Count == 0 || IsTheoremActive(Theorem.OppAngles) == false)
+        if (_lpos == null || _lpos.Count == 0 || (IsTheoremActive(Theorem.OppAngles) == false && IsTheoremActive(Theorem.OppAngles90) == false))
         {
             return -1;
         }

@@ -149,7 +149,7 @@ public class ChapterMgr : MonoBehaviour
 
     LevelPto LoadAndStoreLevelPto(string _LvlId)
     {
-        // Returns null when the level is already stored, so m_CurrentLevel gets null in that case.
+        // Returns the stored level when it is already loaded.
         if (LevelPtoBk.Inst.GetLevelPto(_LvlId) == null)
         {
             //"/LD/Level/"
@@ -158,7 +158,7 @@ public class ChapterMgr : MonoBehaviour
 
             return LevelPtoBk.Inst.LoadAndStoreLevel(Path, true);
         }
-        return null;
+        return LevelPtoBk.Inst.GetLevelPto(_LvlId);
     }
 
     public LevelPto LoadLevelPto(string _LvlId)

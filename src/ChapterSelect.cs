@@ -134,7 +134,10 @@ public class ChapterSelect : MonoBehaviour
 
 		} else {
 			// A slow drag snaps to whichever chapter is nearest the camera.
+			int previousTarget = Target;
 			Target = findNearestTarget(Camera.main.transform.position);
+			if (Target != previousTarget && MonoSingleton<AmbianceMgr>.Instance != null)
+				MonoSingleton<AmbianceMgr>.Instance.OnFloorChanged(Target);
 
 		}
 		// Zero marks that no drag is running, so the next MDrag starts from its own position.

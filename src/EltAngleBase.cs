@@ -301,7 +301,7 @@ public class EltAngleBase : EltBase {
     }
 
     public Vector2 GetMidPos() {
-        Vector2 MidPos = (m_Seg1 + m_Seg2).normalized;
+        Vector2 MidPos = (m_Seg1.normalized + m_Seg2.normalized).normalized;
         // The marker's middle sits a third of the texture height along the bisector.
         return m_Pnt + MidPos * m_TexHeight / 3;
     }

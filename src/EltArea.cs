@@ -97,11 +97,12 @@ public class EltArea : EltBase
 		JSONRequest req = new JSONRequest(_data);
 
 		// Any m_Middle in the data is read, but the point list is then rebuilt by TriPntFromShape,
-		// which sees this element.
+		// which sees this element, and the centre is taken from the rebuilt points.
 		m_LPnt = req.DecodeListType<Vector2>( "m_LPnt", null ) ;
 		m_Middle = req.DecodeOptionalVector2( "m_Middle", Vector2.zero );
 
 		m_LPnt = EltFunc.TriPntFromShape( this );
+		m_Middle = EltFunc.ComputeGravityCenter( m_LPnt );
 
 		return this;
 	}

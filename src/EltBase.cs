@@ -302,7 +302,10 @@ public class EltBase : JSONInter<EltBase>
 	public virtual void RefreshCharacter()
 	{
 		if( m_Character != null)
+		{
 			EltCharacterMgr.Inst.RemoveCharacter( m_Character );
+			m_Character = null;
+		}
 
 		CreateAndAddCharacter();
 	}

@@ -374,7 +374,9 @@ public partial class EltCargoLine : ELtCargoBase {
 		List<EltLineBase> LResult = new List<EltLineBase>();
 		int I1, I2;
 		bool ToReverse;
-		FindTwoPointInterval( out I1, out I2, out ToReverse, _seg );
+		if( !FindTwoPointInterval( out I1, out I2, out ToReverse, _seg ) ) {
+			return LResult;
+		}
 		for( int idx = I1; idx < I2; ++idx ) {
 			if( this.m_LSubElt [idx] != null ) {
 				LResult.Add( (EltLineBase)this.m_LSubElt [idx] );

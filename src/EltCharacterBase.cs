@@ -353,9 +353,9 @@ public class EltCharacterBase
 		// Draw body
 		Vector2 V = GUIUtil.AdaptToScreen(m_RBody.center);
 		GUIUtility.ScaleAroundPivot(m_BodyScale, V);
-		// The HUD body always takes the element's shape material and does not check for a missing
+		// The HUD body takes the material chosen in the constructor and does not check for a missing
 		// body texture.
-		Graphics.DrawTexture(GUIUtil.AdaptToScreenR(m_RBody),m_CrtTexBody, (m_Elt as EltShapeBase).GetMaterial());
+		Graphics.DrawTexture(GUIUtil.AdaptToScreenR(m_RBody),m_CrtTexBody, m_Material);
 	}
 
 	protected void DrawEyeHUD()

@@ -99,6 +99,7 @@ public class EltCharacterMac : EltCharacterBase {
 		float fAlpha = Mathf.Repeat(m_Orientation+90,180)+90;
 		if(fAlpha != 0 )
 			GUIUtility.RotateAroundPivot(fAlpha, V);
+		Matrix4x4 mBeforeScale = GUI.matrix;
 		GUIUtility.ScaleAroundPivot(m_BodyScale, V);
 
 		Rect RWing = m_RBody;
@@ -131,6 +132,7 @@ public class EltCharacterMac : EltCharacterBase {
 		Graphics.DrawTexture(RWing, m_TexWing, m_Material);
 		
 		// Reset graphic settings
+		GUI.matrix = mBeforeScale;
 		if(fAlpha != 0 )
 			GUIUtility.RotateAroundPivot(-fAlpha, V);		
 	}

@@ -129,8 +129,9 @@ public class EltCollisionColorMgr   {
         UnityEngine.Random.seed = (int)Time.realtimeSinceStartup;
 
 
-		// Pass one: length and angle meshes get their collision material, everything else is moved
-		// to layer 0; each original layer is saved so pass two can restore it.
+		// Pass one: angle meshes, and length meshes when EltLength is in _Atype, get their collision
+		// material, everything else is moved to layer 0; each original layer is saved so pass two
+		// can restore it.
 		List<int> lsLay = new List<int>();
 		foreach (Transform t in go.gameObject.transform)
 		{
@@ -141,7 +142,7 @@ public class EltCollisionColorMgr   {
 				SkinMeshEltBaseBehaviour smebb = t1.gameObject.GetComponent<SkinMeshEltBaseBehaviour>();
 				if (smebb.m_SkinLB.m_Elt != null && smebb.m_SkinLB.m_Elt.m_DrawCollision)
 				if (
-					smebb.m_SkinLB.m_Elt is EltLength ||
+					(smebb.m_SkinLB.m_Elt is EltLength && Array.IndexOf(_Atype, typeof(EltLength)) >= 0) ||
 					smebb.m_SkinLB.m_Elt is EltAngleBase)
 				{
 					BaseMat.Add(t1.GetComponent<Renderer>().material);
@@ -176,7 +177,7 @@ public class EltCollisionColorMgr   {
 				SkinMeshEltBaseBehaviour smebb = t1.gameObject.GetComponent<SkinMeshEltBaseBehaviour>();
 				if (smebb.m_SkinLB.m_Elt != null && smebb.m_SkinLB.m_Elt.m_DrawCollision)
 				if (
-					smebb.m_SkinLB.m_Elt is EltLength ||
+					(smebb.m_SkinLB.m_Elt is EltLength && Array.IndexOf(_Atype, typeof(EltLength)) >= 0) ||
 					smebb.m_SkinLB.m_Elt is EltAngleBase)
 				{
 	
@@ -268,6 +269,8 @@ public class EltCollisionColorMgr   {
 		{
 			
 			m_DrawLengthTmp = _value;
+			m_DrawLength = _value;
+			m_ComputeCollision++;
 		}
 	}
 

@@ -217,11 +217,13 @@ public class EltGraphMgr
 			
 			// Each starting element is cloned so the level data list is never changed; it is added
 			// without animation-related skips at pass 0 with target testing on.
-			AddElt(_Lelt[i].Clone(), 0, null, true, true);
+			EltBase clone = _Lelt[i].Clone();
+			AddElt(clone, 0, null, true, true);
 			// This overwrites the ID set inside AddElt with a fresh one, so the counter advances
-			// twice per starting element; this assumes the clone is the last item in m_LElt after
-			// AddElt, which does not hold when it merged into an existing element or a cargo.
-			m_LElt[m_LElt.Count - 1].SetID(m_LElt[m_LElt.Count - 1].GetType().Name + (m_IDCount++));
+			// twice per starting element; it is only applied when the clone is the last item in
+			// m_LElt after AddElt, not when it merged into an existing element or a cargo.
+			if(m_LElt.Count > 0 && object.ReferenceEquals(m_LElt[m_LElt.Count - 1], clone))
+				m_LElt[m_LElt.Count - 1].SetID(m_LElt[m_LElt.Count - 1].GetType().Name + (m_IDCount++));
 		}
 	}
 	
@@ -847,13 +849,13 @@ public class EltGraphMgr
 		// Animation is turned off on the target graph for the copy and restored afterwards;
 		// cargoes are skipped because AddElt rebuilds them from the lines.
 		_graphMgr.m_WithAnimation = false;
-		List<EltBase> LElt = GetFullElements();
+		List<EltBase> LElt = new List<EltBase>(GetFullElements());
 		
 		for(int i = 0; i < LElt.Count; ++i)
 		{
 
 			if(!LElt[i].GetType().IsSubclassOf(typeof(ELtCargoBase)))
-				_graphMgr.AddElt(LElt[i], 0, null, true, true);
+				_graphMgr.AddElt(LElt[i], 0, null, true, false);
 		}
 		
 		_graphMgr.m_WithAnimation = savedAnimation;

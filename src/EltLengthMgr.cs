@@ -247,9 +247,10 @@ public class EltLengthMgr
         {
             for (Idx = 0; Idx < _llength.Count; Idx++)
             {
-                // The match on the P2-P1 endpoint pair is not tested.
+                // Any shared endpoint pair links the candidate to the current marker.
                 if (EqualUtil.AreSamePoint(_llength[Idx].m_P1, CurrentLength.m_P1, 1.0f) ||
                     EqualUtil.AreSamePoint(_llength[Idx].m_P1, CurrentLength.m_P2, 1.0f) ||
+                    EqualUtil.AreSamePoint(_llength[Idx].m_P2, CurrentLength.m_P1, 1.0f) ||
                     EqualUtil.AreSamePoint(_llength[Idx].m_P2, CurrentLength.m_P2, 1.0f))
                 {
                     LTriLength.Add( _llength[Idx] );

@@ -90,8 +90,8 @@ public class EltLine : EltLineBase
 
     /// <summary>
     /// Walks back from _P1 in unit steps until off screen, then forward into the screen, then
-    /// across it in steps of 5. If _P1 starts off screen and the line misses the screen, the second
-    /// loop never ends.
+    /// across it in steps of 5. If _P1 starts off screen, the walk starts far enough back to cover the
+    /// screen and stops once past it.
     /// </summary>
     public static List<Vector2> GetPntShapeLL(Vector2 _P1, Vector2 _P2)
     {
@@ -99,11 +99,16 @@ public class EltLine : EltLineBase
 
         Vector2 Dir = (_P2 - _P1).normalized;
         Vector2 CurrentPos = _P1;
+        if (Dir == Vector2.zero)
+            return lPnt;
+        float MaxDist = Vector2.Distance(_P1, ScreenMgr.ScreenReal.center) + ScreenMgr.ScreenReal.size.magnitude;
+        if (!ScreenMgr.ScreenReal.Contains(CurrentPos))
+            CurrentPos -= Dir * MaxDist;
 
         while (ScreenMgr.ScreenReal.Contains(CurrentPos))
             CurrentPos -= Dir;
         lPnt.Add(CurrentPos);
-        while (!ScreenMgr.ScreenReal.Contains(CurrentPos))
+        while (!ScreenMgr.ScreenReal.Contains(CurrentPos) && Vector2.Dot(CurrentPos - _P1, Dir) <= MaxDist)
         {
             CurrentPos += Dir;
             lPnt.Add(CurrentPos);

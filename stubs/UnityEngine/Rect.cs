@@ -36,6 +36,11 @@ namespace UnityEngine
             set { this.x = value.x; this.y = value.y; }
         }
 
+        public Vector2 size
+        {
+            get { return new Vector2(this.width, this.height); }
+        }
+
         public Vector2 center
         {
             get { return new Vector2(this.x + this.width / 2f, this.y + this.height / 2f); }

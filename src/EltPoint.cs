@@ -94,7 +94,7 @@ public class EltPoint : EltBase {
         JSONRequest json = new JSONRequest(_data);
         m_Pos = json.DecodeType<Vector2>("m_Pos", null);
         // A missing flag loads as not minimized, while new points start minimized.
-        this.m_IsMinimized = json.DecodeOptionalBool("m_IsMinimized", false);
+        this.SetMinimized(json.DecodeOptionalBool("m_IsMinimized", false));
 
         return this;
     }

@@ -45,7 +45,7 @@ public class EltShapeDetector2 {
     {
         List<string> _lPolygonResult = new List<string>();
         // Only four or fewer given points are searched; with more, the result is always empty.
-        if (_lPnt.Count <= 4)
+        if (_lPnt == null || _lPnt.Count <= 4)
         {
             m_DVoisinage = new Dictionary<string, List<string>>();
             List<EltPoint> _lOriginPnt = _graphMgr.GetLPoint();

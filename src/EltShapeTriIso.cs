@@ -115,7 +115,7 @@ public class EltShapeTriIso : EltShapeTriBase
 		for( int i = 0; i < m_LPnt.Count; ++i )
 		{
 			// Exact comparison: the apex is skipped only when it equals a corner bit for bit.
-			if( m_LPnt[ i ] == m_IsoPoint ) continue;
+			if( m_LPnt[ i ] == GetIsoPoint() ) continue;
 
 			// Previous and next corner with wrap-around, so corner 0 pairs with corners 2 and 1.
 			int Index = (m_LPnt.Count + i - 1) % m_LPnt.Count;

@@ -18,12 +18,12 @@ public class GUISample : MonoBehaviour
 			if (On1)
 			{
 				P1.x = Input.mousePosition.x;
-				P1.y = Input.mousePosition.y;
+				P1.y = Screen.height - Input.mousePosition.y;
 			}
 			else
 			{
 				P2.x = Input.mousePosition.x;
-				P2.y = Input.mousePosition.y;
+				P2.y = Screen.height - Input.mousePosition.y;
 			}
 			// Clicks alternate ends: the first moves P2, the next P1, and so on.
 			On1 = !On1;

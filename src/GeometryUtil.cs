@@ -167,7 +167,7 @@ public class GeometryUtil
         List<Vector2> spline = new List<Vector2>();
         if (_LPnt.Count > 2)
         {
-            List<Vector2> work = CreateSpline(_LPnt[0], _V0, _LPnt[1], _LPnt[2] - _LPnt[0], _LengthBetweenPoints);
+            List<Vector2> work = CreateSpline(_LPnt[0], _V0, _LPnt[1], CalcTangent(_LPnt[0], _LPnt[1], _LPnt[2]), _LengthBetweenPoints);
             // Each piece ends on the next piece's start point, so the duplicate is removed. Note
             // that the i=0 sample also repeats P0.
             work.RemoveAt(work.Count - 1);
@@ -300,7 +300,7 @@ public class GeometryUtil
             _indexE = _Lv.Count;
         }
         Vector2 localVect = Vector2.zero;
-        Vector2 directVect = _Lv[_indexS] * 2f - Vector2.zero - _Lv[_indexS];
+        Vector2 directVect = _Lv[_indexE - 1] - _Lv[_indexS];
 
         float lastAngle = -1;
         for (int i = 1; i < _indexE -1; i++)
@@ -374,9 +374,9 @@ public class GeometryUtil
     public static Vector2 GetAverage(List<Vector2> _lPnt, int _indexS, int _indexE)
     {
         Vector2 avg = Vector2.zero;
-        // The counter starts at 1, so the sum is divided by the count plus one. For example, the
-        // points 2 and 4 give 6/3 = 2.
-        int cpt = 1;
+        // The counter starts at 0, so the sum is divided by the count. For example, the
+        // points 2 and 4 give 6/2 = 3.
+        int cpt = 0;
         int minStart = Mathf.Min( Mathf.Max(0, _indexS), _lPnt.Count - 1);
         for (int i = minStart; i < _lPnt.Count && i <= _indexE; i++)
         {

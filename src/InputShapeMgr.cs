@@ -149,13 +149,13 @@ public class InputShapeMgr
                     --i;
                 }
 
-                if (EltFunc.PointsAreAligned_LL(m_LPntStoned[m_LPntStoned.Count - 2].m_Pos, m_LPntStoned[m_LPntStoned.Count - 1].m_Pos, m_LPntStoned[0].m_Pos))
+                if (m_LPntStoned.Count >= 3 && EltFunc.PointsAreAligned_LL(m_LPntStoned[m_LPntStoned.Count - 2].m_Pos, m_LPntStoned[m_LPntStoned.Count - 1].m_Pos, m_LPntStoned[0].m_Pos))
                 {
                     ((SkinPntBase)m_LPntStoned[m_LPntStoned.Count - 1].m_SkinBase).SetIsStoned(false);
                     m_LPntStoned.RemoveAt(m_LPntStoned.Count - 1);
                 }
 
-                if (EltFunc.PointsAreAligned_LL(m_LPntStoned[m_LPntStoned.Count - 1].m_Pos, m_LPntStoned[0].m_Pos, m_LPntStoned[1].m_Pos))
+                if (m_LPntStoned.Count >= 3 && EltFunc.PointsAreAligned_LL(m_LPntStoned[m_LPntStoned.Count - 1].m_Pos, m_LPntStoned[0].m_Pos, m_LPntStoned[1].m_Pos))
                 {
                     ((SkinPntBase)m_LPntStoned[0].m_SkinBase).SetIsStoned(false);
                     m_LPntStoned.RemoveAt(0);
@@ -630,11 +630,11 @@ public class InputShapeMgr
                     --i;
                 }
             }
-            if (EltFunc.PointsAreAligned_LL(LPnt[LPnt.Count - 2].m_Pos, LPnt[LPnt.Count - 1].m_Pos, LPnt[0].m_Pos))
+            if (LPnt.Count >= 3 && EltFunc.PointsAreAligned_LL(LPnt[LPnt.Count - 2].m_Pos, LPnt[LPnt.Count - 1].m_Pos, LPnt[0].m_Pos))
             {
                 LPnt.RemoveAt(LPnt.Count - 1);
             }
-            if (EltFunc.PointsAreAligned_LL(LPnt[LPnt.Count - 1].m_Pos, LPnt[0].m_Pos, LPnt[1].m_Pos))
+            if (LPnt.Count >= 3 && EltFunc.PointsAreAligned_LL(LPnt[LPnt.Count - 1].m_Pos, LPnt[0].m_Pos, LPnt[1].m_Pos))
             {
                 LPnt.RemoveAt(0);
             }

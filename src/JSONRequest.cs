@@ -142,7 +142,7 @@ public class JSONRequest
                     // example 3 to 3f and 2.5 to 2.5f. float.Parse follows the current culture.
                     LFloat.Add((float.Parse(LObj[ i].ToString())));
                 }
-                return LFloat as List<T>;
+                return (LFloat as List<T>) ?? LFloat.ConvertAll(f => (T)(object)(double)f);
             case "UnityEngine.Vector2":
                 List<Vector2> LVec2 = new List<Vector2>();
                 for (int i = 0; i < LObj.Count; i++)

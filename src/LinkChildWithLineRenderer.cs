@@ -74,8 +74,8 @@ public class LinkChildWithLineRenderer : MonoBehaviour {
 	}
 
 	public void RemoveUselessLevelPosition(ChapterStatus chap, int c, List<ChapterPto> LchapPto) {
-		// DestroyImmediate shifts the later children down, so the child right after a removed one
-		// is skipped.
+		// DestroyImmediate shifts the later children down, so the index is stepped back after a
+		// removal.
 		for (int i = 0; i < base.transform.childCount; i++) {
 			string name = base.transform.GetChild(i).name;
 			string[] array = name.Split(new char[]{
@@ -87,6 +87,7 @@ public class LinkChildWithLineRenderer : MonoBehaviour {
 				bool flag = !(ScBase.m_ScBaseInst as ScWorldMap).IsLevelPositionOnChapter(chap, c, LchapPto, array[1]);
 				if (flag) {
 					UnityEngine.Object.DestroyImmediate(base.transform.GetChild(i).gameObject);
+					i--;
 				}
 			}
 		}

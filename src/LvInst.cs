@@ -85,6 +85,9 @@ public class LvInst {
 	public LvInst(LvInst.Mode _mode)
 	{
 		m_Mode = _mode;
+		m_SndTab [0] = "Sounds/Event/RND_drop_00";
+		m_SndTab [1] = "Sounds/Event/RND_drop_01";
+		m_SndTab [2] = "Sounds/Event/RND_drop_02";
 		PreInit ();
 	}
 	private void PreInit()

@@ -44,14 +44,14 @@ public class PillierMgr : MonoBehaviour
 		ActionParallel ParAppear = new ActionParallel ();
 		ActionInterpolate ActintG = new ActionInterpolate (InterpolateFct.Equations.Linear, -3, 17, 1.2f,null);
 		ActintG.m_UpdateValue += delegate {SetGoYLocalPos(m_PillierGauche,ActintG.GetValue());};
-		// ActintC is built but never added to ParAppear, so the centre pillar keeps its current
-		// height.
+		// ActintC raises the centre pillar alongside the other two.
 		ActionInterpolate ActintC = new ActionInterpolate (InterpolateFct.Equations.Linear, 3, 13, 0.5f,null);
 		ActintC.m_UpdateValue += delegate {SetGoYLocalPos(m_PillierCentre,ActintC.GetValue());};
 		ActionInterpolate ActintD = new ActionInterpolate (InterpolateFct.Equations.Linear, 0, 15, 0.8f,null);
 		ActintD.m_UpdateValue += delegate {SetGoYLocalPos(m_PillierDroite,ActintD.GetValue());};
 		ActionPlaySound ActSound = new ActionPlaySound ("Sounds/Sound_EarthQuake", 1.0f, 0.0f);
 		ParAppear.AddAction (ActintG);
+		ParAppear.AddAction (ActintC);
 		ParAppear.AddAction (ActintD);
 		AS.AddAction (ParAppear);
         ActionDelegate D = new ActionDelegate();
@@ -66,7 +66,7 @@ public class PillierMgr : MonoBehaviour
 	public void StartDisappears()
 	{
 		ActionSerie AS = new ActionSerie ();
-        // m_RockReady clears at once; m_RockHide only turns true once both pillars are back down,
+        // m_RockReady clears at once; m_RockHide only turns true once all pillars are back down,
         // after 1.3 seconds.
         m_RockReady = false;
 		ActionParallel ParDisa = new ActionParallel ();
@@ -79,6 +79,7 @@ public class PillierMgr : MonoBehaviour
 
 		ActionPlaySound ActSound = new ActionPlaySound ("Sounds/Sound_EarthQuake" ,1.0f, 0.0f);
 		ParDisa.AddAction (ActintG);
+		ParDisa.AddAction (ActintC);
 		ParDisa.AddAction (ActintD);
 		AS.AddAction (ParDisa);
         ActionDelegate D = new ActionDelegate();

@@ -376,7 +376,7 @@ public class PlPlayerStatus
 	{
 		ChapterStatus NewChapter = GetOrCreateChapterStatus(_NumChapter);
 		
-		if(_NumChapter == 0 || NewChapter.IsOpen())
+		if(_NumChapter == 0 || !NewChapter.IsLocked())
 		{	return;		}
 		
 		ChapterStatus OldChapter = GetOrCreateChapterStatus(_NumChapter -1);

@@ -254,6 +254,7 @@ public class PrefMgr
 			m_ASlotAvatarName[i] = ugs.avatar.m_Name;
 			m_ASlotAvatarTexNum[i] = ugs.avatar.m_TexNum;
 			m_SlotSelected = i;
+			m_SlotToSave = i;
 
 			PlPlayerMgr.m_CurrentPlayer =  ugs.status;
 			

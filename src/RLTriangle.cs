@@ -45,7 +45,7 @@ public class RlTriangle : RlBase
                     {
                         if (RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.ClicUp || RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragEnd || RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove)
                         {
-                            EltPoint refe = IsValidPnt(RlMgr.m_MouseUtil.m_CurrentEvt.m_StartRealPos, 60f);
+                            EltPoint refe = IsValidPnt(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragEnd ? m_MousePosition : RlMgr.m_MouseUtil.m_CurrentEvt.m_StartRealPos, 60f);
                             if (refe != null)
                             {
                                 if (refe.m_Pos != m_P1)

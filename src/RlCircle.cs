@@ -75,8 +75,11 @@ public class RlCircle : RlBase
             {
                 m_LEltClicked = new List<EltBase>();
             }
-            m_LEltClicked.Clear();
-            m_LEltClicked.AddRange( _lEltB);
+            if (m_LEltClicked != _lEltB)
+            {
+                m_LEltClicked.Clear();
+                m_LEltClicked.AddRange( _lEltB);
+            }
             EltPoint Pta = (EltPoint)_lEltB[0];
             EltPoint Ptb = (EltPoint)_lEltB[1];
 

@@ -71,7 +71,7 @@ public class RlCopyLength : RlBase
 	{
 		Vector2 VecSrc = m_EltLenSrc.m_P1 - m_EltLenSrc.m_P2;
 		Vector2 VecDst = _Seg.m_P1 - _Seg.m_P2;
-		return !EltFunc.IsSamePlace(VecSrc, VecDst) && EltFunc.IsSameLength(VecSrc.magnitude, VecDst.magnitude);
+		return LvInst.GetEltLengthMgr().FindSegmentLength(_Seg) != m_EltLenSrc && EltFunc.IsSameLength(VecSrc.magnitude, VecDst.magnitude);
 	}
 
 	public override bool ExecuteRule (EltGraphMgr _graph, List<EltBase> _lEltB)

@@ -43,7 +43,8 @@ public class RlEraser : RlBase
 			if(m_LEltClicked == null)
 				m_LEltClicked = new List<EltBase>();
 
-			for(int i=0 ; i<_lEltB.Count ; i++)
+			int NbElt = _lEltB.Count;
+			for(int i=0 ; i<NbElt ; i++)
 			{
 				if(_lEltB[i] is EltLineBase)
 				{
@@ -69,7 +70,7 @@ public class RlEraser : RlBase
 
 			}
 
-			for(int i=0 ; i<_lEltB.Count ; i++)
+			for(int i=0 ; i<NbElt ; i++)
 			{
 				_graph.RemoveElt(_lEltB[i]);
 				// Lengths are also dropped from the length manager so they are no longer found as

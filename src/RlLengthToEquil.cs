@@ -54,7 +54,7 @@ public class RlLengthToEquil : RlBase
                         {
                             EltLength _Len = LvInst.GetEltLengthMgr().FindSegmentLength(_SegSnaped);
 
-                            if (_Len != null)
+                            if (_Len != null && IsValidLength(_Len))
                             {
                                 m_EltLen2 = _Len;
                                 m_EltLen2.m_IsSelected = true;
@@ -74,7 +74,7 @@ public class RlLengthToEquil : RlBase
                             {
                                 EltLength _Len = LvInst.GetEltLengthMgr().FindSegmentLength(_SegSnaped);
 
-                                if (_Len != null)
+                                if (_Len != null && IsValidLength(_Len))
                                 {
                                     m_EltLen3 = _Len;
                                     m_EltLen3.m_IsSelected = true;

@@ -123,8 +123,11 @@ public class RlLineSegment : RlBase
 			if(m_LEltClicked == null)
 				m_LEltClicked = new List<EltBase>();
 			
-			m_LEltClicked.Clear ();
-			m_LEltClicked.AddRange(_lEltB);
+			if(m_LEltClicked != _lEltB)
+			{
+				m_LEltClicked.Clear ();
+				m_LEltClicked.AddRange(_lEltB);
+			}
 			
 			EltPoint eltp1 = (EltPoint)_lEltB[0];
 			EltPoint eltp2 = (EltPoint)_lEltB[1];

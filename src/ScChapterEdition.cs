@@ -690,7 +690,10 @@ public class ScChapterEdition : MonoBehaviour
         Button BTDelLvl = new Button("Delete", new Vector2(0.4f, 0.75f), new Vector2(80, 80));
         BTDelLvl.InputUp += delegate()
         {
-            FileUtil.DestroyAsset("Assets/Resources/LD/Level/" + m_BtCurrentLv.m_Lvl.m_Name + ".txt");
+            string lvlpath = m_BtCurrentLv.m_Lvl.m_Name;
+            if (m_BtCurrentLv.m_Lvl.m_DirName != string.Empty)
+                lvlpath = m_BtCurrentLv.m_Lvl.m_DirName + "/" + lvlpath;
+            FileUtil.DestroyAsset("Assets/Resources/LD/Level/" + lvlpath + ".txt");
             m_BtCurrentLv = null;
             Start();
             m_BTLevel.SimulClickedUp();

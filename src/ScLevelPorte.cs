@@ -533,7 +533,7 @@ public class ScLevelPorte : ScBase
         // of a scroll drag does not trigger a zoom.
         if (MouseFinger.TestButtonUp(GUIUtil.AdaptRealToScreen(m_RctVortex), true) == true && MouseUtil.Inst.GetStandardYMagnitude() < 2.0f)
         {
-            if (m_Zooming == false && m_Mode == Mode.Chapter)
+            if (m_Zooming == false && m_Intro == false && m_Mode == Mode.Chapter)
             {
                 StartZoomIn();
             }

@@ -300,10 +300,13 @@ public class ScMenuProfileText
 			PlayKeyBoardSound();
 		}
 		
-		// Returning here also skips the validity update at the end, so m_IsValidText keeps its
-		// previous value while the name is full.
+		// Returning here skips the key handling below, so validity is updated before returning
+		// while the name is full.
 		if(m_Text.Length >= m_NameSizeMax)
+		{
+			m_IsValidText = IsAValidName(ref m_Text);
 			return;
+		}
 		
 		// i indexes both m_QwertyChars and m_LRKey.
 		for(int i = 0; i < 26; ++i)

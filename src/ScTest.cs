@@ -144,8 +144,9 @@ public class ScTest : MonoBehaviour
         
         if (GUI.Button(new Rect(200, 0, 100, 100), "Up"))
         {
-            // Up from the filesystem root gives a null parent, and the next listing then throws.
-            Di = Di.Parent;
+            // Up from the filesystem root has no parent, so the browser stays at the root.
+            if (Di.Parent != null)
+                Di = Di.Parent;
         }
         if (GUI.Button(new Rect(300, 0, 100, 100), "Del"))
         {
@@ -156,8 +157,9 @@ public class ScTest : MonoBehaviour
             else if (Directory.Exists(m_Path))
             {
                 // Moves out of the folder before deleting it so the browser does not list a
-                // removed directory.
-                Di = Di.Parent;
+                // removed directory; at the filesystem root it stays there.
+                if (Di.Parent != null)
+                    Di = Di.Parent;
                 FileUtil.DestroyDirectory(m_Path);
             }
         }

@@ -32,8 +32,8 @@ public class ShepherdIntro : MonoBehaviour
             m_LShep[i].SetActive(false);
 
         m_IsRightHanded = PlPlayerMgr.m_CurrentPlayer.m_ChoiceRightHanded;
-        // The cast truncates the angle, so a yaw such as 179.9 counts as 179, not 180.
-        int currentAngle =  (int)m_LShep[m_PlayerIndex].transform.localEulerAngles.y;
+        // The angle is rounded to whole degrees, so a yaw such as 179.9 counts as 180.
+        int currentAngle =  Mathf.RoundToInt(m_LShep[m_PlayerIndex].transform.localEulerAngles.y) % 360;
         if (!m_IsRightHanded && currentAngle !=  180 )
         {
 			m_LShep[m_PlayerIndex].transform.localRotation = Quaternion.AngleAxis(180, new Vector3(0, 1, 0));

@@ -147,8 +147,8 @@ public class SkinLineBase : SkinEltBase
 			Vector2 p = ((EltLineBase)this.m_Elt).m_P2 - ((EltLineBase)this.m_Elt).m_P1;
 			Vector2 normalized = p.normalized;
 			float magnitude = p.magnitude;
-			// e.g. a length of 232 gives floor(200 / 50) = 4 steps, so 5 coins.
-			float num = Mathf.FloorToInt((magnitude - 32f) / 50f);
+			// e.g. a length of 232 gives floor(200 / 64) = 3 steps, so 4 coins.
+			float num = Mathf.FloorToInt((magnitude - 32f) / 64f);
 			float num2 = magnitude - num * 64f;
 			for (int i = 0; (float)i < num + 1f; i++)
 			{

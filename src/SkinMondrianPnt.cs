@@ -51,7 +51,7 @@ public class SkinMondrianPnt : SkinPntBase
 	
 	
 	//------------------------------------------------------------------
-	public virtual void 	SetState_LL( EltBase.State _State, bool _IsStoned,VisualState _VisualState ) 
+	public override void 	SetState_LL( EltBase.State _State, bool _IsStoned,VisualState _VisualState ) 
 	{
 		base.SetState_LL(_State,_IsStoned,_VisualState); 
 		

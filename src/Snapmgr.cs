@@ -388,6 +388,7 @@ public class SnapMgr
 						// it are skipped too.
 						listBefore.Add (new Color (r.r, r.g, r.b, r.a));
 						gaeBefore = true;
+						r = Color.black;
 					}
 				}
 			}

@@ -291,10 +291,10 @@ public class TutoControl : ActionBase
 
                 TutoBk.BadgeInfo bi = badges[i];
                 ActionBadgeToPolydex aShowBadge = new ActionBadgeToPolydex(bi, i);
+                seriMove.AddAction(aShowBadge);
                 apMove.AddAction(seriMove);
 
-                // Every badge of the tutorial is registered as focused in the Polydex, whether or
-                // not its animation runs.
+                // Every badge of the tutorial is registered as focused in the Polydex.
                 LvInst.m_Inst.GetPolydex().AddFocusedBadge(bi);
             }
 

@@ -43,7 +43,7 @@ internal class TutoSegmentLine : TutoControl
     /// </summary>
     void ComputeTutoStep()
     {
-        if(m_P2.IsMinimized())
+        if(m_P2 != null && m_P2.IsMinimized())
             m_TutoStep = TutoStep.MaximizePt;
         else
             m_TutoStep = TutoStep.DrawSegment;

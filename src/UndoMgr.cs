@@ -235,8 +235,13 @@ public class UndoMgr
 				m_LLElt.Clear ();
 				m_LLElt=null;
 			}
-			// Takes the given list by reference; coin history and index are not reset to match it.
+			// Takes the given list by reference; coin history and index are reset to match it.
 			m_LLElt=(_histo);
+			m_LCoinsGain.Clear();
+			for (int i = 0; i < Mathf.Max(1, m_LLElt.Count); i++) {
+				m_LCoinsGain.Add(0);
+			}
+			m_CurrentIndex = Mathf.Max(0, m_LLElt.Count - 1);
 		}
 	}
 

@@ -93,11 +93,14 @@ public class CbDefSquareFromAngle : CbDefShape
                         break;
                     Vector2 v;
                     v = ((EltAngleRight)_LNode[i].m_Elt).m_Pnt;
-                    // Exact equality deduplicates the vertices; four distinct corners are assumed
-                    // when lp[3] is read below.
+                    // Exact equality deduplicates the vertices.
                     if (!lp.Contains(v))
                         lp.Add(v);
                 }
+                // Four distinct corners must remain after deduplication; fewer cannot form a
+                // square.
+                if (lp.Count < 4)
+                    return;
                 EltShapeQuadSquare rct = new EltShapeQuadSquare(lp[0], lp[1], lp[2], lp[3], EltBase.State.Constructed);
                 rct.m_DrawCharacter = false;
                

@@ -34,8 +34,11 @@ public class RlLineMed : RlLineSegment
             {
                 m_LEltClicked = new List<EltBase>();
             }
-            m_LEltClicked.Clear();
-            m_LEltClicked.AddRange(_lEltB);
+            if (m_LEltClicked != _lEltB)
+            {
+                m_LEltClicked.Clear();
+                m_LEltClicked.AddRange(_lEltB);
+            }
 
             EltPoint _Pa = (EltPoint)_lEltB[0];
             EltPoint _Pb = (EltPoint)_lEltB[1];

@@ -1055,7 +1055,7 @@ public class CbInputMgr
         if (_Lv == null || _Lv.Count < 3)
             return false;
         Vector2 vdir = Vector2.zero;
-        Vector2 vdirbase = _Lv[0] * 2 - Vector2.zero - _Lv[0];
+        Vector2 vdirbase = _Lv[1] - _Lv[0];
         float angle = -1;
 
         // Each point's direction from the first point is compared with that of the second point;

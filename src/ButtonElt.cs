@@ -71,10 +71,7 @@ public class ButtonElt : ButtonMenu {
 		m_BtDel.InputUp += delegate() {
 			LvInst.m_Inst.m_ELtGraphMgr.RemoveElt(m_Elt);
 			if (Root != null) {
-				// Root is kept in a local because RemoveButton sets this button's root to null.
-				Button root = Root;
 				((ButtonMenu)Root).RemoveButton(this);
-				((ButtonMenu)root).ComputeBtPos();
 
 				if (LvInst.m_Inst.m_UndoMgr != null) {
 					LvInst.m_Inst.m_UndoMgr.AddNewEvent();

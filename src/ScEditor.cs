@@ -504,10 +504,8 @@ public class ScEditor : ScBase
 
         m_EditUndoHistory = new List<List<EltBase>>();
         m_EditUndoHistory = LvInst.m_Inst.m_UndoMgr.GetHistoryCopy();
-        // The undo manager's history copy leaves out its first entry, so that entry is put back at
-        // index 0 here; Edit reloads this list and restores m_CurrentIndex against it, so both
-        // must be captured before Kill clears the undo manager.
-        m_EditUndoHistory.Insert(0,LvInst.m_Inst.m_UndoMgr.m_LLElt[0]);
+        // Edit reloads this list and restores m_CurrentIndex against it, so both must be captured
+        // before Kill clears the undo manager.
         // The index is read before Kill, which resets it; Edit writes this value back after
         // LoadHistory.
         m_CurrentIndex = m_LvlInst.m_UndoMgr.m_CurrentIndex;

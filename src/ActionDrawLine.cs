@@ -37,8 +37,8 @@ public class ActionDrawLine : ActionBase
 		m_Elt.m_DrawElt = false;
 
 		// Exact type checks, so subclasses of EltLine or EltLineHalf are drawn only between their
-		// own two points.
-		if ( m_Elt.GetType() == typeof(EltLine) || m_Elt.GetType() == typeof(EltLineHalf) )
+		// own two points, as are lines whose two points coincide and so have no direction.
+		if ( m_Pt1 != m_Pt2 && ( m_Elt.GetType() == typeof(EltLine) || m_Elt.GetType() == typeof(EltLineHalf) ) )
 		{
 			Vector2 norm_vec = m_Pt2 - m_Pt1;
 			norm_vec = norm_vec.normalized;
@@ -49,8 +49,6 @@ public class ActionDrawLine : ActionBase
 				while ( ScreenMgr.ScreenReal.Contains ( m_Pt1 ))
 					m_Pt1 -= norm_vec;
 
-			// If both points coincide the direction is zero and this loop never moves the point,
-			// so it never ends while the point is on screen.
 			while ( ScreenMgr.ScreenReal.Contains ( m_Pt2 ))
 					m_Pt2 += norm_vec;
 		}

@@ -12,11 +12,12 @@ public class PlayJobTests
     // Screen (origin bottom-left): A = 412 484, B = 612 284; a free spot C = 700 484.
     const string Target = "drag 412 484 612 284 1\nwait 4\n";
     // One stroke A -> B -> C -> A over the starter points of L5 and L6 (screen 412 284, 662 284, 462 484).
-    static string TriangleStroke()
+    static string TriangleStroke() { return Stroke(412, 284, 662, 284, 462, 484, 412, 284); }
+    // One stroke through the screen points p (x, y pairs), 12 moves a side.
+    static string Stroke(params int[] p)
     {
-        string stroke = "move 412 284\ndown\nframes 1\n";
-        int[] p = { 412, 284, 662, 284, 462, 484, 412, 284 };
-        for (int side = 0; side < 3; side++)
+        string stroke = "move " + p[0] + " " + p[1] + "\ndown\nframes 1\n";
+        for (int side = 0; side < p.Length / 2 - 1; side++)
             for (int i = 1; i <= 12; i++)
                 stroke += "move " + (p[side * 2] + (p[side * 2 + 2] - p[side * 2]) * i / 12) + " " + (p[side * 2 + 1] + (p[side * 2 + 3] - p[side * 2 + 1]) * i / 12) + "\nframes 1\n";
         return stroke + "up\nwait 2\n";
@@ -49,6 +50,18 @@ public class PlayJobTests
             PlayerRun.Saved(1, 0, "L1", "L2", "L3", "L4"));
         Assert.True(run.Output.Contains("C2 : L5:LevelFinish"), run.Output);
         Assert.True((bool)JObject.Parse((string)run.Pref("Players/Player1/C2"))["LevelsStatus"][1]["Won"], run.Output);
+    }
+
+    [Fact]
+    public void J9_ComboModeAStrokeWhoseCornersSnapToThreeAlignedPointsIsTakenWithoutAnException()
+    {
+        // L5 with a fourth starter point D, the middle of AB: one stroke from A, turning below D and at B, then up.
+        string data = PlayerRun.DataCopy(), l5 = Path.Combine(data, "Resources", "LD", "Level", "L5.txt");
+        File.WriteAllText(l5, File.ReadAllText(l5).Replace("\"m_LStartingElt\": [", "\"m_LStartingElt\": [\n   {\"m_Name\": \"EltPoint\", \"m_State\": \"Starter\", \"m_Pos\": {\"x\": 537, \"y\": 484}},"));
+        PlayerRun run = PlayerRun.Start(PlayerRun.SavedToMap + PlayerRun.TapLevel(1) + "wait 2\n" + Stroke(412, 284, 537, 220, 662, 284, 662, 420),
+            new Dictionary<string, string> { { "STANDIN_DATA_PATH", data } }, PlayerRun.Saved(1, 0, "L1", "L2", "L3", "L4"));
+        Assert.Contains("C2 : L5:Start", run.Output);
+        Assert.DoesNotContain("Exception:", run.Output);
     }
 
     [Fact]
@@ -215,5 +228,65 @@ public class PlayRuleTests
         Assert.True(goals.AreGoalEltNComplete("EltAngle60", 2, 1));
         Assert.True(goals.GameIsWon());
         Assert.Equal(CbGoalMgr.CbType.Tri, CbGoalMgr.CbTypeFromEltName("EltShapeTriBase"));
+    }
+
+    [Fact]
+    public void FourRightAnglesAtOneCrossingOfTwoLinesMakeNoRectangleOrSquare()
+    {
+        // Four right angles at the two opposite corners of one crossing pass the bisector test but leave two distinct corners.
+        Managers();
+        List<CbInputMgr.CbNode> nodes = new List<CbInputMgr.CbNode>();
+        for (int i = 0; i < 4; i++)
+            nodes.Add(new CbInputMgr.CbNode { m_Elt = i % 2 == 0
+                ? new EltAngleRight(new UnityEngine.Vector2(100, 100), new UnityEngine.Vector2(1, 0), new UnityEngine.Vector2(0, 1), EltBase.State.Constructed)
+                : new EltAngleRight(new UnityEngine.Vector2(200, 200), new UnityEngine.Vector2(-1, 0), new UnityEngine.Vector2(0, -1), EltBase.State.Constructed) });
+        foreach (CbDefShape def in new CbDefShape[] { new CbDefRectangleFromAngle(), new CbDefSquareFromAngle() })
+        {
+            Assert.Equal(CbDefBase.CbState.Finished, def.TestInput(nodes));
+            def.ApplyEffect(nodes);
+        }
+    }
+
+    [Fact]
+    public async System.Threading.Tasks.Task ALineThroughAPointOffScreenAndPointingAwayFromItStillGivesItsOnScreenPoints()
+    {
+        UnityEngine.Rect r = ScreenMgr.ScreenReal;
+        var t = System.Threading.Tasks.Task.Run(() => EltLine.GetPntShapeLL(new UnityEngine.Vector2(r.xMax + 100, r.center.y), new UnityEngine.Vector2(r.xMax + 200, r.center.y)));
+        Assert.True(await System.Threading.Tasks.Task.WhenAny(t, System.Threading.Tasks.Task.Delay(5000)) == t, "no end within 5 s");
+        Assert.Contains(await t, p => r.Contains(p));
+    }
+
+    [Fact]
+    public void ASegmentFromOffThePathOfACargoLineCoversNoneOfItsSubSegments()
+    {
+        Managers();
+        EltCargoLine cargo = new EltCargoLine(new UnityEngine.Vector2(100, 100), new UnityEngine.Vector2(300, 100));
+        cargo.AddElt(new EltPoint(new UnityEngine.Vector2(100, 100), EltBase.State.Constructed));
+        cargo.AddElt(new EltPoint(new UnityEngine.Vector2(300, 100), EltBase.State.Constructed));
+        Assert.Empty(cargo.GetLSubSegFromSeg(new EltLineSegment(new UnityEngine.Vector2(150, 100), new UnityEngine.Vector2(300, 100), EltBase.State.Constructed)));
+    }
+
+    [Fact]
+    public void RedoStepsThroughEveryStateOfALoadedHistory()
+    {
+        // A loaded history of four states, two steps back from its last: Redo twice.
+        LvInst inst = (LvInst)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LvInst));
+        inst.m_ELtGraphMgr = new Graph();
+        inst.m_Wallet = new CoinsWallet();
+        LvInst old = LvInst.m_Inst;
+        try
+        {
+            LvInst.m_Inst = inst;
+            UndoMgr undo = inst.m_UndoMgr = new UndoMgr(inst);
+            undo.LoadHistory(new List<List<EltBase>> { new List<EltBase>(), new List<EltBase>(), new List<EltBase>(), new List<EltBase>() });
+            undo.m_CurrentIndex = 1;
+            undo.Redo();
+            undo.Redo();
+            Assert.Equal(3, undo.m_CurrentIndex);
+        }
+        finally
+        {
+            LvInst.m_Inst = old;
+        }
     }
 }

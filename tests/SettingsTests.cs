@@ -197,6 +197,9 @@ public class StoreAndBridgeTests
             Environment.SetEnvironmentVariable("STANDIN_PERSISTENT_PATH", folder);
             Runtime.Reset();
             Application.logMessageReceived += keep;
+            // The player's own profile in slot 2 is selected when the remote one arrives (always in slot 0).
+            PrefMgr.EnsureLoaded();
+            PrefMgr.m_SlotSelected = PrefMgr.m_SlotToSave = 2;
             string save = Path.Combine(folder, "save.json");
             File.WriteAllText(save, "{\"language\":\"German\",\"avatar\":{\"name\":\"Remote\",\"avatarIdx\":3},"
                 + "\"status\":{\"NbCoins\":7},\"namedChapterStatuses\":[]}");
@@ -213,6 +216,7 @@ public class StoreAndBridgeTests
             Assert.Equal(TextMgr.Language.German, PrefMgr.GetCurrentLanguage());
             Assert.Equal("Remote", PrefMgr.m_ASlotAvatarName[0]);
             Assert.Equal(7, PlPlayerMgr.m_CurrentPlayer.m_NbCoins);
+            Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt("SlotSelected", -1));
         }
         finally
         {

@@ -38,6 +38,15 @@ public class ToolsJobTests
     }
 
     [Fact]
+    public void J25_LevelEditorOpensWhileItRains()
+    {
+        // The world map's skipped cinematic brings 8 s of rain; Escape back to Intro and ScEditor while it still rains.
+        PlayerRun run = Run(PlayerRun.NewPlayerToMap + "key Escape\nwait 2\nclick 150 478\nwait 3\n", PlayerRun.DataCopy());
+        Assert.Contains("scene ScEditor", run.Output);
+        Assert.DoesNotContain("Exception:", run.Output);
+    }
+
+    [Fact]
     public void J26_ChapterEditorCreatesAChapterAndAddsItToABook()
     {
         string data = PlayerRun.DataCopy();
@@ -91,5 +100,14 @@ public class ToolsJobTests
         Assert.Contains("scene ScTest\nLog: 1\nscene Init", run.Output);
         Assert.Contains("scene Intro", run.Output.Substring(run.Output.IndexOf("scene ScTest")));
         Assert.False(Directory.Exists(Path.Combine(persistent, "OldSave")));
+    }
+
+    [Fact]
+    public void J30_TestScreensUpStopsAtTheFilesystemRoot()
+    {
+        // ScTest; Up eight times, past the root from the prefs folder.
+        PlayerRun run = Run("click 150 538\nwait 1\n" + string.Concat(Enumerable.Repeat("click 250 718\nwait 0.2\n", 8)), PlayerRun.DataCopy());
+        Assert.Contains("scene ScTest", run.Output);
+        Assert.DoesNotContain("Exception:", run.Output);
     }
 }

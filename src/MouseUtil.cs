@@ -220,10 +220,10 @@ public class MouseUtil : MonoBehaviour
 
 	private bool HasMovedEnough(Evt _Evt)
 	{
-		Vector2 vector = default(Vector2);
-		vector.x = _Evt.m_MousePos.x - _Evt.m_MouseStartPos.x;
-		vector.y = _Evt.m_MousePos.y - _Evt.m_MouseStartPos.y;
-		return vector.magnitude > m_ThresholdMovement;
+		Vector2 moved = default(Vector2);
+		moved.x = _Evt.m_MousePos.x - _Evt.m_MouseStartPos.x;
+		moved.y = _Evt.m_MousePos.y - _Evt.m_MouseStartPos.y;
+		return moved.magnitude > m_ThresholdMovement;
 	}
 
 	public static bool HasSwipeTiming(Evt _Evt)
@@ -231,17 +231,16 @@ public class MouseUtil : MonoBehaviour
 		// Elapsed time is measured from the press time, not from when the drag started. The result
 		// also requires the travelled distance to stay within SwipeDist, so a true result means a
 		// short, quick gesture.
-		float num = Time.time - _Evt.m_Time;
-		Vector2 a = _Evt.m_RealPos;
-		Vector2 vector = _Evt.m_StartRealPos - a;
-		vector = vector.normalized;
+		float elapsed = Time.time - _Evt.m_Time;
+		Vector2 endPos = _Evt.m_RealPos;
+		Vector2 dir = _Evt.m_StartRealPos - endPos;
+		dir = dir.normalized;
 		// Vector2.Angle returns 0..180, so only the 90 and 0/180 tests can match. The other
 		// comparisons never do. Within 35 degrees of vertical counts as vertical, within 35
 		// degrees of horizontal counts as horizontal, and anything else is diagonal.
-		float num2 = Vector2.Angle(vector, new Vector2(1f, 0f));
-		num2 = Mathf.Abs(num2);
-		float num3 = 35f;
-		if (Mathf.Abs(num2 - 90f) < num3 || Mathf.Abs(num2 - -90f) < num3)
+		float angle = Vector2.Angle(dir, new Vector2(1f, 0f));
+		float tolerance = 35f;
+		if (Mathf.Abs(angle - 90f) < tolerance || Mathf.Abs(angle - -90f) < tolerance)
 		{
 			m_SwipeType = SwipeType.Vertical;
 			// The y axis is screen-down after the flip, so a larger end y means Down.
@@ -254,7 +253,7 @@ public class MouseUtil : MonoBehaviour
 				m_SwipeDirection = SwipeDirection.Up;
 			}
 		}
-		else if (Mathf.Abs(num2 - 180f) < num3 || Mathf.Abs(num2) < num3 || Mathf.Abs(num2 + 180f) < num3 || Mathf.Abs(num2 - 360f) < num3)
+		else if (Mathf.Abs(angle - 180f) < tolerance || Mathf.Abs(angle) < tolerance || Mathf.Abs(angle + 180f) < tolerance || Mathf.Abs(angle - 360f) < tolerance)
 		{
 			m_SwipeType = SwipeType.Horizontal;
 			if (_Evt.m_StartRealPos.x < _Evt.m_RealPos.x)
@@ -269,39 +268,36 @@ public class MouseUtil : MonoBehaviour
 		else
 		{
 			m_SwipeType = SwipeType.Diagonal;
-			bool flag = true;
-			bool flag2 = true;
+			bool isUp = true;
+			bool isLeft = true;
 			if (_Evt.m_StartRealPos.y < _Evt.m_RealPos.y)
 			{
-				flag = false;
+				isUp = false;
 			}
 			if (_Evt.m_StartRealPos.x < _Evt.m_RealPos.x)
 			{
-				flag2 = false;
+				isLeft = false;
 			}
-			if (flag && flag2)
+			if (isUp && isLeft)
 			{
 				m_SwipeDirection = SwipeDirection.UpLeft;
 			}
-			else if (flag && !flag2)
+			else if (isUp && !isLeft)
 			{
 				m_SwipeDirection = SwipeDirection.UpRight;
 			}
-			else if (!flag && flag2)
+			else if (!isUp && isLeft)
 			{
 				m_SwipeDirection = SwipeDirection.DownLeft;
 			}
-			else if (!flag && !flag2)
+			else if (!isUp && !isLeft)
 			{
 				m_SwipeDirection = SwipeDirection.DownRight;
 			}
 		}
-		bool result = false;
-		Vector2 a2 = new Vector2(_Evt.m_RealPos.x - _Evt.m_StartRealPos.x, _Evt.m_RealPos.y - _Evt.m_StartRealPos.y);
-		float num4 = a2.magnitude;
-		num4 = Mathf.Abs(num4);
-		result = (num <= m_SwipeMaxDuration_Soft && num4 <= SwipeDist);
-		return result;
+		Vector2 travel = new Vector2(_Evt.m_RealPos.x - _Evt.m_StartRealPos.x, _Evt.m_RealPos.y - _Evt.m_StartRealPos.y);
+		float dist = travel.magnitude;
+		return elapsed <= m_SwipeMaxDuration_Soft && dist <= SwipeDist;
 	}
 
 	public bool IsADoubleClic()
@@ -337,7 +333,7 @@ public class MouseUtil : MonoBehaviour
 			{
 				_Evt.m_MousePos = MouseFingerAdv.InputPos();
 				// Touch y is flipped to GUI coordinates, with the origin at the top.
-				_Evt.m_MousePos.y = (float)Screen.height - _Evt.m_MousePos.y;
+				_Evt.m_MousePos.y = Screen.height - _Evt.m_MousePos.y;
 				_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 			}
 			_Evt.m_MouseStartPos = _Evt.m_MousePos;
@@ -365,7 +361,7 @@ public class MouseUtil : MonoBehaviour
 				{
 					m_DoEmit = true;
 					_Evt.m_MousePos = MouseFingerAdv.InputPos();
-					_Evt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+					_Evt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 					_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 					_Evt.m_Type = Type.ClicUp;
 					_Evt.m_DragStartTime = Time.time;
@@ -389,7 +385,7 @@ public class MouseUtil : MonoBehaviour
 			}
 			else
 			{
-				float num = Time.time - _Evt.m_Time;
+				float elapsed = Time.time - _Evt.m_Time;
 				if (HasMovedEnough(_Evt))
 				{
 					m_LAcc.Clear();
@@ -400,7 +396,7 @@ public class MouseUtil : MonoBehaviour
 					_Evt.m_State = State.Draging;
 					m_DoEmit = true;
 				}
-				else if (num > m_DelayBeforeLongHold)
+				else if (elapsed > m_DelayBeforeLongHold)
 				{
 					_Evt.m_Type = Type.LongHold;
 					_Evt.m_State = State.AfterClic;
@@ -423,18 +419,18 @@ public class MouseUtil : MonoBehaviour
 	private void UpdateDraging(Evt _Evt)
 	{
 		m_DoEmit = true;
-		Vector2 a = MouseFingerAdv.InputPos();
-		a.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+		Vector2 newPos = MouseFingerAdv.InputPos();
+		newPos.y = Screen.height - MouseFingerAdv.InputPos().y;
 		// On the first move frame the distance from the press point is added, covering the
 		// movement that crossed the threshold before dragging began. If the first measured
 		// distance is 0, the next frame adds it again.
 		if (m_DragDist == 0f)
 		{
-			m_DragDist += Vector2.Distance(_Evt.m_MouseStartPos, a);
+			m_DragDist += Vector2.Distance(_Evt.m_MouseStartPos, newPos);
 		}
-		m_DragDist += Vector2.Distance(_Evt.m_MousePos, a);
+		m_DragDist += Vector2.Distance(_Evt.m_MousePos, newPos);
 		_Evt.m_MousePos = MouseFingerAdv.InputPos();
-		_Evt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+		_Evt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 		_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 		_Evt.m_Type = Type.DragMove;
 		ComputeAcceleration();
@@ -492,7 +488,7 @@ public class MouseUtil : MonoBehaviour
 			else
 			{
 				_Evt.m_MousePos = MouseFingerAdv.InputPos();
-				_Evt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+				_Evt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 				_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 			}
 			_Evt.m_MouseStartPos = _Evt.m_MousePos;
@@ -516,7 +512,7 @@ public class MouseUtil : MonoBehaviour
 			else
 			{
 				_Evt.m_MousePos = MouseFingerAdv.InputPos();
-				_Evt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+				_Evt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 				_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 			}
 			_Evt.m_MouseStartPos = _Evt.m_MousePos;
@@ -552,7 +548,7 @@ public class MouseUtil : MonoBehaviour
 			else
 			{
 				_Evt.m_MousePos = MouseFingerAdv.InputPos();
-				_Evt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+				_Evt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 				_Evt.m_RealPos = GUIUtil.AdaptScreenToReal(_Evt.m_MousePos);
 			}
 			UpdateZoom();
@@ -561,22 +557,22 @@ public class MouseUtil : MonoBehaviour
 		{
 			// Arrow keys pan at 350 units per second. Left and Up increase ZoomPos, moving the
 			// view opposite to the key.
-			float num = 350f;
+			float panSpeed = 350f;
 			if (Input.GetKey(KeyCode.LeftArrow))
 			{
-				GUIUtil.m_ZoomPos.x += Time.deltaTime * num;
+				GUIUtil.m_ZoomPos.x += Time.deltaTime * panSpeed;
 			}
 			if (Input.GetKey(KeyCode.RightArrow))
 			{
-				GUIUtil.m_ZoomPos.x -= Time.deltaTime * num;
+				GUIUtil.m_ZoomPos.x -= Time.deltaTime * panSpeed;
 			}
 			if (Input.GetKey(KeyCode.UpArrow))
 			{
-				GUIUtil.m_ZoomPos.y += Time.deltaTime * num;
+				GUIUtil.m_ZoomPos.y += Time.deltaTime * panSpeed;
 			}
 			if (Input.GetKey(KeyCode.DownArrow))
 			{
-				GUIUtil.m_ZoomPos.y -= Time.deltaTime * num;
+				GUIUtil.m_ZoomPos.y -= Time.deltaTime * panSpeed;
 			}
 			m_ZoomPosChanged = true;
 			LimitZoomPos();
@@ -607,7 +603,7 @@ public class MouseUtil : MonoBehaviour
 			{
 				m_DoEmit = false;
 				m_CurrentEvt.m_MousePos = MouseFingerAdv.InputPos();
-				m_CurrentEvt.m_MousePos.y = (float)Screen.height - MouseFingerAdv.InputPos().y;
+				m_CurrentEvt.m_MousePos.y = Screen.height - MouseFingerAdv.InputPos().y;
 				m_CurrentEvt.m_RealPos = GUIUtil.AdaptScreenToReal(m_CurrentEvt.m_MousePos);
 				m_CurrentEvt.m_RecordTime = Time.time;
 			}
@@ -701,17 +697,17 @@ public class MouseUtil : MonoBehaviour
 		// Half-width of the allowed pan box is 512 divided by the smaller of the initial and
 		// current zoom factor. With an initial factor of 1 and a current factor of 2, that gives
 		// max(512, 256) = 512. Zooming in never shrinks the box below its initial size.
-		float num = Mathf.Max(512f / m_ZoomFactorInitial, 512f / GUIUtil.m_ZoomFactor);
-		float num2 = m_ZoomPosInitial.x + num;
-		float num3 = m_ZoomPosInitial.x - num;
-		GUIUtil.m_ZoomPos.x = Mathf.Min(num2, Mathf.Max(num3, GUIUtil.m_ZoomPos.x));
+		float halfWidth = Mathf.Max(512f / m_ZoomFactorInitial, 512f / GUIUtil.m_ZoomFactor);
+		float maxX = m_ZoomPosInitial.x + halfWidth;
+		float minX = m_ZoomPosInitial.x - halfWidth;
+		GUIUtil.m_ZoomPos.x = Mathf.Min(maxX, Mathf.Max(minX, GUIUtil.m_ZoomPos.x));
 		// The vertical half-extent scales 512 by the screen aspect. On a 1024x768 screen it is
 		// 512*768/1024 = 384 before dividing by the zoom factor.
-		float num4 = 512f * (float)Screen.height / (float)Screen.width;
-		float num5 = Mathf.Max(num4 / m_ZoomFactorInitial, num4 / GUIUtil.m_ZoomFactor);
-		float num6 = m_ZoomPosInitial.y + num5;
-		float num7 = m_ZoomPosInitial.y - num5;
-		GUIUtil.m_ZoomPos.y = Mathf.Min(num6, Mathf.Max(num7, GUIUtil.m_ZoomPos.y));
+		float baseHalfHeight = 512f * Screen.height / Screen.width;
+		float halfHeight = Mathf.Max(baseHalfHeight / m_ZoomFactorInitial, baseHalfHeight / GUIUtil.m_ZoomFactor);
+		float maxY = m_ZoomPosInitial.y + halfHeight;
+		float minY = m_ZoomPosInitial.y - halfHeight;
+		GUIUtil.m_ZoomPos.y = Mathf.Min(maxY, Mathf.Max(minY, GUIUtil.m_ZoomPos.y));
 	}
 
 	private void Translate()
@@ -720,12 +716,12 @@ public class MouseUtil : MonoBehaviour
 		{
 			// The pan delta is divided by the zoom factor, so at factor 2 a 100px drag moves
 			// ZoomPos by 50 units before conversion.
-			Vector2 a = m_LastEvent.m_MousePos - m_CurrentEvt.m_MousePos;
-			if (a.magnitude != 0f)
+			Vector2 delta = m_LastEvent.m_MousePos - m_CurrentEvt.m_MousePos;
+			if (delta.magnitude != 0f)
 			{
 				m_ZoomPosChanged = true;
 			}
-			GUIUtil.m_ZoomPos += GUIUtil.AdaptScreenToIpad(a * (1f / GUIUtil.m_ZoomFactor));
+			GUIUtil.m_ZoomPos += GUIUtil.AdaptScreenToIpad(delta * (1f / GUIUtil.m_ZoomFactor));
 			LimitZoomPos();
 		}
 	}
@@ -734,85 +730,85 @@ public class MouseUtil : MonoBehaviour
 	{
 		if (m_ZoomControl)
 		{
-			float num = 0f;
-			Vector2 zero = Vector2.zero;
-			Vector2 zero2 = Vector2.zero;
-			bool flag = false;
+			float factor = 0f;
+			Vector2 oldOffset = Vector2.zero;
+			Vector2 newOffset = Vector2.zero;
+			bool isKeyZoom = false;
 			if (MouseFinger.m_IsMultiTouch && m_MouseMulti != null)
 			{
-				bool flag2 = false;
+				bool isTouchMissing = false;
 				// Each check only records a report. Indexing continues on the following lines even
 				// when the list is short.
 				if (m_MouseMulti.m_LTouch.Count <= 1)
 				{
 					BugFix.ReportOnce("ZoomNRE m_MouseMulti.m_LTouch.Count issue", "m_MouseMulti.m_LTouch has less than 2 elements");
-					flag2 = true;
+					isTouchMissing = true;
 				}
 				if (m_MouseMulti.m_LTouch[0] == null)
 				{
 					BugFix.ReportOnce("ZoomNRE m_MouseMulti.m_LTouch[0] null", "m_MouseMulti.m_LTouch[0] is null");
-					flag2 = true;
+					isTouchMissing = true;
 				}
 				if (m_MouseMulti.m_LTouch[1] == null)
 				{
 					BugFix.ReportOnce("ZoomNRE m_MouseMulti.m_LTouch[1] null", "m_MouseMulti.m_LTouch[1] is null");
-					flag2 = true;
+					isTouchMissing = true;
 				}
 				if (m_MouseMulti.m_LTouch[0].m_CurrentEvt == null)
 				{
 					BugFix.ReportOnce("ZoomNRE m_MouseMulti.m_LTouch[0].m_CurrentEvt null", "m_MouseMulti.m_LTouch[0].m_CurrentEvt is null");
-					flag2 = true;
+					isTouchMissing = true;
 				}
 				if (m_MouseMulti.m_LTouch[1].m_CurrentEvt == null)
 				{
 					BugFix.ReportOnce("ZoomNRE m_MouseMulti.m_LTouch[1].m_CurrentEvt null", "m_MouseMulti.m_LTouch[1].m_CurrentEvt is null");
-					flag2 = true;
+					isTouchMissing = true;
 				}
-				if (!flag2)
+				if (!isTouchMissing)
 				{
 					// The pinch ratio is the current finger distance over the distance at touch
 					// start. The ratio multiplies the factor captured in ZoomStart, not the live
 					// factor, so it does not compound frame to frame. Equal start positions make
 					// the divisor zero.
-					float num2 = (m_MouseMulti.m_LTouch[0].m_CurrentEvt.m_MousePos - m_MouseMulti.m_LTouch[1].m_CurrentEvt.m_MousePos).magnitude / (m_MouseMulti.m_LTouch[0].m_CurrentEvt.m_MouseStartPos - m_MouseMulti.m_LTouch[1].m_CurrentEvt.m_MouseStartPos).magnitude;
-					num = m_ZoomStart * num2;
+					float pinchRatio = (m_MouseMulti.m_LTouch[0].m_CurrentEvt.m_MousePos - m_MouseMulti.m_LTouch[1].m_CurrentEvt.m_MousePos).magnitude / (m_MouseMulti.m_LTouch[0].m_CurrentEvt.m_MouseStartPos - m_MouseMulti.m_LTouch[1].m_CurrentEvt.m_MouseStartPos).magnitude;
+					factor = m_ZoomStart * pinchRatio;
 				}
 			}
 			else if (!MouseFinger.m_IsMultiTouch)
 			{
 				// The mouse path accumulates on the live factor each frame. PageUp/PageDown add
 				// one unit per second.
-				num = GUIUtil.m_ZoomFactor + Input.GetAxis("Mouse ScrollWheel") * m_WheelSensitivity;
+				factor = GUIUtil.m_ZoomFactor + Input.GetAxis("Mouse ScrollWheel") * m_WheelSensitivity;
 				if (Input.GetKey(KeyCode.PageUp))
 				{
-					num += Time.deltaTime;
-					flag = true;
+					factor += Time.deltaTime;
+					isKeyZoom = true;
 				}
 				else if (Input.GetKey(KeyCode.PageDown))
 				{
-					num -= Time.deltaTime;
-					flag = true;
+					factor -= Time.deltaTime;
+					isKeyZoom = true;
 				}
 			}
 			// The factor is clamped relative to the initial factor. With an initial factor of 1 it
 			// stays within [0.2, 5].
-			num = Mathf.Min(num, m_ZoomFactorInitial * m_ZoomMax);
-			num = Mathf.Max(num, m_ZoomFactorInitial * m_ZoomMin);
-			if (num != GUIUtil.m_ZoomFactor)
+			factor = Mathf.Min(factor, m_ZoomFactorInitial * m_ZoomMax);
+			factor = Mathf.Max(factor, m_ZoomFactorInitial * m_ZoomMin);
+			if (factor != GUIUtil.m_ZoomFactor)
 			{
 				m_ZoomFactorChanged = true;
 				// Key zoom (PageUp/PageDown) pivots on the screen centre. Wheel and pinch zoom
 				// pivot on the current pointer position.
-				Vector2 vector = flag ? new Vector2((float)Screen.width / 2f, (float)Screen.height / 2f) : m_CurrentEvt.m_MousePos;
+				Vector2 pivot = isKeyZoom ? new Vector2(Screen.width / 2f, Screen.height / 2f) : m_CurrentEvt.m_MousePos;
 				// Maps the pivot to real space at the old factor and at the new factor. Shifting
 				// ZoomPos by the difference keeps the point under the pivot fixed on screen while
 				// the factor changes.
-				zero = GUIUtil.AdaptScreenToReal_LL(vector, new Vector2(GUIUtil.m_ZoomFactor, GUIUtil.m_ZoomFactor), GUIUtil.m_ZoomPos, new Vector2((float)Screen.width / 2f, (float)Screen.height / 2f)) - GUIUtil.m_ZoomPos;
-				zero2 = GUIUtil.AdaptScreenToReal_LL(vector, new Vector2(num, num), GUIUtil.m_ZoomPos, new Vector2((float)Screen.width / 2f, (float)Screen.height / 2f)) - GUIUtil.m_ZoomPos;
-				GUIUtil.m_ZoomPos += zero - zero2;
+				oldOffset = GUIUtil.AdaptScreenToReal_LL(pivot, new Vector2(GUIUtil.m_ZoomFactor, GUIUtil.m_ZoomFactor), GUIUtil.m_ZoomPos, new Vector2(Screen.width / 2f, Screen.height / 2f)) - GUIUtil.m_ZoomPos;
+				newOffset = GUIUtil.AdaptScreenToReal_LL(pivot, new Vector2(factor, factor), GUIUtil.m_ZoomPos, new Vector2(Screen.width / 2f, Screen.height / 2f)) - GUIUtil.m_ZoomPos;
+				GUIUtil.m_ZoomPos += oldOffset - newOffset;
 				LimitZoomPos();
 			}
-			return num;
+			return factor;
 		}
 		return GUIUtil.m_ZoomFactor;
 	}
@@ -832,20 +828,20 @@ public class MouseUtil : MonoBehaviour
 		// This is per-frame displacement in standard units, scaled by deltaTime*100. It compares
 		// against the previous frame's position because m_LastEvent is cloned at the end of every
 		// Update.
-		Vector2 vector = (GUIUtil.AdaptRealToStd(m_CurrentEvt.m_RealPos) - GUIUtil.AdaptRealToStd(m_LastEvent.m_RealPos)) * (Time.deltaTime * 100f);
-		m_LAcc.Add(vector);
+		Vector2 step = (GUIUtil.AdaptRealToStd(m_CurrentEvt.m_RealPos) - GUIUtil.AdaptRealToStd(m_LastEvent.m_RealPos)) * (Time.deltaTime * 100f);
+		m_LAcc.Add(step);
 		// A frame counts toward a swipe when its step is at least 6 times the running average. On
 		// the first drag frame the average is 0, so any step counts. The count resets only when
 		// the step falls below average/2.5 after more than one fast frame.
-		if (vector.magnitude >= m_AccAverage * 6f)
+		if (step.magnitude >= m_AccAverage * 6f)
 		{
 			m_AccFrameCount++;
 		}
-		else if (m_AccFrameCount > 1 && vector.magnitude < m_AccAverage / 2.5f)
+		else if (m_AccFrameCount > 1 && step.magnitude < m_AccAverage / 2.5f)
 		{
 			m_AccFrameCount = 0;
 		}
-		m_Acceleration = vector;
+		m_Acceleration = step;
 	}
 
 	public void AddSwipeFunc(SwipeFunc _func)
@@ -893,7 +889,7 @@ public class MouseUtil : MonoBehaviour
 			{
 				m_AccAverage += m_LAcc[i].magnitude;
 			}
-			m_AccAverage /= (float)m_LAcc.Count;
+			m_AccAverage /= m_LAcc.Count;
 		}
 		else
 		{

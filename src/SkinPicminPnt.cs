@@ -63,14 +63,14 @@ public class SkinPicminPnt : SkinPntBase
 	/// </summary>
 	public void SetRandomPersonnage()
 	{
-		int num = UnityEngine.Random.Range(0, SkinPicminPnt.m_APersonnage.Length);
-		if (num == SkinPicminPnt.m_LastRandomPersonnage)
+		int pick = UnityEngine.Random.Range(0, SkinPicminPnt.m_APersonnage.Length);
+		if (pick == SkinPicminPnt.m_LastRandomPersonnage)
 		{
 			this.SetRandomPersonnage();
 			return;
 		}
-		this.SetPersonnage(num);
-		SkinPicminPnt.m_LastRandomPersonnage = num;
+		this.SetPersonnage(pick);
+		SkinPicminPnt.m_LastRandomPersonnage = pick;
 		// Random phase offset of up to 5 seconds so characters drawn at the same time do not
 		// bounce in step.
 		this.m_DecalTimer = UnityEngine.Random.Range(0f, 5f);
@@ -136,48 +136,48 @@ public class SkinPicminPnt : SkinPntBase
 
 	private void PlayAnimHeureux(ref RealRect _Rect)
 	{
-		float num = 0.5f;
+		float phaseDuration = 0.5f;
 		// Cycle of 1.25 s: squash for 0.5 s, bounce back for 0.5 s, then rest at scale 1 for the
 		// last 0.25 s.
-		float num2 = Mathf.Repeat(Time.time + this.m_DecalTimer, 2.5f * num);
-		float num3 = 1f;
-		float num4 = 1f;
-		if (num2 < num)
+		float cycleTime = Mathf.Repeat(Time.time + this.m_DecalTimer, 2.5f * phaseDuration);
+		float scaleW = 1f;
+		float scaleH = 1f;
+		if (cycleTime < phaseDuration)
 		{
 			// Width goes 1 to 0.9 while height goes 1 to 1.2, then the bounce returns both to 1.
-			num3 = InterpolateFct.QuadEaseOut(num2, 1f, -0.1f, num);
-			num4 = InterpolateFct.QuadEaseOut(num2, 1f, 0.2f, num);
+			scaleW = InterpolateFct.QuadEaseOut(cycleTime, 1f, -0.1f, phaseDuration);
+			scaleH = InterpolateFct.QuadEaseOut(cycleTime, 1f, 0.2f, phaseDuration);
 		}
-		else if (num2 < 2f * num)
+		else if (cycleTime < 2f * phaseDuration)
 		{
-			num3 = InterpolateFct.BounceEaseOut(num2 - num, 0.9f, 0.1f, num);
-			num4 = InterpolateFct.BounceEaseOut(num2 - num, 1.2f, -0.2f, num);
+			scaleW = InterpolateFct.BounceEaseOut(cycleTime - phaseDuration, 0.9f, 0.1f, phaseDuration);
+			scaleH = InterpolateFct.BounceEaseOut(cycleTime - phaseDuration, 1.2f, -0.2f, phaseDuration);
 		}
 		Rect originRect = _Rect.OriginRect;
-		originRect = GeometryUtil.ZoomRect(originRect, num3, num4);
+		originRect = GeometryUtil.ZoomRect(originRect, scaleW, scaleH);
 		_Rect.SetOriginRect(originRect);
 	}
 
 	private void PlayAnimFantom(ref RealRect _Rect)
 	{
-		float num = 1f;
+		float phaseDuration = 1f;
 		// Cycle of 2 s: width grows to 1.14 and height shrinks to 0.84 over one second, then both
 		// ease back.
-		float num2 = Mathf.Repeat(Time.time + this.m_DecalTimer, 2f * num);
-		float num3 = 1f;
-		float num4 = 1f;
-		if (num2 < num)
+		float cycleTime = Mathf.Repeat(Time.time + this.m_DecalTimer, 2f * phaseDuration);
+		float scaleW = 1f;
+		float scaleH = 1f;
+		if (cycleTime < phaseDuration)
 		{
-			num3 = InterpolateFct.QuadEaseInOut(num2, 1f, 0.14f, num);
-			num4 = InterpolateFct.QuadEaseInOut(num2, 1f, -0.16f, num);
+			scaleW = InterpolateFct.QuadEaseInOut(cycleTime, 1f, 0.14f, phaseDuration);
+			scaleH = InterpolateFct.QuadEaseInOut(cycleTime, 1f, -0.16f, phaseDuration);
 		}
-		else if (num2 < 2f * num)
+		else if (cycleTime < 2f * phaseDuration)
 		{
-			num3 = InterpolateFct.QuadEaseInOut(num2 - num, 1.14f, -0.14f, num);
-			num4 = InterpolateFct.QuadEaseInOut(num2 - num, 0.84f, 0.16f, num);
+			scaleW = InterpolateFct.QuadEaseInOut(cycleTime - phaseDuration, 1.14f, -0.14f, phaseDuration);
+			scaleH = InterpolateFct.QuadEaseInOut(cycleTime - phaseDuration, 0.84f, 0.16f, phaseDuration);
 		}
 		Rect originRect = _Rect.OriginRect;
-		originRect = GeometryUtil.ZoomRect(originRect, num3, num4);
+		originRect = GeometryUtil.ZoomRect(originRect, scaleW, scaleH);
 		_Rect.SetOriginRect(originRect);
 	}
 
@@ -186,16 +186,16 @@ public class SkinPicminPnt : SkinPntBase
 		// Divides the zoom by at least 2, so a 120-unit head is drawn at most 60 units wide at
 		// zoom 1.
 		_Zoom = new Vector2(_Zoom.x / Mathf.Max(2f, GUIUtil.m_ZoomFactor), _Zoom.y / Mathf.Max(2f, GUIUtil.m_ZoomFactor));
-		int num = 120;
-		int num2 = num / 2;
+		int size = 120;
+		int halfSize = size / 2;
 		// The rect is built on the first draw and then reused.
 		if (this.m_RRect == null)
 		{
-			this.m_RRect = new RealRect(new Rect(_RealPos.x - (float)num2 * _Zoom.x, _RealPos.y - (float)num2 * _Zoom.y, (float)num * _Zoom.x, (float)num * _Zoom.y));
+			this.m_RRect = new RealRect(new Rect(_RealPos.x - halfSize * _Zoom.x, _RealPos.y - halfSize * _Zoom.y, size * _Zoom.x, size * _Zoom.y));
 		}
 		else
 		{
-			this.m_RRect.SetOriginRect(new Rect(_RealPos.x - (float)num2 * _Zoom.x, _RealPos.y - (float)num2 * _Zoom.y, (float)num * _Zoom.x, (float)num * _Zoom.y));
+			this.m_RRect.SetOriginRect(new Rect(_RealPos.x - halfSize * _Zoom.x, _RealPos.y - halfSize * _Zoom.y, size * _Zoom.x, size * _Zoom.y));
 		}
 		// A stoned point plays the happy bounce whatever its head.
 		if (this.m_CurrentHead == this.m_CurrentPersonnage.m_HeadHeureux || this.m_IsStoned)
@@ -208,11 +208,11 @@ public class SkinPicminPnt : SkinPntBase
 		}
 		GUI.DrawTexture(this.m_RRect.ScreenRect, this.m_CurrentHead.m_TexHead);
 		Vector2 realPos = MouseUtil.Inst.m_CurrentEvt.m_RealPos;
-		Vector2 v = realPos - _RealPos;
-		v.Normalize();
+		Vector2 toPointer = realPos - _RealPos;
+		toPointer.Normalize();
 		// Moves the eye layer 2 zoomed units toward the pointer; when the pointer sits on the
 		// point the vector is zero and the eyes stay centred.
-		this.m_RRect.SetOriginRect(new Rect(_RealPos.x - (float)num2 * _Zoom.x + v.x * 2f * _Zoom.x, _RealPos.y - (float)num2 * _Zoom.y + v.y * 2f * _Zoom.y, (float)num * _Zoom.x, (float)num * _Zoom.y));
+		this.m_RRect.SetOriginRect(new Rect(_RealPos.x - halfSize * _Zoom.x + toPointer.x * 2f * _Zoom.x, _RealPos.y - halfSize * _Zoom.y + toPointer.y * 2f * _Zoom.y, size * _Zoom.x, size * _Zoom.y));
 		if (this.m_CurrentHead.m_TexEye != null)
 		{
 			GUI.DrawTexture(this.m_RRect.ScreenRect, this.m_CurrentHead.m_TexEye);

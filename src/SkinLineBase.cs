@@ -71,11 +71,11 @@ public class SkinLineBase : SkinEltBase
 
 		public void SetIndex(int _index)
 		{
-			this.m_RctCrop.width = 1f / (float)this.m_NbrFrame;
+			this.m_RctCrop.width = 1f / this.m_NbrFrame;
 			this.m_RctCrop.height = 1f;
 			this.m_RctCrop.y = 0f;
 			// Offset is index × 115 / sheet width; it uses m_Index, not the _index argument.
-			this.m_RctCrop.x = (float)this.m_Index * this.m_Size.x / (float)SkinLineBase.Coin.m_TexSheet.width;
+			this.m_RctCrop.x = this.m_Index * this.m_Size.x / SkinLineBase.Coin.m_TexSheet.width;
 		}
 
 		public void Draw()
@@ -95,11 +95,11 @@ public class SkinLineBase : SkinEltBase
 					this.m_StartTime = Time.time;
 				}
 			}
-			float num = 32f / GUIUtil.m_ZoomFactor;
-			float num2 = 32f / GUIUtil.m_ZoomFactor;
+			float width = 32f / GUIUtil.m_ZoomFactor;
+			float height = 32f / GUIUtil.m_ZoomFactor;
 			// Shifts the origin by half the size on every draw, so the coin moves on each call
 			// unless SetPos resets it.
-			this.m_Rct.SetOriginRect(new Rect(this.m_Rct.OriginRect.x - num / 2f, this.m_Rct.OriginRect.y - num2 / 2f, num, num2));
+			this.m_Rct.SetOriginRect(new Rect(this.m_Rct.OriginRect.x - width / 2f, this.m_Rct.OriginRect.y - height / 2f, width, height));
 			Graphics.DrawTexture(GeometryUtil.ZoomRect(this.m_Rct.ScreenRect, 1f), SkinLineBase.Coin.m_TexSheet, this.m_RctCrop, 0, 0, 0, 0);
 		}
 	}
@@ -144,29 +144,29 @@ public class SkinLineBase : SkinEltBase
 		// Coins sit 64 units apart, with the spare length split evenly at both ends.
 		if (this.m_Elt.GetType().IsSubclassOf(typeof(EltLineBase)))
 		{
-			Vector2 p = ((EltLineBase)this.m_Elt).m_P2 - ((EltLineBase)this.m_Elt).m_P1;
-			Vector2 normalized = p.normalized;
-			float magnitude = p.magnitude;
+			Vector2 delta = ((EltLineBase)this.m_Elt).m_P2 - ((EltLineBase)this.m_Elt).m_P1;
+			Vector2 dir = delta.normalized;
+			float length = delta.magnitude;
 			// e.g. a length of 232 gives floor(200 / 64) = 3 steps, so 4 coins.
-			float num = Mathf.FloorToInt((magnitude - 32f) / 64f);
-			float num2 = magnitude - num * 64f;
-			for (int i = 0; (float)i < num + 1f; i++)
+			float nbStep = Mathf.FloorToInt((length - 32f) / 64f);
+			float spareLength = length - nbStep * 64f;
+			for (int i = 0; i < nbStep + 1f; i++)
 			{
-				Vector2 vector = ((EltLineBase)this.m_Elt).m_P1 + normalized * ((float)(i * 64) + num2 / 2f);
-				this.m_LCoin.Add(new SkinLineBase.Coin(vector, false));
+				Vector2 coinPos = ((EltLineBase)this.m_Elt).m_P1 + dir * (i * 64 + spareLength / 2f);
+				this.m_LCoin.Add(new SkinLineBase.Coin(coinPos, false));
 				Debug.Log("Adding a coin");
 			}
 		}
 		else if (this.m_Elt is EltCircle)
 		{
-			int num3 = 0;
+			int sampleCount = 0;
 			List<Vector2> pntShape = this.m_Elt.GetPntShape();
 			// Takes every tenth shape point, and of each ten of those only the first six, leaving
 			// gaps around the circle.
 			for (int j = 0; j < pntShape.Count; j += 10)
 			{
-				num3++;
-				if (num3 % 10 < 6)
+				sampleCount++;
+				if (sampleCount % 10 < 6)
 				{
 					this.m_LCoin.Add(new SkinLineBase.Coin(pntShape[j], false));
 				}

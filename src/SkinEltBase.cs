@@ -60,19 +60,19 @@ public class SkinEltBase : SkinBase
 	{
 		EltFunc.TriLPnt(ref _lpnt);
 		// Swaps the last two points after sorting.
-		Vector2 value = _lpnt[_lpnt.Count - 1];
-		Vector2 value2 = _lpnt[_lpnt.Count - 2];
-		_lpnt[_lpnt.Count - 1] = value2;
-		_lpnt[_lpnt.Count - 2] = value;
+		Vector2 last = _lpnt[_lpnt.Count - 1];
+		Vector2 beforeLast = _lpnt[_lpnt.Count - 2];
+		_lpnt[_lpnt.Count - 1] = beforeLast;
+		_lpnt[_lpnt.Count - 2] = last;
 	}
 
 	private bool PntIsAtEndOfWorld(Vector2 _Pnt)
 	{
 		// A point counts as at the world edge when either coordinate lies within 10 units of
 		// ±WorldEnd.
-		float num = Mathf.Abs(Mathf.Abs(_Pnt.x) - EltCargoLine.WorldEnd);
-		float num2 = Mathf.Abs(Mathf.Abs(_Pnt.y) - EltCargoLine.WorldEnd);
-		return num < 10f || num2 < 10f;
+		float distX = Mathf.Abs(Mathf.Abs(_Pnt.x) - EltCargoLine.WorldEnd);
+		float distY = Mathf.Abs(Mathf.Abs(_Pnt.y) - EltCargoLine.WorldEnd);
+		return distX < 10f || distY < 10f;
 	}
 
 	/// <summary>
@@ -87,16 +87,16 @@ public class SkinEltBase : SkinBase
 		}
 		if (this.PntIsAtEndOfWorld(_lpnt[0]))
 		{
-			Vector2 a = _lpnt[0] - _lpnt[1];
-			a.Normalize();
-			_lpnt[0] = _lpnt[1] + a * 10000f;
+			Vector2 startDir = _lpnt[0] - _lpnt[1];
+			startDir.Normalize();
+			_lpnt[0] = _lpnt[1] + startDir * 10000f;
 		}
 		int count = _lpnt.Count;
 		if (this.PntIsAtEndOfWorld(_lpnt[count - 1]))
 		{
-			Vector2 a2 = _lpnt[count - 1] - _lpnt[count - 2];
-			a2.Normalize();
-			_lpnt[count - 1] = _lpnt[count - 2] + a2 * 10000f;
+			Vector2 endDir = _lpnt[count - 1] - _lpnt[count - 2];
+			endDir.Normalize();
+			_lpnt[count - 1] = _lpnt[count - 2] + endDir * 10000f;
 		}
 	}
 
@@ -181,8 +181,8 @@ public class SkinEltBase : SkinBase
 			{
 				// For angle elements the mesh sits three levels down, so the whole ancestor is
 				// destroyed.
-				GameObject gameObject = this.m_SkinFxMeshBehaviour.gameObject.transform.parent.transform.parent.transform.parent.gameObject;
-				UnityEngine.Object.Destroy(gameObject);
+				GameObject ancestor = this.m_SkinFxMeshBehaviour.gameObject.transform.parent.transform.parent.transform.parent.gameObject;
+				UnityEngine.Object.Destroy(ancestor);
 			}
 			else
 			{

@@ -8,16 +8,16 @@ public class WMResizeVideo169 : MonoBehaviour {
 	private void Start() {
 		// Ratios in the ignore list keep the authored scale.
 		if (!m_IgnoredRatio.Contains(ScreenMgr.m_Ratio)) {
-			float num = (float)Screen.height / (float)Screen.width;
-			// For a 1080x1920 portrait screen num is about 1.78 and num2 about 2.84, so x and z
+			float aspect = (float)Screen.height / Screen.width;
+			// For a 1080x1920 portrait screen aspect is about 1.78 and divisor about 2.84, so x and z
 			// are divided by 2.84.
-			float num2 = 1.6f * num;
+			float divisor = 1.6f * aspect;
 			Vector3 localScale = base.transform.localScale;
-			if (num2 > 1f) {
-				localScale.x /= num2;
-				localScale.z /= num2;
+			if (divisor > 1f) {
+				localScale.x /= divisor;
+				localScale.z /= divisor;
 			} else {
-				localScale.x /= num2;
+				localScale.x /= divisor;
 			}
 			base.transform.localScale = localScale;
 		}

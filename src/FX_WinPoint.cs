@@ -14,13 +14,13 @@ public class FX_WinPoint : MonoBehaviour {
 	}
 
 	private void Update() {
-		// num is the popup's progress, going from 0 at spawn to 1 after 2 seconds.
-		float num = Time.time - TimeStart;
-		num /= Duration;
-		base.GetComponent<TextMesh>().color = new Color(1f, 1f, 1f, 1f - num);
+		// progress goes from 0 at spawn to 1 after 2 seconds.
+		float progress = Time.time - TimeStart;
+		progress /= Duration;
+		base.GetComponent<TextMesh>().color = new Color(1f, 1f, 1f, 1f - progress);
 		// The text rises 3 units over its lifetime while it fades out.
-		base.transform.position = PositionStart + new Vector3(0f, num * 3f, 0f);
-		if (num > 1f) {
+		base.transform.position = PositionStart + new Vector3(0f, progress * 3f, 0f);
+		if (progress > 1f) {
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
 	}

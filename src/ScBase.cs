@@ -45,10 +45,10 @@ public class ScBase : MonoBehaviour
         // so a "LoadAnim" object found once serves later scenes too.
         if (m_Loader == null)
         {
-            GameObject obj2 = GameObject.Find("LoadAnim");
-            if (obj2 != null)
+            GameObject loadAnim = GameObject.Find("LoadAnim");
+            if (loadAnim != null)
             {
-                m_Loader = obj2.GetComponent<GOLoader>();
+                m_Loader = loadAnim.GetComponent<GOLoader>();
             }
         }
         // ScAwake runs before the coin textures load, so a subclass that sets m_TexCoin in its own
@@ -61,8 +61,8 @@ public class ScBase : MonoBehaviour
             // Coin rectangles are in reference-screen units and are scaled in DrawCoinsCounter.
             // With the default origin (3, 80), the coin sits at (13, 97) and the label at (48,
             // 100).
-            this.m_RectCoinBgTex = new Rect(this.m_CoinsRefPos.x, this.m_CoinsRefPos.y, (float) this.m_TexCoinsBg.width, (float) this.m_TexCoinsBg.height);
-            this.m_RectCoinTex = new Rect(this.m_CoinsRefPos.x + 10f, this.m_CoinsRefPos.y + 17f, (float) this.m_TexCoin.width, (float) this.m_TexCoin.height);
+            this.m_RectCoinBgTex = new Rect(this.m_CoinsRefPos.x, this.m_CoinsRefPos.y, this.m_TexCoinsBg.width, this.m_TexCoinsBg.height);
+            this.m_RectCoinTex = new Rect(this.m_CoinsRefPos.x + 10f, this.m_CoinsRefPos.y + 17f, this.m_TexCoin.width, this.m_TexCoin.height);
             this.m_RectCoinLabel = new Rect(this.m_CoinsRefPos.x + 45f, this.m_CoinsRefPos.y + 20f, 110f, 30f);
         }
     }
@@ -73,10 +73,10 @@ public class ScBase : MonoBehaviour
         // one ran.
         if (m_Loader == null)
         {
-            GameObject obj2 = GameObject.Find("LoadAnim");
-            if (obj2 != null)
+            GameObject loadAnim = GameObject.Find("LoadAnim");
+            if (loadAnim != null)
             {
-                m_Loader = obj2.GetComponent<GOLoader>();
+                m_Loader = loadAnim.GetComponent<GOLoader>();
             }
         }
         this.ScStart();
@@ -108,7 +108,7 @@ public class ScBase : MonoBehaviour
         this.m_TexOptionButtonDown = (Texture2D) Resources.Load("Std/Tex/Button2/Options");
         // Anchored 15 units from the left and bottom of the iPad reference screen, then scaled to
         // the real screen.
-        this.m_RButtonOption = GUIUtil.AdaptToScreenR(new Rect(15f, GUIUtil.IpadScreen.y - ((float) this.m_TexOptionButtonUp.height) - 15f, (float) this.m_TexOptionButtonUp.width, (float) this.m_TexOptionButtonUp.height), false);
+        this.m_RButtonOption = GUIUtil.AdaptToScreenR(new Rect(15f, GUIUtil.IpadScreen.y - this.m_TexOptionButtonUp.height - 15f, this.m_TexOptionButtonUp.width, this.m_TexOptionButtonUp.height), false);
         DebugMgr.Clear();
     }
 
@@ -122,16 +122,16 @@ public class ScBase : MonoBehaviour
 
     protected static GameObject FindAndAdaptToScreenR(string _GOName)
     {
-        GameObject obj2 = GameObject.Find(_GOName);
-        if (obj2 != null)
+        GameObject go = GameObject.Find(_GOName);
+        if (go != null)
         {
-            GUITexture component = obj2.GetComponent<GUITexture>();
-            if (component != null)
+            GUITexture guiTexture = go.GetComponent<GUITexture>();
+            if (guiTexture != null)
             {
-                component.pixelInset = GUIUtil.AdaptToScreenR(component.pixelInset, false);
+                guiTexture.pixelInset = GUIUtil.AdaptToScreenR(guiTexture.pixelInset, false);
             }
         }
-        return obj2;
+        return go;
     }
 
     protected void CallOnButtonBackClicked()
@@ -179,7 +179,7 @@ public class ScBase : MonoBehaviour
         if (MonoSingleton<ButtonMgr>.Instance.GetButton("Back") == null)
         {
             Vector2 pos = new Vector2(0f, 0f);
-            Vector2 size = new Vector2((float) width, (float) height);
+            Vector2 size = new Vector2(width, height);
             this.m_BtBack = new Button("Back", pos, size, this.m_TexBackButtonUp, null, this.m_TexBackButtonDown);
             this.m_BtBack.PixelInset = new Vector2(size.x / 2f, size.y / 2f);
             this.m_BtBack.InputUp += new Button.BtEvent(this.CallOnButtonBackClicked);
@@ -192,7 +192,7 @@ public class ScBase : MonoBehaviour
         if (MonoSingleton<ButtonMgr>.Instance.GetButton("Options") == null)
         {
             Vector2 pos = new Vector2(0.575f, 0.975f);
-            Vector2 size = new Vector2((float) this.m_TexOptionButtonUp.width, (float) this.m_TexOptionButtonUp.height);
+            Vector2 size = new Vector2(this.m_TexOptionButtonUp.width, this.m_TexOptionButtonUp.height);
             this.m_BtOptions = new Button("Options", pos, size, this.m_TexOptionButtonUp, null, this.m_TexOptionButtonDown);
             // A negative y inset, unlike the back button, offsets the button the other way from
             // its anchor near the top.

@@ -57,8 +57,7 @@ public class HSVEffect : MonoBehaviour {
 	/// 0.502.
 	/// </summary>
 	public Color UseColor(float r, float g, float b, float a) {
-		Color result = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
-		return result;
+		return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 	}
 
 	/// <summary>
@@ -97,10 +96,10 @@ public class HSVEffect : MonoBehaviour {
 			LastTargetColor = UseColor(103f, 126f, 115f, 128f);
 			break;
 		}
-		ChapterSelect component = GameObject.Find("Tower").GetComponent<ChapterSelect>();
+		ChapterSelect chapterSelect = GameObject.Find("Tower").GetComponent<ChapterSelect>();
 		// Near the end of the chapter list the weather tint is overridden, and a finished game
 		// overrides that again, so the order of these checks matters.
-		if (component.Target >= component.LTarget.Count - 2) {
+		if (chapterSelect.Target >= chapterSelect.LTarget.Count - 2) {
 			LastTargetColor = UseColor(128f, 128f, 128f, 128f);
 		}
 		if (PlPlayerMgr.m_CurrentPlayer.m_IsGameFinished) {
@@ -130,9 +129,9 @@ public class HSVEffect : MonoBehaviour {
 			LastTargetColor = UseColor(125f, 141f, 137f, 128f);
 			break;
 		}
-		ChapterSelect component = GameObject.Find("Tower").GetComponent<ChapterSelect>();
+		ChapterSelect chapterSelect = GameObject.Find("Tower").GetComponent<ChapterSelect>();
 		// On the last chapter target the tower uses the night colour whatever the weather.
-		if (component.Target == component.LTarget.Count - 1) {
+		if (chapterSelect.Target == chapterSelect.LTarget.Count - 1) {
 			LastTargetColor = UseColor(29f, 57f, 66f, 128f);
 		}
 		if (PlPlayerMgr.m_CurrentPlayer.m_IsGameFinished) {
@@ -151,8 +150,8 @@ public class HSVEffect : MonoBehaviour {
 		} else {
 			LastTargetColor = UseColor(128f, 128f, 128f, 0f);
 		}
-		ChapterSelect component = GameObject.Find("Tower").GetComponent<ChapterSelect>();
-		if (component.Target == component.LTarget.Count - 1) {
+		ChapterSelect chapterSelect = GameObject.Find("Tower").GetComponent<ChapterSelect>();
+		if (chapterSelect.Target == chapterSelect.LTarget.Count - 1) {
 			LastTargetColor = UseColor(128f, 128f, 128f, 0f);
 		}
 		if (PlPlayerMgr.m_CurrentPlayer.m_IsGameFinished) {

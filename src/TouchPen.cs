@@ -51,12 +51,12 @@ public class TouchPen
 
 	public void DragUpdate() {
 		this.isHold = true;
-		Vector2 vector = MouseUtil.Inst.m_CurrentEvt.m_RealPos;
+		Vector2 pos = MouseUtil.Inst.m_CurrentEvt.m_RealPos;
 		// Converts the touch position to camera space; only x and y are kept because the line is
 		// drawn in the plane.
-		Vector3 vector2 = GUIUtil.V2RealToV3Cam(vector);
-		vector = new Vector2(vector2.x, vector2.y);
-		this.AddPointToLineRenderer(vector);
+		Vector3 camPos = GUIUtil.V2RealToV3Cam(pos);
+		pos = new Vector2(camPos.x, camPos.y);
+		this.AddPointToLineRenderer(pos);
 	}
 
 	public void DragEnd() {

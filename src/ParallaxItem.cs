@@ -10,10 +10,10 @@ public class ParallaxItem : MonoBehaviour {
 	private Camera m_Cam;
 
 	private void Start() {
-		ChapterSelect component = GameObject.Find("Tower").GetComponent<ChapterSelect>();
+		ChapterSelect chapterSelect = GameObject.Find("Tower").GetComponent<ChapterSelect>();
 		// This starts from the first chapter target, so the first frame moves the item by the
 		// camera's offset from it.
-		LastCamPosition = component.LTarget[0].transform.position;
+		LastCamPosition = chapterSelect.LTarget[0].transform.position;
 		m_Cam = Camera.main;
 	}
 
@@ -24,12 +24,12 @@ public class ParallaxItem : MonoBehaviour {
 		if (LastCamPosition == Vector3.zero) {
 			LastCamPosition = CurrentCamPosition;
 		}
-		Vector3 vector = CurrentCamPosition - LastCamPosition;
+		Vector3 camDelta = CurrentCamPosition - LastCamPosition;
 		// Only vertical camera motion carries over, divided by ParallaxCoeff, and a coefficient of
 		// zero gives infinity.
-		vector.x = 0f;
-		vector.z = 0f;
-		base.transform.position += new Vector3(vector.x / ParallaxCoeff, vector.y / ParallaxCoeff, vector.z / ParallaxCoeff);
+		camDelta.x = 0f;
+		camDelta.z = 0f;
+		base.transform.position += new Vector3(camDelta.x / ParallaxCoeff, camDelta.y / ParallaxCoeff, camDelta.z / ParallaxCoeff);
 		LastCamPosition = CurrentCamPosition;
 	}
 }

@@ -12,11 +12,10 @@ public class TutoPopupLosange : TutoFindIt
 	{
 		//on ne peut pas faire apparaitre le popup s'il y a des losanges dans la scène
 		
-		List<EltShapeQuadDiamond> slope = new List<EltShapeQuadDiamond>();
-		slope = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadDiamond>();
+		List<EltShapeQuadDiamond> Diamond = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadDiamond>();
 		
 
-		if (slope.Count > 0)
+		if (Diamond.Count > 0)
 		{
 			return false;
 		}
@@ -30,8 +29,7 @@ public class TutoPopupRect : TutoFindIt
 	protected override bool FindTargetForAction()
 	{
 		//on ne peut pas faire apparaitre le popup s'il y a des rectangles dans la scène
-		List<EltShapeQuadRect> Rect = new List<EltShapeQuadRect>();
-		Rect = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadRect>();
+		List<EltShapeQuadRect> Rect = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadRect>();
 		
 		if (Rect.Count > 0)
 		{
@@ -48,8 +46,7 @@ public class TutoTriRect : TutoFindIt
 	protected override bool FindTargetForAction()
 	{
 		//on ne peut pas faire apparaitre le popup s'il y a un triangle rectangle dans la scène
-		List<EltShapeTriRect> Triangle = new List<EltShapeTriRect>();
-		Triangle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeTriRect>();
+		List<EltShapeTriRect> Triangle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeTriRect>();
 		
 		if (Triangle.Count > 0)
 		{
@@ -66,8 +63,7 @@ public class TutoPopupSquare : TutoFindIt
 	protected override bool FindTargetForAction()
 	{
 		//on ne peut pas faire apparaitre le popup s'il y a des carrés dans la scène
-		List<EltShapeQuadSquare> Square = new List<EltShapeQuadSquare>();
-		Square = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadSquare>();
+		List<EltShapeQuadSquare> Square = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltShapeQuadSquare>();
 		
 		if (Square.Count > 0)
 		{
@@ -89,8 +85,7 @@ public class TutoPopupOppositeAngle90 : TutoFindIt
 	{
 		//on ne peut pas faire apparaitre le popup s'il y a 6 angles ou si lors de la création du dernier angle il n'y a pas 2 angles de 90° en face
 		
-		List<EltAngleBase> Angle = new List<EltAngleBase>();
-		Angle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltAngleBase>();
+		List<EltAngleBase> Angle = LvInst.m_Inst.m_ELtGraphMgr.GetLEltFromType<EltAngleBase>();
 		if (Angle.Count >= 6)
 		{
 			return false;
@@ -100,23 +95,23 @@ public class TutoPopupOppositeAngle90 : TutoFindIt
 		if (Angle.Count >= 5)
 		{
 			// The last angle in the list is treated as the one created most recently.
-			EltAngleBase a1 = Angle[Angle.Count - 1];
-			EltAngleBase a2 = null;
+			EltAngleBase newAngle = Angle[Angle.Count - 1];
+			EltAngleBase oldAngle = null;
 			
 			for(int i = 0; i < Angle.Count; i++)
 			{
-				if (Angle[i] != a1 && EqualUtil.AreSamePoint(Angle[i].m_Pnt, a1.m_Pnt))
+				if (Angle[i] != newAngle && EqualUtil.AreSamePoint(Angle[i].m_Pnt, newAngle.m_Pnt))
 				{
-					a2 = Angle[i];
+					oldAngle = Angle[i];
 					break;
 				}
 			}
 
-			if (a2 != null)
+			if (oldAngle != null)
 			{
 				// Adding the two unit sides gives the bisector direction of each angle.
-				Vector2 newAngleLine = (a1.m_Seg1 + a1.m_Seg2);
-				Vector2 oldAngleLine = (a2.m_Seg1 + a2.m_Seg2);
+				Vector2 newAngleLine = (newAngle.m_Seg1 + newAngle.m_Seg2);
+				Vector2 oldAngleLine = (oldAngle.m_Seg1 + oldAngle.m_Seg2);
 				
 				float outTest = MathUtil.GetAngle(newAngleLine, oldAngleLine, true );
 				// Bisectors within one degree of 180 point in opposite directions, so the two

@@ -125,14 +125,14 @@ public class RlMgr
 			{
 
 				ActionSerie sere = new ActionSerie();
-				ActionWait a2 = new ActionWait(0.3f);
-				ActionDelegate a = new ActionDelegate();
-				a.StartActionEvent += delegate() {
+				ActionWait wait = new ActionWait(0.3f);
+				ActionDelegate clickMenu = new ActionDelegate();
+				clickMenu.StartActionEvent += delegate() {
 						ButtonMenu ButSuperRoot = BtRule.Root as ButtonMenu;
 						ButSuperRoot.ClickBtMenu ();
 					};
-				sere.AddAction(a2);
-				sere.AddAction(a);
+				sere.AddAction(wait);
+				sere.AddAction(clickMenu);
 
 				m_ActionMgr.Add(sere);
 			}

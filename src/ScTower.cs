@@ -1124,8 +1124,7 @@ public class ScTower : ScBase
     //make a fashionable list for avatar
     void FillAvatarSlot()
     {
-        List<PlPlayerAvatar> LAvatarPlayer = null;
-        LAvatarPlayer = PlPlayerMgr.GetLPlayer();
+        List<PlPlayerAvatar> LAvatarPlayer = PlPlayerMgr.GetLPlayer();
 
         for (int i = 0; i < m_AAvatarSlot.Length; ++i)
         {

@@ -19,10 +19,10 @@ public class CloudScript : MonoBehaviour {
 			position.x = (position.x + 200f) % 400f - 200f;
 			base.transform.position = position;
 		} else {
-			Vector3 position2 = base.transform.position;
+			Vector3 position = base.transform.position;
 			// The cloud moves away from Dispersion at a steady speed of 15 units per second.
-			position2 -= (Dispersion - position2).normalized * 0.1f * Time.deltaTime * 150f;
-			base.transform.position = position2;
+			position -= (Dispersion - position).normalized * 0.1f * Time.deltaTime * 150f;
+			base.transform.position = position;
 		}
 	}
 }

@@ -21,10 +21,10 @@ public class Cinematic_Shoot : MonoBehaviour {
 
 	public void addFadeIn() {
 		// The fade goes from half-grey at half alpha to fully transparent over 2 seconds.
-		Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		Color from = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		Color to = new Color(0.5f, 0.5f, 0.5f, 0f);
-		ActionInterpolateTintColor a = new ActionInterpolateTintColor(Cinematic_Intro.Instance.m_ActionMgr, Fade, color, to, 2f, InterpolateFct.Equations.Linear);
-		m_ActionSerie.AddAction(a);
+		ActionInterpolateTintColor fadeIn = new ActionInterpolateTintColor(Cinematic_Intro.Instance.m_ActionMgr, Fade, from, to, 2f, InterpolateFct.Equations.Linear);
+		m_ActionSerie.AddAction(fadeIn);
 	}
 
 	/// <summary>

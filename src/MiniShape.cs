@@ -17,8 +17,7 @@ public class MiniShape : MonoBehaviour {
 	}
 
 	public void Init() {
-		Effect effect = m;
-		if (effect == Effect.Generic) {
+		if (m == Effect.Generic) {
 			InitGeneric();
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the unwritten scene and prefab files: per scene, the layout the scripts walk (STANDIN.md "Scene layout").
+// Stand-in for the unwritten scene and prefab files: per scene, the layout the scripts walk.
 // Blank placeholders only; each value names the line of src/ it comes from.
 using System;
 using System.Collections.Generic;

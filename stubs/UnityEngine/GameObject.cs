@@ -1,4 +1,4 @@
-// Stand-in for the engine: scene objects, their components and the placeholder rules of STANDIN.md.
+// Stand-in for the engine: scene objects, their components and blank placeholder objects, which add a component when one is asked for.
 using System;
 using System.Collections.Generic;
 using System.Linq;

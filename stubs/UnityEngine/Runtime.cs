@@ -1,4 +1,4 @@
-// Stand-in for the engine: the frame loop, scene loading and placeholders (STANDIN.md). The player drives it.
+// Stand-in for the engine: the frame loop, scene loading and placeholders. The player drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -44,7 +44,7 @@ public class RlCircle : RlBase
                         {
                             m_P2 = p.m_Pos;
                             SetState(State.JustFinished, p);
-                            ExecuteRule(LvInst.m_Inst.m_ELtGraphMgr, m_LEltClicked);
+                            ExecuteRule(LvInst.m_Inst.m_ELtGraphMgr, new List<EltBase>(m_LEltClicked));
                         }
                     }
                     // During a drag the preview radius snaps to points near the cursor.
@@ -75,11 +75,8 @@ public class RlCircle : RlBase
             {
                 m_LEltClicked = new List<EltBase>();
             }
-            if (m_LEltClicked != _lEltB)
-            {
-                m_LEltClicked.Clear();
-                m_LEltClicked.AddRange( _lEltB);
-            }
+            m_LEltClicked.Clear();
+            m_LEltClicked.AddRange( _lEltB);
             EltPoint Pta = (EltPoint)_lEltB[0];
             EltPoint Ptb = (EltPoint)_lEltB[1];
 

@@ -28,11 +28,8 @@ public class RlLine : RlLineSegment
             }
             // The clicked list is rebuilt from the arguments, so a caller can pass a fresh list
             // and the rule keeps its own copy.
-            if (m_LEltClicked != _lEltB)
-            {
-                m_LEltClicked.Clear();
-                m_LEltClicked.AddRange(_lEltB);
-            }
+            m_LEltClicked.Clear();
+            m_LEltClicked.AddRange(_lEltB);
 
             EltPoint _Pa = (EltPoint)_lEltB[0];
             EltPoint _Pb = (EltPoint)_lEltB[1];

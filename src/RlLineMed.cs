@@ -34,11 +34,8 @@ public class RlLineMed : RlLineSegment
             {
                 m_LEltClicked = new List<EltBase>();
             }
-            if (m_LEltClicked != _lEltB)
-            {
-                m_LEltClicked.Clear();
-                m_LEltClicked.AddRange(_lEltB);
-            }
+            m_LEltClicked.Clear();
+            m_LEltClicked.AddRange(_lEltB);
 
             EltPoint _Pa = (EltPoint)_lEltB[0];
             EltPoint _Pb = (EltPoint)_lEltB[1];

@@ -46,7 +46,7 @@ public class RlLineSegment : RlBase
 						if(pnt !=m_LEltClicked[0])
 						{
 							SetState(State.JustFinished,pnt);
-							ExecuteRule(LvInst.m_Inst.m_ELtGraphMgr,m_LEltClicked);
+							ExecuteRule(LvInst.m_Inst.m_ELtGraphMgr,new List<EltBase>(m_LEltClicked));
 							P2 = pnt.m_Pos;
 						
 						}
@@ -123,11 +123,8 @@ public class RlLineSegment : RlBase
 			if(m_LEltClicked == null)
 				m_LEltClicked = new List<EltBase>();
 			
-			if(m_LEltClicked != _lEltB)
-			{
-				m_LEltClicked.Clear ();
-				m_LEltClicked.AddRange(_lEltB);
-			}
+			m_LEltClicked.Clear ();
+			m_LEltClicked.AddRange(_lEltB);
 			
 			EltPoint eltp1 = (EltPoint)_lEltB[0];
 			EltPoint eltp2 = (EltPoint)_lEltB[1];

@@ -81,15 +81,13 @@ public class ButtonValue<T> : Button
                     if (UnityEngine.Input.mousePosition.x < m_GRct.ScreenRect.x + m_GRct.ScreenRect.width / 2)
                     {
                         m_Increment -= m_step * m_speed;
-                        // "N0" can add group separators (for example "1,234"), and int.Parse may
-                        // not accept those in some cultures.
-                        m_Value = Encode((int)int.Parse(m_Increment.ToString("N0")));
+                        m_Value = Encode((int)int.Parse(m_Increment.ToString("F0")));
 
                     }
                     else if (UnityEngine.Input.mousePosition.x > m_GRct.ScreenRect.x + m_GRct.ScreenRect.width / 2)
                     {
                         m_Increment += m_step * m_speed;
-                        m_Value = Encode((int)int.Parse(m_Increment.ToString("N0")));
+                        m_Value = Encode((int)int.Parse(m_Increment.ToString("F0")));
                     }
 
                     // Releasing anywhere on the standard screen area ends the drag, even if the
@@ -110,8 +108,7 @@ public class ButtonValue<T> : Button
         {
             this.InputDown += delegate()
             {
-                // float.Parse also converts a double value's text, but the Encode cast that
-                // follows works only when T is float.
+                // float.Parse also converts a double value's text; Encode converts the result to T.
                 m_Increment = float.Parse(this.m_Value.ToString());
             };
 
@@ -305,11 +302,10 @@ public class ButtonValue<T> : Button
     }
 
     /// <summary>
-    /// This is an unboxing cast, so the object's runtime type must match T exactly. For example, an
-    /// int cannot become a long here.
+    /// Converts the value to T, so an int can become a long or a float a double.
     /// </summary>
     private T Encode(System.Object _obj)
     {
-        return (T)_obj;
+        return (T)Convert.ChangeType(_obj, typeof(T));
     }
 }

@@ -77,6 +77,17 @@ public class OwnClassTests
         Assert.Equal(new UnityEngine.Vector2(612, 484), seg.m_P2);
         Assert.IsType<EltLength>(EltFactory.Create("EltLength"));
     }
+
+    [Fact]
+    public void ValueButtonsOfDoubleAndLongKeepTheirTypeWhenTheirFieldIsDrawn()
+    {
+        ButtonValue<double> real = new ButtonValue<double>(1.5, "Real", UnityEngine.Vector2.zero, UnityEngine.Vector2.zero);
+        ButtonValue<long> whole = new ButtonValue<long>(7L, "Whole", UnityEngine.Vector2.zero, UnityEngine.Vector2.zero);
+        real.Draw();
+        whole.Draw();
+        Assert.Equal(1.5, real.GetValue());
+        Assert.Equal(7L, whole.GetValue());
+    }
 }
 
 public class ThirdPartyTests

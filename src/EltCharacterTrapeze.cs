@@ -43,6 +43,7 @@ public class EltCharacterTrapeze : EltCharacterBase
         m_Behavior.AddState(CharBehavior.StateName.Idle, new CharBehavior_StateIdle());
         m_Behavior.AddState(CharBehavior.StateName.Interact, new CharBehavior_StateInteract());
         m_Behavior.AddState(CharBehavior.StateName.JumpToPos, new CharBehavior_StateJumpToPos());
+        m_Behavior.AddState(CharBehavior.StateName.JumpWin, new CharBehavior_StateJumpWin());
         m_Behavior.GoToState(CharBehavior.StateName.Sleeping);
 
         // These two textures are not null-checked; a missing token texture makes the radius2 line

@@ -67,11 +67,11 @@ public class EltShapeQuadBase : EltShapeBase
 
             this.m_SkinBase.SetSkinInfoFromState(m_State);
             List<Vector2> LUv = new List<Vector2>();
-            // One UV per point in point order, so the texture corners follow that order rather
-            // than going around the outline.
+            // One UV per point, going around the texture's corners as the points go around the
+            // outline.
             LUv.Add(new Vector2(0, 0));
-            LUv.Add(new Vector2(1, 1));
             LUv.Add(new Vector2(1, 0));
+            LUv.Add(new Vector2(1, 1));
             LUv.Add(new Vector2(0, 1));
             ShapeMgr.Inst.CreateShapeMeshFromSkin(m_SkinBase, GetPntShape(), LUv, m_Middle);
 

@@ -101,8 +101,8 @@ public class PolyMeshUtil
 		_go.AddComponent<MeshRenderer>();
 		
 		List<Vector2> _lBaseUV = new List<Vector2>();
-		// Only 3 and 4 points get fixed corner UVs in point order. Other counts fall back to
-		// bounding-box UVs.
+		// Only 3 and 4 points get fixed corner UVs, going around the corners in point order.
+		// Other counts fall back to bounding-box UVs.
 		if(_lPnt.Count == 3)
 		{
 			_lBaseUV.Add (new Vector2 (0,0));
@@ -113,8 +113,8 @@ public class PolyMeshUtil
 		if(_lPnt.Count == 4)
 		{
 			_lBaseUV.Add(new Vector2(0,0));
-			_lBaseUV.Add(new Vector2(1,1));
 			_lBaseUV.Add(new Vector2(1,0));
+			_lBaseUV.Add(new Vector2(1,1));
 			_lBaseUV.Add(new Vector2(0,1));
 		}
 		

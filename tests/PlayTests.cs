@@ -267,6 +267,14 @@ public class PlayRuleTests
     }
 
     [Fact]
+    public void AQuadsDefaultUvsGoRoundTheTextureAsItsPointsGoRoundTheOutline()
+    {
+        List<UnityEngine.Vector3> square = new List<UnityEngine.Vector3> { new UnityEngine.Vector3(0, 0, 0), new UnityEngine.Vector3(1, 0, 0), new UnityEngine.Vector3(1, 1, 0), new UnityEngine.Vector3(0, 1, 0) };
+        UnityEngine.Mesh mesh = PolyMeshUtil.CreateMesh(square).GetComponent<UnityEngine.MeshFilter>().mesh;
+        Assert.Equal(square.ConvertAll(p => new UnityEngine.Vector2(p.x, p.y)), mesh.uv);
+    }
+
+    [Fact]
     public void RedoStepsThroughEveryStateOfALoadedHistory()
     {
         // A loaded history of four states, two steps back from its last: Redo twice.

@@ -422,9 +422,7 @@ public class TutoBk
 		info.m_BadgeTexPath = "Images/Polydex/Quads/Badges/trapez_RECIP";
 		info.m_Pos = new Vector2(307, 258);
 		info.m_Tuto1 = typeof(TutoCreateTrapeze).Name;
-		// This reciprocal rule is shared with the reciprocal diamond badge further down; a lookup
-		// by rule finds this trapezium entry first.
-		info.m_Rule1 = "Reciprocal_EltShapeQuadDiamond";
+		info.m_Rule1 = "Reciprocal_EltShapeQuadTrapeze";
 		m_LBadgeInfo.Add(info);
 		// Quad Parallelogramme
 		info = new BadgeInfo();

@@ -267,6 +267,12 @@ public class PlayRuleTests
     }
 
     [Fact]
+    public void TheReciprocalDiamondRuleFindsTheReciprocalDiamondBadge()
+    {
+        Assert.Equal("Polydex.Reciprocal_Diam_Length_Name", TutoBk.GetBadgeFromRuleName("Reciprocal_EltShapeQuadDiamond").m_Name);
+    }
+
+    [Fact]
     public void AQuadsDefaultUvsGoRoundTheTextureAsItsPointsGoRoundTheOutline()
     {
         List<UnityEngine.Vector3> square = new List<UnityEngine.Vector3> { new UnityEngine.Vector3(0, 0, 0), new UnityEngine.Vector3(1, 0, 0), new UnityEngine.Vector3(1, 1, 0), new UnityEngine.Vector3(0, 1, 0) };

@@ -131,7 +131,7 @@ public class MouseUtil : MonoBehaviour
 
 	private float m_ThresholdDistDoubleClic = 30f;
 
-	private float m_DelayBefore2Clic;
+	private float m_DelayBefore2Clic = 0.5f;
 
 	private float m_ThresholdMovement;
 
@@ -310,8 +310,7 @@ public class MouseUtil : MonoBehaviour
 		if (_Evt.m_Type == Type.ClicUp || _Evt.m_Type == Type.DragEnd)
 		{
 			// A double click needs the press to land within the distance threshold of the previous
-			// tap's press point, inside m_DelayBefore2Clic seconds. That delay is never set here,
-			// so it stays 0 unless changed elsewhere, which makes this always false.
+			// tap's press point, inside m_DelayBefore2Clic seconds.
 			if (Vector2.Distance(_Evt.m_MouseStartPos, m_ScreenLastPosClicDown) < m_ThresholdDistDoubleClic && Time.time - m_LastCliclDownTimer < m_DelayBefore2Clic)
 			{
 				return true;

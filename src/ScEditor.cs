@@ -381,11 +381,12 @@ public class ScEditor : ScBase
         LevelPtoBk.Inst.CreatePtoEditor(m_LvlInst.m_RlMgr);
         m_LvlInst.m_Pto = LevelPtoBk.m_LevelPtoEditor;
         m_LvlInst.LoadPto(m_LvlInst.m_Pto);
-        ResetRulesSelector();
         
-        // m_PtoTemp2 holds the elements captured when testing started, so InitWithPto rebuilds the
-        // editor from that snapshot rather than from play-mode state.
+        // m_PtoTemp2 holds the elements and choices captured when testing started, so the rule
+        // selector and InitWithPto rebuild the editor from that snapshot rather than from
+        // play-mode state. The selector reads it first, as InitWithPto replaces its tool list.
         m_Ptotoload = m_PtoTemp2;
+        ResetRulesSelector();
 
         InitWithPto();
 
@@ -471,8 +472,10 @@ public class ScEditor : ScBase
         // m_PtoTemp2's list untouched.
         m_PtoTemp.m_LStartingElt = new List<EltBase>(m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo());
         m_PtoTemp2.m_LStartingElt = new List<EltBase>(m_LvlInst.m_ELtGraphMgr.GetAllElementsNoCargo());
-        // m_PtoTemp2 gets only the active rules; its spells, combos and theorems stay empty.
+        // m_PtoTemp2 gets the active rules, combos and theorems that the rule selector reads back.
         m_PtoTemp2.m_LActiveTool.AddRange(m_PtoTemp.m_LActiveTool);
+        m_PtoTemp2.m_LActiveCombo.AddRange(m_PtoTemp.m_LActiveCombo);
+        m_PtoTemp2.m_LActiveTheorem.AddRange(m_PtoTemp.m_LActiveTheorem);
 
 
 

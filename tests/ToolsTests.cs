@@ -19,12 +19,12 @@ public class ToolsJobTests
     {
         string data = PlayerRun.DataCopy();
         // ScEditor; mode button to Draw; two points and a segment; Menu > Action > AllStarter; Info: difficulty 3,
-        // input mode Combo, add a goal; Test Level, Edit Level; save as T1; load T1; save it again as T2.
+        // input mode Combo, add a goal; Rules: Circle on, theorem OppAngles on; Test Level, Edit Level; save as T1; load T1; save it again as T2.
         PlayerRun run = Run("click 150 478\nwait 2\nclick 949 155\nwait 0.6\nclick 949 155\nwait 0.6\n"
             + "click 400 300\nwait 0.6\nclick 600 500\nwait 0.6\ndrag 400 300 600 500 0.5\nwait 0.6\n"
             + "click 65 461\nwait 0.6\nclick 65 401\nwait 0.6\nclick 455 401\nwait 0.6\n"
             + "click 65 431\nwait 0.6\nclick 461 439\ntype 3\nclick 461 319\nwait 0.6\nclick 984 232\nwait 0.6\n"
-            + "click 949 115\nwait 1\nclick 949 115\nwait 1\n"
+            + "click 323 730\nwait 0.6\nclick 323 550\nwait 0.6\nclick 863 730\nwait 0.6\nclick 863 610\nwait 0.6\nclick 949 115\nwait 1\nclick 949 115\nwait 1\n"
             + "click 561 31\ntype \b\b\b\b\b\bT1\nclick 410 31\nwait 0.6\n"
             + "click 512 61\ntype \b\b\b\b\b\bT1\nclick 410 61\nwait 2\n"
             + "click 561 31\ntype \b\b\b\bT2\nclick 410 31\nwait 0.6\n", data);
@@ -33,6 +33,8 @@ public class ToolsJobTests
         Assert.Equal(3, (int)saved["m_Difficulty"]);
         Assert.Equal("Combo", (string)saved["m_StartInputMode"]);
         Assert.Single(saved["m_LGoalDesc"]);
+        Assert.Equal(new[] { "Circle" }, saved["m_LActiveTool"].Select(t => (string)t));
+        Assert.Equal(new[] { "OppAngles" }, saved["m_LActiveTheorem"].Select(t => (string)t));
         Assert.Equal(new[] { "EltPoint", "EltPoint", "EltCargoLine" }, saved["m_LStartingElt"].Select(e => (string)e["m_Name"]));
         Assert.Equal(JObject.Parse(File.ReadAllText(Path.Combine(data, "Resources/LD/Level/T1.txt")))["m_LStartingElt"].ToString(), saved["m_LStartingElt"].ToString());
     }

@@ -130,13 +130,11 @@ public class ScPlayLevel : ScBase {
             m_BtSwitchMode = new Button("SwitchMode", r, m_SwitchModeComboTex, null, null);
             SetBtSwitchModeTexture();  // change texture
             m_BtSwitchMode.InputUp += delegate () {
-                // Both branches set the mode the level is already in, so pressing this button only
-                // re-applies the current mode and its texture.
                 if (m_LvlInst.m_InputMode == LvInst.InputMode.Combo) {
-                    m_LvlInst.SetInputMode(LvInst.InputMode.Combo);
+                    m_LvlInst.SetInputMode(LvInst.InputMode.Rule);
                 }
                 else {
-                    m_LvlInst.SetInputMode(LvInst.InputMode.Rule);
+                    m_LvlInst.SetInputMode(LvInst.InputMode.Combo);
                 }
                 SetBtSwitchModeTexture(); // change color
             };
@@ -602,8 +600,8 @@ public class ScPlayLevel : ScBase {
         if (m_TutoMgr != null && (m_TutoMgr.IsBlocking() || m_Mouse.m_CurrentEvt.m_Type == MouseUtil.Type.DragEnd))
             m_TutoMgr.Update();
         // After the win delay, next-level buttons are created when a next level exists. The three
-        // m_BtNextLvl fields are never set by CreateNextLevelButtons, so this block, and the
-        // fun-factor button with it, runs again on every later frame.
+        // m_BtNextLvl fields are never set by CreateNextLevelButtons, so this block runs again on
+        // every later frame; the fun-factor button is added once.
         if (m_LvlInst.m_State == LvInst.State.Won && Time.time > m_LvlInst.m_TimeState + m_WaitForEndOfLevelButtons) {
             if (m_BtNextLvlEasier == null || m_BtNextLvlSame == null || m_BtNextLvlHarder == null) {
                 LevelStatus level = StatusMgr.m_Inst.GetNextCurrentLevel();
@@ -613,7 +611,7 @@ public class ScPlayLevel : ScBase {
                 m_LvlInst.m_Wallet.StartAnimation();
             }
             // fun factor
-            if (PrefMgr.m_ShowFunFactorMenu) {
+            if (PrefMgr.m_ShowFunFactorMenu && m_BtFun == null) {
                 m_LvlInfo = new LevelInfo();
                 m_LvlInfo.m_LevelId = ChapterMgr.m_Inst.m_CurrentBook.m_BookName + " " + ChapterMgr.m_Inst.m_CurrentChapter.m_ChapterName + " " + ChapterMgr.m_Inst.m_CurrentLevel.m_Name;
                 m_BtFun = new ButtonFunEval2(new Vector2(0.5f, 0.925f), OnButtonFunClicked);

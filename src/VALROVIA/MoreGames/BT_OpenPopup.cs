@@ -31,7 +31,7 @@ namespace VALROVIA.MoreGames
 
         private void ShowPopup()
         {
-            m_MoreGamesPopup.SetActive(true);
+            m_MoreGamesPopup.GetComponent<MoreGamesPopup>().Show(true);
         }
     }
 }

@@ -111,6 +111,16 @@ public class RlCircleToLength : RlBase
 			List<EltLength> LCreatedSnake = new List<EltLength>();
 			
 			FindAndCreateSnakesOnCircle(_lEltB[0] as EltCircle, ref LSnakeOnCircle, ref LCreatedSnake);
+			// A radius that already carries a length keeps it instead of getting a second one.
+			for(int i = LCreatedSnake.Count - 1 ; i >= 0 ; i--)
+			{
+				EltLength Found = _graph.m_EltLengthMgr.FindSegmentLength(LCreatedSnake[i].m_P1, LCreatedSnake[i].m_P2);
+				if(Found != null)
+				{
+					LSnakeOnCircle.Add(Found);
+					LCreatedSnake.RemoveAt(i);
+				}
+			}
 
 			int IdAvailableGroup;
 			// Reuse the group of a radius length that already exists so new lengths join it;

@@ -52,10 +52,9 @@ public class RlTriEquil : RlTriangle
                     {
                         if (RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.ClicUp || RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragEnd || RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragMove)
                         {
-                            // Both clicks are read at the press position (m_StartRealPos), which
-                            // means a drag from P1 to P2 is not detected here; P2 comes from where
-                            // the second press started.
-                            EltPoint refe = IsValidPnt(RlMgr.m_MouseUtil.m_CurrentEvt.m_StartRealPos, 60f);
+                            // A drag from P1 ends on P2, so its end is read at the pointer; a click
+                            // is read at the press position.
+                            EltPoint refe = IsValidPnt(RlMgr.m_MouseUtil.m_CurrentEvt.m_Type == MouseUtil.Type.DragEnd ? m_MousePosition : RlMgr.m_MouseUtil.m_CurrentEvt.m_StartRealPos, 60f);
                             if (refe != null)
                             {
                                 if (refe.m_Pos != m_P1)

@@ -20,13 +20,13 @@ public static class RectExtension
 		return (new Vector2(_rct.width,_rct.height));
 	}
 
-	public static void SetPosition(this Rect _rct, Vector2 _pos)
+	public static void SetPosition(this ref Rect _rct, Vector2 _pos)
 	{
 		_rct.x = _pos.x;
 		_rct.y = _pos.y;
 	}
 
-	public static void SetSize(this Rect _rct, Vector2 _size)
+	public static void SetSize(this ref Rect _rct, Vector2 _size)
 	{
 		_rct.width = _size.x;
 		_rct.height = _size.y;

@@ -76,11 +76,10 @@ public class ChapterMgr : MonoBehaviour
     {
         BookPtoBk.Inst.LoadListBook(m_BooksPtoPath.Replace(Application.dataPath + "/Resources/", string.Empty), true);
 
-        // The same index picks both the book and a chapter from the whole loaded chapter list, so
-        // index i needs to exist in both lists.
         SetBookAndLoadChapters(BookPtoBk.Inst.m_LBook[i]);
 
-        m_CurrentChapter = ChapterPtoBk.Inst.m_LChapter[i];
+        // The current chapter is the loaded book's first chapter.
+        m_CurrentChapter = ChapterPtoBk.Inst.GetChapter(m_CurrentBook.m_LChapPtoNames[0]);
     }
 
     public void SetBookAndLoadChapters(BookPto _book)

@@ -88,4 +88,15 @@ public class WorldMapRuleTests
         Assert.False(reloaded.m_IsLocked);
         Assert.Equal(5, reloaded.CoinsPrice);
     }
+
+    [Fact]
+    public void LoadingAnotherBookMakesItsFirstChapterTheCurrentOne()
+    {
+        UnityEngine.GameObject go = new UnityEngine.GameObject("Books", typeof(ChapterMgr));
+        go.SendMessage("Start");
+        ChapterMgr books = go.GetComponent<ChapterMgr>();
+        books.LoadBook(2);
+        Assert.Equal("B2", books.m_CurrentBook.m_BookName);
+        Assert.Equal(books.m_CurrentBook.m_LChapPtoNames[0], books.m_CurrentChapter.m_ChapterName);
+    }
 }

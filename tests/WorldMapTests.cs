@@ -92,9 +92,10 @@ public class WorldMapRuleTests
     [Fact]
     public void LoadingAnotherBookMakesItsFirstChapterTheCurrentOne()
     {
-        UnityEngine.GameObject go = new UnityEngine.GameObject("Books", typeof(ChapterMgr));
-        go.SendMessage("Start");
-        ChapterMgr books = go.GetComponent<ChapterMgr>();
+        // The running game's managers, which element skins read too.
+        if (ChapterMgr.m_Inst == null) new UnityEngine.GameObject("Managers", typeof(ChapterMgr), typeof(DebugConsoleMgr));
+        ChapterMgr books = ChapterMgr.m_Inst;
+        books.gameObject.SendMessage("Start");
         books.LoadBook(2);
         Assert.Equal("B2", books.m_CurrentBook.m_BookName);
         Assert.Equal(books.m_CurrentBook.m_LChapPtoNames[0], books.m_CurrentChapter.m_ChapterName);

@@ -160,7 +160,7 @@ public class PlayJobTests
 public class PlayRuleTests
 {
     // Elements build their skins, which read the chapter and the console managers of the running game.
-    static void Managers()
+    internal static void Managers()
     {
         if (ChapterMgr.m_Inst == null) new UnityEngine.GameObject("Managers", typeof(ChapterMgr), typeof(DebugConsoleMgr));
     }

@@ -92,8 +92,7 @@ public class WorldMapRuleTests
     [Fact]
     public void LoadingAnotherBookMakesItsFirstChapterTheCurrentOne()
     {
-        // The running game's managers, which element skins read too.
-        if (ChapterMgr.m_Inst == null) new UnityEngine.GameObject("Managers", typeof(ChapterMgr), typeof(DebugConsoleMgr));
+        PlayRuleTests.Managers();
         ChapterMgr books = ChapterMgr.m_Inst;
         books.gameObject.SendMessage("Start");
         books.LoadBook(2);
